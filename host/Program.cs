@@ -1,0 +1,38 @@
+using System;
+using System.ServiceModel;
+using System.Threading;
+using Brisalin.IBOSS.PRD.Basics.Library;
+using Brisalin.IBOSS.PRD.WCF.Services;
+
+namespace Brisalin.IBOSS.PRD.WCF.Host
+{
+    /// <summary>
+    /// 开启 App.config 中列出的服务，地址为 http://IP:Port/NormeTec/服务类名（IP、Port 取自 Setting.ini [WCFSetting]）
+    /// </summary>
+    public class Program
+    {
+        public static ServiceHostCollection Start()
+        {
+            ServiceHostCollection hosts = new ServiceHostCollection
+            {
+                IP = INIUtility.Instance().ReadIniData("WCFSetting", "IP"),
+                Port = INIUtility.Instance().ReadIniData("WCFSetting", "Port")
+            };
+            hosts.Init();
+            hosts.Open();
+            return hosts;
+        }
+
+        public static void Main()
+        {
+            using (ServiceHostCollection hosts = Start())
+            {
+                foreach (ServiceHost host in hosts)
+                    Console.WriteLine(host.BaseAddresses[0]);
+                ManualResetEvent stop = new ManualResetEvent(false);
+                Console.CancelKeyPress += (sender, e) => { e.Cancel = true; stop.Set(); };
+                stop.WaitOne();
+            }
+        }
+    }
+}
