@@ -10,6 +10,8 @@ namespace Brisalin.IBOSS.PRD.DataAccess
     /// </summary>
     public static class DbHelper
     {
+        private static readonly string connectionString = INIUtility.Instance().ReadIniData("DBSetting", "ConnectionString");
+
         private static MySqlCommand Command(MySqlConnection connection, string sql, object[] values)
         {
             MySqlCommand command = new MySqlCommand(sql, connection);
@@ -20,7 +22,7 @@ namespace Brisalin.IBOSS.PRD.DataAccess
 
         private static MySqlConnection Open()
         {
-            MySqlConnection connection = new MySqlConnection(INIUtility.Instance().ReadIniData("DBSetting", "ConnectionString"));
+            MySqlConnection connection = new MySqlConnection(connectionString);
             connection.Open();
             return connection;
         }
