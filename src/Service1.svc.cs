@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Reflection;
 using System.Diagnostics;
-using Brisalin.IBOSS.PRD.Basics.Resources;
 using Brisalin.IBOSS.PRD.Service.CommonModuleLogic;
 using Brisalin.IBOSS.PRD.Service.LANVIVEXLogic;
 using Brisalin.IBOSS.PRD.Service.SystemModuleLogic;

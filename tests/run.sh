@@ -1,6 +1,6 @@
 #!/bin/sh
-# The test command: starts MariaDB and loads db/schema.sql where needed, then builds and runs the tests.
+# The test command: starts MariaDB and loads db/schema.sql into an empty database, then builds and runs the tests.
 set -e
 cd "$(dirname "$0")/.."
-sh db/load.sh
+sh db/load.sh fresh
 dotnet test tests

@@ -12,9 +12,15 @@ namespace Brisalin.IBOSS.PRD.DataAccess
     {
         private static readonly string connectionString = INIUtility.Instance().ReadIniData("DBSetting", "ConnectionString");
 
+        /// <summary>
+        /// InTransaction 中的当前事务：其间的调用共用它的连接
+        /// </summary>
+        [ThreadStatic]
+        private static MySqlTransaction current;
+
         private static MySqlCommand Command(MySqlConnection connection, string sql, object[] values)
         {
-            MySqlCommand command = new MySqlCommand(sql, connection);
+            MySqlCommand command = new MySqlCommand(sql, connection, current);
             foreach (object value in values)
                 command.Parameters.Add(new MySqlParameter { Value = value ?? DBNull.Value });
             return command;
@@ -27,9 +33,46 @@ namespace Brisalin.IBOSS.PRD.DataAccess
             return connection;
         }
 
+        /// <summary>
+        /// 连接：事务中为事务的连接（不关闭），否则为新连接
+        /// </summary>
+        private static IDisposable Use(out MySqlConnection connection)
+        {
+            if (current != null)
+            {
+                connection = current.Connection;
+                return null;
+            }
+            return connection = Open();
+        }
+
+        /// <summary>
+        /// 在一个事务中执行 work：其中的 DbHelper 调用全部成功才提交，否则回滚
+        /// </summary>
+        public static T InTransaction<T>(Func<T> work)
+        {
+            if (current != null)
+                return work();
+            using (MySqlConnection connection = Open())
+            {
+                try
+                {
+                    current = connection.BeginTransaction();
+                    T result = work();
+                    current.Commit();
+                    return result;
+                }
+                finally
+                {
+                    current = null;
+                }
+            }
+        }
+
         public static DataSet GetDataSet(string sql, params object[] values)
         {
-            using (MySqlConnection connection = Open())
+            MySqlConnection connection;
+            using (Use(out connection))
             {
                 DataSet ds = new DataSet();
                 new MySqlDataAdapter(Command(connection, sql, values)).Fill(ds);
@@ -39,8 +82,22 @@ namespace Brisalin.IBOSS.PRD.DataAccess
 
         public static int ExecuteNonQuery(string sql, params object[] values)
         {
-            using (MySqlConnection connection = Open())
+            MySqlConnection connection;
+            using (Use(out connection))
                 return Command(connection, sql, values).ExecuteNonQuery();
+        }
+
+        /// <summary>
+        /// 第一行第一列（如 INSERT ...; SELECT LAST_INSERT_ID()），无结果为 null
+        /// </summary>
+        public static object ExecuteScalar(string sql, params object[] values)
+        {
+            MySqlConnection connection;
+            using (Use(out connection))
+            {
+                object value = Command(connection, sql, values).ExecuteScalar();
+                return value == DBNull.Value ? null : value;
+            }
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Data;
+using Brisalin.IBOSS.PRD.Basics.BaseResources;
 
 namespace Brisalin.IBOSS.PRD.WCF.DataModels
 {
@@ -7,6 +8,14 @@ namespace Brisalin.IBOSS.PRD.WCF.DataModels
     /// </summary>
     public class ServiceResultEntity
     {
+        public Constant.ServiceResultStatus Status { get; set; }
+
+        public string Message { get; set; }
+
+        public object Result { get; set; }
+
+        public int OtherStatus { get; set; }
+
         public DataSet Data { get; set; }
     }
 }

@@ -1,0 +1,18 @@
+namespace Brisalin.IBOSS.PRD.Basics.BaseResources
+{
+    /// <summary>
+    /// 常量
+    /// </summary>
+    public class Constant
+    {
+        /// <summary>
+        /// 服务结果状态
+        /// </summary>
+        public enum ServiceResultStatus
+        {
+            Success = 0,
+            NoResult = 1,
+            Unexist = 2,
+        }
+    }
+}

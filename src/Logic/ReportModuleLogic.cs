@@ -1,0 +1,9 @@
+namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
+{
+    /// <summary>
+    /// 报表逻辑
+    /// </summary>
+    public static class ReportModuleLogic
+    {
+    }
+}
