@@ -249,6 +249,40 @@ CREATE TABLE IF NOT EXISTS TP_MST_RptSourceProcedure (
 -- ===== System module: label printing =====
 
 -- ===== Common module =====
+-- Barcode printers (MST0412) and PLCs (MST0413)
+CREATE TABLE IF NOT EXISTS TP_MST_BarcodePrinter (
+  BarcodePrinterID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  Code VARCHAR(20) NOT NULL,
+  Name VARCHAR(50) NOT NULL,
+  IP VARCHAR(50) NULL,
+  Port INT NULL,
+  ValueFlag TINYINT NOT NULL DEFAULT 1,
+  Remarks VARCHAR(200) NULL
+);
+
+CREATE TABLE IF NOT EXISTS TP_MST_PLC (
+  PLCID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  Code VARCHAR(20) NOT NULL,
+  Name VARCHAR(50) NOT NULL,
+  IP VARCHAR(50) NULL,
+  Port INT NULL,
+  ValueFlag TINYINT NOT NULL DEFAULT 1,
+  Remarks VARCHAR(200) NULL
+);
+
+-- Mould material suppliers (MST0414)
+CREATE TABLE IF NOT EXISTS TP_MST_MouldMaterialSupplier (
+  SupplierID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  SupplierCode VARCHAR(20) NOT NULL,
+  SupplierName VARCHAR(100) NOT NULL,
+  Contact VARCHAR(50) NULL,
+  Telephone VARCHAR(30) NULL,
+  ValueFlag TINYINT NOT NULL DEFAULT 1,
+  Remarks VARCHAR(200) NULL
+);
 
 -- ===== HR =====
 

@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.ServiceModel;
 using Brisalin.IBOSS.PRD.DataAccess;
 using Brisalin.IBOSS.PRD.WCF.Contracts;
@@ -17,28 +18,39 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
     public class HostFixture : IDisposable
     {
         public ServiceHostCollection Hosts = Program.Start();
-        public ChannelFactory<IPublicModule> Factory;
 
-        public HostFixture()
+        /// <summary>
+        /// A SOAP client of the service that the host opened for that class
+        /// </summary>
+        public T Client<T>(string service)
         {
-            Factory = new ChannelFactory<IPublicModule>(new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue },
-                new EndpointAddress(Hosts[0].BaseAddresses[0]));
+            ServiceHost host = Hosts.First(h => h.Description.ServiceType.Name == service);
+            return new ChannelFactory<T>(new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue },
+                new EndpointAddress(host.BaseAddresses[0])).CreateChannel();
         }
 
         public void Dispose()
         {
-            Factory.Close();
             Hosts.Dispose();
         }
     }
 
-    public class PublicModuleServiceTests : IClassFixture<HostFixture>
+    /// <summary>
+    /// The test classes that need the running host share one.
+    /// </summary>
+    [CollectionDefinition("Host")]
+    public class HostCollection : ICollectionFixture<HostFixture>
+    {
+    }
+
+    [Collection("Host")]
+    public class PublicModuleServiceTests
     {
         private readonly IPublicModule client;
 
         public PublicModuleServiceTests(HostFixture fixture)
         {
-            client = fixture.Factory.CreateChannel();
+            client = fixture.Client<IPublicModule>("PublicModuleService");
         }
 
         [Fact]
