@@ -245,6 +245,76 @@ CREATE TABLE IF NOT EXISTS TP_MST_RptSourceProcedure (
 -- ===== System module: kilns =====
 
 -- ===== System module: defects =====
+CREATE TABLE IF NOT EXISTS TP_MST_DefectType (
+  DefectTypeID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  DefectTypeCode VARCHAR(20) NOT NULL,
+  DefectTypeName VARCHAR(50) NOT NULL,
+  ValueFlag TINYINT NOT NULL DEFAULT 1,
+  Remarks VARCHAR(200) NULL
+);
+
+-- 缺陷罚分 (penalty) and 缺陷扣分 (deduction from the product's score)
+CREATE TABLE IF NOT EXISTS TP_MST_DefectFine (
+  DefectFineID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  DefectFineCode VARCHAR(20) NOT NULL,
+  DefectFineValue VARCHAR(50) NOT NULL,
+  ValueFlag TINYINT NOT NULL DEFAULT 1,
+  Remarks VARCHAR(200) NULL
+);
+
+CREATE TABLE IF NOT EXISTS TP_MST_DefectDeduction (
+  DefectDeductionID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  DefectDeductionCode VARCHAR(20) NOT NULL,
+  DefectDeductionNum DECIMAL(10,2) NOT NULL DEFAULT 0,
+  ValueFlag TINYINT NOT NULL DEFAULT 1,
+  Remarks VARCHAR(200) NULL
+);
+
+-- 关联组: which fine / deduction a defect (at a position; NULL = any position) carries
+CREATE TABLE IF NOT EXISTS TP_MST_DefectFineRelation (
+  DefectFineRelationID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  DefectFineID INT NOT NULL,
+  DefectID INT NOT NULL,
+  DefectPositionID INT NULL
+);
+
+CREATE TABLE IF NOT EXISTS TP_MST_DefectDeductionRelation (
+  DefectDeductionRelationID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  DefectDeductionID INT NOT NULL,
+  DefectID INT NOT NULL,
+  DefectPositionID INT NULL
+);
+
+-- 半成品检验: check types (system codes, no account), its defects and defect positions
+CREATE TABLE IF NOT EXISTS TP_SYS_SemiCheckType (
+  SemiCheckTypeID INT AUTO_INCREMENT PRIMARY KEY,
+  SemiCheckTypeName VARCHAR(50) NOT NULL,
+  DisplayNo INT NOT NULL DEFAULT 0
+);
+
+CREATE TABLE IF NOT EXISTS TP_MST_SemiCheckDefect (
+  SemiCheckDefectID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  SemiCheckTypeID INT NULL,
+  DefectCode VARCHAR(20) NOT NULL,
+  DefectName VARCHAR(50) NOT NULL,
+  ValueFlag TINYINT NOT NULL DEFAULT 1,
+  Remarks VARCHAR(200) NULL
+);
+
+CREATE TABLE IF NOT EXISTS TP_MST_ScDefectPosition (
+  ScDefectPositionID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  DefectPositionCode VARCHAR(20) NOT NULL,
+  DefectPositionName VARCHAR(50) NOT NULL,
+  ValueFlag TINYINT NOT NULL DEFAULT 1,
+  Remarks VARCHAR(200) NULL
+);
 
 -- ===== System module: label printing =====
 
