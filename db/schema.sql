@@ -81,6 +81,7 @@ CREATE TABLE IF NOT EXISTS TP_MST_Goods (
   GoodsName VARCHAR(100) NOT NULL,
   GoodsTypeID INT NULL,
   GoodsSpecification VARCHAR(100) NULL,
+  MaterialCode VARCHAR(50) NULL,
   ValueFlag TINYINT NOT NULL DEFAULT 1,
   Remarks VARCHAR(200) NULL
 );
@@ -241,6 +242,41 @@ CREATE TABLE IF NOT EXISTS TP_MST_RptSourceProcedure (
 -- ===== System module: settings and report definitions =====
 
 -- ===== System module: goods and mould types =====
+-- Goods grades; GoodsLevelTypeID is the grade type that production data records
+CREATE TABLE IF NOT EXISTS TP_MST_GoodsLevel (
+  GoodsLevelID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  GoodsLevelCode VARCHAR(20) NOT NULL,
+  GoodsLevelName VARCHAR(50) NOT NULL,
+  GoodsLevelTypeID INT NOT NULL,
+  ValueFlag TINYINT NOT NULL DEFAULT 1,
+  Remarks VARCHAR(200) NULL
+);
+
+-- Files of a goods (paths of uploaded files)
+CREATE TABLE IF NOT EXISTS TP_MST_GoodsImage (
+  GoodsImageID INT AUTO_INCREMENT PRIMARY KEY,
+  GoodsID INT NOT NULL,
+  FileName VARCHAR(200) NULL,
+  FilePath VARCHAR(500) NULL,
+  KEY (GoodsID)
+);
+
+CREATE TABLE IF NOT EXISTS TP_MST_GoodsAttachment (
+  GoodsAttachmentID INT AUTO_INCREMENT PRIMARY KEY,
+  GoodsID INT NOT NULL,
+  FileName VARCHAR(200) NULL,
+  FilePath VARCHAR(500) NULL,
+  KEY (GoodsID)
+);
+
+-- SAP material master; a goods names its material by TP_MST_Goods.MaterialCode
+CREATE TABLE IF NOT EXISTS TP_MST_SAPMaterial (
+  AccountID INT NOT NULL,
+  MaterialCode VARCHAR(50) NOT NULL,
+  MaterialName VARCHAR(100) NOT NULL,
+  PRIMARY KEY (AccountID, MaterialCode)
+);
 
 -- ===== System module: kilns =====
 
