@@ -247,6 +247,51 @@ CREATE TABLE IF NOT EXISTS TP_MST_RptSourceProcedure (
 -- ===== System module: defects =====
 
 -- ===== System module: label printing =====
+-- Label templates: barcode printing (InvoiceLayout) and mould labels (MouldLableLayout) share one structure.
+-- LayoutData holds the designed template; the print count of a code is the number of its rows in the log.
+CREATE TABLE IF NOT EXISTS TP_MST_BarCodePrintLayout (
+  LayoutID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  LayoutName VARCHAR(50) NOT NULL,
+  LayoutData LONGTEXT NULL,
+  ValueFlag TINYINT NOT NULL DEFAULT 1,
+  Remarks VARCHAR(200) NULL,
+  UpdateUserID INT NULL,
+  UpdateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+);
+CREATE TABLE IF NOT EXISTS TP_MST_MouldLablePrintLayout LIKE TP_MST_BarCodePrintLayout;
+
+CREATE TABLE IF NOT EXISTS TP_MST_BarCodePrintLog (
+  PrintLogID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  LayoutID INT NULL,
+  BarCode VARCHAR(50) NOT NULL,
+  UserID INT NOT NULL,
+  PrintTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  KEY (AccountID, BarCode)
+);
+CREATE TABLE IF NOT EXISTS TP_MST_MouldLablePrintLog LIKE TP_MST_BarCodePrintLog;
+
+-- Worker groups (班组)
+CREATE TABLE IF NOT EXISTS TP_MST_WorkerGroup (
+  WorkerGroupID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  WorkerGroupCode VARCHAR(20) NOT NULL,
+  WorkerGroupName VARCHAR(50) NOT NULL,
+  ValueFlag TINYINT NOT NULL DEFAULT 1,
+  Remarks VARCHAR(200) NULL,
+  UNIQUE KEY (AccountID, WorkerGroupCode)
+);
+
+-- Scrap reasons (报废原因); the key is spelt as the scanner sends it back (ScrapRreasonID)
+CREATE TABLE IF NOT EXISTS TP_MST_ScrapReason (
+  ScrapRreasonID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  ScrapReasonCode VARCHAR(20) NOT NULL,
+  ScrapReasonName VARCHAR(50) NOT NULL,
+  ValueFlag TINYINT NOT NULL DEFAULT 1,
+  Remarks VARCHAR(200) NULL
+);
 
 -- ===== Common module =====
 
