@@ -4,7 +4,8 @@
 CREATE TABLE IF NOT EXISTS TP_MST_Account (
   AccountID INT AUTO_INCREMENT PRIMARY KEY,
   AccountCode VARCHAR(20) NOT NULL UNIQUE,
-  AccountName VARCHAR(50) NOT NULL
+  AccountName VARCHAR(50) NOT NULL,
+  ValueFlag TINYINT NOT NULL DEFAULT 1
 );
 
 CREATE TABLE IF NOT EXISTS TP_MST_User (
@@ -243,6 +244,15 @@ CREATE TABLE IF NOT EXISTS TP_MST_RptSourceProcedure (
 -- ===== System module: goods and mould types =====
 
 -- ===== System module: kilns =====
+CREATE TABLE IF NOT EXISTS TP_MST_Thermometer (
+  ThermometerID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  ThermometerCode VARCHAR(20) NOT NULL,
+  ThermometerName VARCHAR(50) NOT NULL,
+  KilnID INT NULL,
+  ValueFlag TINYINT NOT NULL DEFAULT 1,
+  Remarks VARCHAR(200) NULL
+);
 
 -- ===== System module: defects =====
 
