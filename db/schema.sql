@@ -51,6 +51,7 @@ CREATE TABLE IF NOT EXISTS TP_MST_Jobs (
   AccountID INT NOT NULL,
   JobsCode VARCHAR(20) NOT NULL,
   JobsName VARCHAR(50) NOT NULL,
+  JobsPriceType INT NULL,
   ValueFlag TINYINT NOT NULL DEFAULT 1,
   Remarks VARCHAR(200) NULL
 );
@@ -91,6 +92,7 @@ CREATE TABLE IF NOT EXISTS TP_MST_Procedure (
   ProcedureCode VARCHAR(20) NOT NULL,
   ProcedureName VARCHAR(50) NOT NULL,
   DisplayNo INT NOT NULL DEFAULT 0,
+  ProductionLineID INT NULL,
   ValueFlag TINYINT NOT NULL DEFAULT 1,
   Remarks VARCHAR(200) NULL
 );
@@ -207,6 +209,7 @@ CREATE TABLE IF NOT EXISTS TP_HR_Staff (
   OrganizationID INT NULL,
   JobsID INT NULL,
   PostID INT NULL,
+  TecDepID INT NULL,
   StaffStatus TINYINT NOT NULL DEFAULT 1,
   ValueFlag TINYINT NOT NULL DEFAULT 1,
   Remarks VARCHAR(200) NULL
@@ -237,6 +240,43 @@ CREATE TABLE IF NOT EXISTS TP_MST_RptSourceProcedure (
 -- ===== System module: rights =====
 
 -- ===== System module: organisations, jobs and posts =====
+-- 内部组织（员工所在的见 TP_HR_Staff.TecDepID）
+CREATE TABLE IF NOT EXISTS TP_MST_TecDep (
+  TecDepID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  TecDepCode VARCHAR(20) NOT NULL,
+  TecDepName VARCHAR(50) NOT NULL,
+  ValueFlag TINYINT NOT NULL DEFAULT 1,
+  Remarks VARCHAR(200) NULL
+);
+
+-- 内部组织调动：员工调入 TecDepID
+CREATE TABLE IF NOT EXISTS TP_MST_Transfer (
+  PTID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  TransferDate DATE NOT NULL,
+  TecDepID INT NOT NULL,
+  Remarks VARCHAR(200) NULL,
+  CreateUserID INT NOT NULL,
+  CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+);
+
+-- 调动的员工和他调出的内部组织
+CREATE TABLE IF NOT EXISTS TP_MST_TransferDetail (
+  PTID INT NOT NULL,
+  StaffID INT NOT NULL,
+  FromTecDepID INT NULL,
+  PRIMARY KEY (PTID, StaffID)
+);
+
+-- 系统固定列表，ListType: ProcessModelType 流程模式类型, AuditStatus 审核状态, JobsPriceType 职位计价类型
+CREATE TABLE IF NOT EXISTS TP_SYS_ListItem (
+  ListType VARCHAR(20) NOT NULL,
+  ItemValue INT NOT NULL,
+  ItemName VARCHAR(50) NOT NULL,
+  DisplayNo INT NOT NULL DEFAULT 0,
+  PRIMARY KEY (ListType, ItemValue)
+);
 
 -- ===== System module: settings and report definitions =====
 
