@@ -257,6 +257,79 @@ CREATE TABLE IF NOT EXISTS TP_MST_RptSourceProcedure (
 -- ===== Payroll documents (TAT) =====
 
 -- ===== Production planning (PP) =====
+-- Named sequences (Seq): the last number handed out
+CREATE TABLE IF NOT EXISTS TP_PP_Sequence (
+  SeqName VARCHAR(50) PRIMARY KEY,
+  SeqValue INT NOT NULL
+);
+
+CREATE TABLE IF NOT EXISTS TP_PP_PlanType (
+  PlanTypeID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  PlanTypeCode VARCHAR(20) NOT NULL,
+  PlanTypeName VARCHAR(50) NOT NULL,
+  ValueFlag TINYINT NOT NULL DEFAULT 1,
+  Remarks VARCHAR(200) NULL
+);
+
+-- Yearly, monthly (PlanMonth: its first day) and daily plans: versions (PlanVer, numbered per plan type) for a period,
+-- each with its goods lines
+CREATE TABLE IF NOT EXISTS TP_PP_PlanYear (
+  PlanID INT AUTO_INCREMENT PRIMARY KEY,
+  PlanTypeID INT NOT NULL,
+  PlanVer INT NOT NULL,
+  PlanYear INT NOT NULL,
+  PlanCode VARCHAR(50) NULL,
+  Remarks VARCHAR(200) NULL,
+  CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+);
+
+CREATE TABLE IF NOT EXISTS TP_PP_PlanYearGoods (
+  PlanGoodsID INT AUTO_INCREMENT PRIMARY KEY,
+  PlanID INT NOT NULL,
+  GoodsID INT NOT NULL,
+  PlanNum INT NOT NULL DEFAULT 0,
+  Remarks VARCHAR(200) NULL,
+  UNIQUE KEY (PlanID, GoodsID)
+);
+
+CREATE TABLE IF NOT EXISTS TP_PP_PlanMonth (
+  PlanID INT AUTO_INCREMENT PRIMARY KEY,
+  PlanTypeID INT NOT NULL,
+  PlanVer INT NOT NULL,
+  PlanMonth DATE NOT NULL,
+  PlanCode VARCHAR(50) NULL,
+  Remarks VARCHAR(200) NULL,
+  CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+);
+
+CREATE TABLE IF NOT EXISTS TP_PP_PlanMonthGoods (
+  PlanGoodsID INT AUTO_INCREMENT PRIMARY KEY,
+  PlanID INT NOT NULL,
+  GoodsID INT NOT NULL,
+  PlanNum INT NOT NULL DEFAULT 0,
+  Remarks VARCHAR(200) NULL,
+  UNIQUE KEY (PlanID, GoodsID)
+);
+
+CREATE TABLE IF NOT EXISTS TP_PP_PlanDay (
+  PlanID INT AUTO_INCREMENT PRIMARY KEY,
+  PlanTypeID INT NOT NULL,
+  PlanVer INT NOT NULL,
+  PlanDate DATE NOT NULL,
+  PlanCode VARCHAR(50) NULL,
+  Remarks VARCHAR(200) NULL,
+  CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+);
+
+CREATE TABLE IF NOT EXISTS TP_PP_PlanDayGoods (
+  PlanGoodsID INT AUTO_INCREMENT PRIMARY KEY,
+  PlanID INT NOT NULL,
+  GoodsID INT NOT NULL,
+  PlanNum INT NOT NULL DEFAULT 0,
+  Remarks VARCHAR(200) NULL,
+  UNIQUE KEY (PlanID, GoodsID)
+);
 
 -- ===== Production control (PC) =====
 
