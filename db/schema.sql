@@ -202,6 +202,37 @@ CREATE TABLE IF NOT EXISTS TP_PC_GroutingLine (
   Remarks VARCHAR(200) NULL
 );
 
+-- Mould positions of a grouting line (成型线模具配模明细); DetailStatus: 1 running, 2 stopped, 3 under repair, 4 being changed, 5 unloaded
+CREATE TABLE IF NOT EXISTS TP_PC_GroutingLineDetail (
+  GroutingLineDetailID INT AUTO_INCREMENT PRIMARY KEY,
+  GroutingLineID INT NOT NULL,
+  GroutingMouldCode VARCHAR(20) NOT NULL,
+  MouldID INT NULL,
+  GoodsID INT NULL,
+  MouldOutputNo INT NOT NULL DEFAULT 1,
+  StandardGroutingCount INT NOT NULL DEFAULT 0,
+  GroutingCount INT NOT NULL DEFAULT 0,
+  DetailStatus TINYINT NOT NULL DEFAULT 1,
+  OPTimeStamp DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  Remarks VARCHAR(200) NULL
+);
+
+-- Moulds (模具); MouldStatus: 1 in stock, 3 issued / in use, 4 scrapped
+CREATE TABLE IF NOT EXISTS TP_PC_Mould (
+  MouldID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  MouldCode VARCHAR(50) NOT NULL,
+  MouldBarcode VARCHAR(50) NOT NULL,
+  GoodsID INT NULL,
+  GMouldTypeID INT NULL,
+  MouldStatus TINYINT NOT NULL DEFAULT 1,
+  ProductionDate DATE NULL,
+  MouldOutputNo INT NOT NULL DEFAULT 1,
+  GroutingCount INT NOT NULL DEFAULT 0,
+  ValueFlag TINYINT NOT NULL DEFAULT 1,
+  Remarks VARCHAR(200) NULL
+);
+
 -- Staff (员工) and the staff a user acts for
 CREATE TABLE IF NOT EXISTS TP_HR_Staff (
   StaffID INT AUTO_INCREMENT PRIMARY KEY,
