@@ -1,0 +1,9 @@
+namespace Brisalin.IBOSS.PRD.Service.PDAModuleLogic
+{
+    /// <summary>
+    /// 手持终端逻辑
+    /// </summary>
+    public static class PDAModuleLogic
+    {
+    }
+}
