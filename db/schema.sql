@@ -19,7 +19,9 @@ CREATE TABLE IF NOT EXISTS TP_MST_User (
   IsLocked TINYINT NOT NULL DEFAULT 0,
   ValueFlag TINYINT NOT NULL DEFAULT 1,
   Remarks VARCHAR(200) NULL,
-  UNIQUE KEY (AccountID, UserCode)
+  WorkCode VARCHAR(20) NULL,
+  UNIQUE KEY (AccountID, UserCode),
+  UNIQUE KEY (AccountID, WorkCode)
 );
 
 -- LoginType: 0 login, 1 logout, 3 refresh
@@ -233,8 +235,33 @@ CREATE TABLE IF NOT EXISTS TP_MST_RptSourceProcedure (
 );
 
 -- ===== System module: users =====
+-- Staff deployed (布署) under a user: for the user's job UJobsID the staff member works as SJobsID
+CREATE TABLE IF NOT EXISTS TP_MST_UserDeployStaff (
+  UserID INT NOT NULL,
+  UJobsID INT NOT NULL,
+  StaffID INT NOT NULL,
+  SJobsID INT NULL,
+  PRIMARY KEY (UserID, UJobsID, StaffID)
+);
 
 -- ===== System module: rights =====
+-- Data rights (用户权限): PurviewType is the kind of data, PurviewID the row of that kind
+CREATE TABLE IF NOT EXISTS TP_MST_UserPurview (
+  UserID INT NOT NULL,
+  PurviewType INT NOT NULL,
+  PurviewID INT NOT NULL,
+  PRIMARY KEY (UserID, PurviewType, PurviewID)
+);
+
+-- Function rights (功能权限) on the functions of host/FunctionRight.txt; RightType 1 client, 2 handheld;
+-- LicenseType as the client sent it
+CREATE TABLE IF NOT EXISTS TP_MST_UserFunctionRight (
+  UserID INT NOT NULL,
+  RightType TINYINT NOT NULL,
+  FunctionCode VARCHAR(20) NOT NULL,
+  LicenseType INT NOT NULL,
+  PRIMARY KEY (UserID, RightType, FunctionCode)
+);
 
 -- ===== System module: organisations, jobs and posts =====
 
