@@ -56,13 +56,13 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
             SUserInfo account = NewAccount();
             SystemModuleService service = Service(account);
             int userID = service.AddUserInfo(new SUserEntity { UserCode = "u1", UserName = "Clerk", Password = "pw" });
-            service.SaveUserFunctionRightData(userID, 3, Set("FunctionCode", "SYS0101"));
+            service.SaveUserFunctionRightData(userID, 3, Set("FunctionCode", "MST0412"));
             LoginRequestEntity request = new LoginRequestEntity { AccountCode = account.AccountCode, UserCode = "u1", Password = "pw" };
             request.SessionKey = LANVIVEXLogic.DoLogin(request, "0").SessionKey;
 
             DataSet ds = service.DoLoginRefresh(request);
             Assert.Equal("Clerk", ds.Tables[0].Rows[0]["UserName"]);
-            Assert.Equal("SYS0101", ds.Tables[1].Rows[0]["FunctionCode"]);
+            Assert.Equal("MST0412", ds.Tables[1].Rows[0]["FunctionCode"]);
             Assert.Equal(3, Convert.ToInt32(ds.Tables[1].Rows[0]["LicenseType"]));
             Assert.Equal(request.SessionKey, DbHelper.ExecuteScalar("select SessionKey from TP_MST_User where UserID = ?", userID));
 
@@ -129,13 +129,13 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
             int user = service.AddUserInfo(new SUserEntity { UserCode = "u1", UserName = "Clerk", Password = "pw" });
             int other = service.AddUserInfo(new SUserEntity { UserCode = "u2", UserName = "Clerk", Password = "pw" });
             DataTable functions = service.GetFunctionRight().Tables[0];
-            Assert.Contains(functions.Rows.Cast<DataRow>(), row => row["FunctionCode"].Equals("SYS0101") && row["RightType"].Equals("1"));
+            Assert.Contains(functions.Rows.Cast<DataRow>(), row => row["FunctionCode"].Equals("MST0412") && row["RightType"].Equals("1"));
             Assert.Contains(functions.Rows.Cast<DataRow>(), row => row["RightType"].Equals("2"));
 
-            Assert.Equal(3, service.SaveUserFunctionTwoRightData(user, 2, Set("FunctionCode", "SYS0101", "SYS0102"), Set("FunctionCode", "PDA01")).Result);
+            Assert.Equal(3, service.SaveUserFunctionTwoRightData(user, 2, Set("FunctionCode", "MST0412", "MST0413"), Set("FunctionCode", "PC_Mould")).Result);
             Assert.Equal(new object[] { 2, 2 }, Column(service.GetUserFunctionRightInfo(user), "LicenseType"));
-            Assert.Equal(new object[] { "PDA01" }, Column(service.GetUserFunctionRightTwoInfo(user), "FunctionCode"));
-            Assert.Equal("10", string.Concat(Column(service.GetFunctionUsers("PDA01"), "Granted")));
+            Assert.Equal(new object[] { "PC_Mould" }, Column(service.GetUserFunctionRightTwoInfo(user), "FunctionCode"));
+            Assert.Equal("10", string.Concat(Column(service.GetFunctionUsers("PC_Mould"), "Granted")));
 
             Assert.Equal(2, service.SaveUserRight(Set("PurviewType,PurviewID", 1, 10, 2, 20), user));
             Assert.Equal(2, service.GetUserRightData(user).Tables[0].Rows.Count);
@@ -150,7 +150,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
             SystemModuleService service = Service(account);
             int a = service.AddUserInfo(new SUserEntity { UserCode = "a", UserName = "A", Password = "pw" });
             int b = service.AddUserInfo(new SUserEntity { UserCode = "b", UserName = "B", Password = "pw" });
-            service.SaveUserFunctionTwoRightData(a, 1, Set("FunctionCode", "SYS0101"), Set("FunctionCode", "PDA01"));
+            service.SaveUserFunctionTwoRightData(a, 1, Set("FunctionCode", "MST0412"), Set("FunctionCode", "PC_Mould"));
             service.SaveUserRight(Set("PurviewType,PurviewID", 1, 10), a);
 
             DataTable list = service.GetFunctionUsersList().Tables[0];
@@ -159,7 +159,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
             list.Rows[1]["LicenseType"] = 5;
             Assert.Equal(1, service.SaveUserFunctionRightList(list).Result);
             Assert.Empty(Column(service.GetUserFunctionRightInfo(a), "FunctionCode"));
-            Assert.Equal(new object[] { "PDA01" }, Column(service.GetUserFunctionRightTwoInfo(a), "FunctionCode"));
+            Assert.Equal(new object[] { "PC_Mould" }, Column(service.GetUserFunctionRightTwoInfo(a), "FunctionCode"));
             Assert.Equal(new object[] { 5 }, Column(service.GetUserFunctionRightInfo(b), "LicenseType"));
 
             DataTable purviews = service.GetFunctionUserPurviewList().Tables[0];
@@ -178,7 +178,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
             SystemModuleService stranger = Service(NewAccount());
             Assert.Equal(0, stranger.EditUserInfo(new SUserEntity { UserID = user, UserCode = "x", UserName = "x" }));
             Assert.Equal(0, stranger.UnlockUserStatus(user));
-            Assert.Equal(0, stranger.SaveUserFunctionRightData(user, 1, Set("FunctionCode", "SYS0101")).Result);
+            Assert.Equal(0, stranger.SaveUserFunctionRightData(user, 1, Set("FunctionCode", "MST0412")).Result);
             Assert.Equal(0, stranger.SaveUserRight(Set("PurviewType,PurviewID", 1, 10), user));
             Assert.Equal("Clerk", stranger.GetUserRowData(user).Tables[0].Rows[0]["UserName"]);
             Assert.Empty(Column(Service(NewAccount()).GetUserFunctionRightInfo(user), "FunctionCode"));
