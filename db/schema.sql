@@ -209,7 +209,9 @@ CREATE TABLE IF NOT EXISTS TP_HR_Staff (
   PostID INT NULL,
   StaffStatus TINYINT NOT NULL DEFAULT 1,
   ValueFlag TINYINT NOT NULL DEFAULT 1,
-  Remarks VARCHAR(200) NULL
+  Remarks VARCHAR(200) NULL,
+  SuperiorID INT NULL,
+  BasicSalary DECIMAL(12,2) NOT NULL DEFAULT 0
 );
 
 CREATE TABLE IF NOT EXISTS TP_MST_UserStaff (
@@ -251,6 +253,96 @@ CREATE TABLE IF NOT EXISTS TP_MST_RptSourceProcedure (
 -- ===== Common module =====
 
 -- ===== HR =====
+-- TP_HR_Staff: StaffStatus 1 试用, 2 正式, 3 离职; ValueFlag 账号状态; SuperiorID 上级员工
+CREATE TABLE IF NOT EXISTS TP_HR_StaffPhoto (
+  PhotoID INT AUTO_INCREMENT PRIMARY KEY,
+  StaffID INT NOT NULL,
+  Photo LONGBLOB NOT NULL
+);
+
+-- 异动: RecordType 0 一般, 1 工种, 2 岗位, 3 部门, 4 离职, 5 转正; OldID 原工种/岗位/部门（离职、转正为原状态）
+-- ApprovalState 0 待审, 1 通过, 2 驳回; ValueFlag 1 审核完成
+CREATE TABLE IF NOT EXISTS TP_HR_StaffRecord (
+  StaffRecordID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  StaffID INT NOT NULL,
+  RecordType TINYINT NOT NULL,
+  OldID INT NULL,
+  TargetID INT NULL,
+  RecordDate DATE NULL,
+  Remarks VARCHAR(200) NULL,
+  ApprovalState TINYINT NOT NULL DEFAULT 0,
+  ApprovalUserID INT NULL,
+  ApprovalMemo VARCHAR(200) NULL,
+  ApprovalTime DATETIME NULL,
+  ValueFlag TINYINT NOT NULL DEFAULT 0,
+  CreateUserID INT NOT NULL,
+  OPTimeStamp DATETIME(6) NOT NULL DEFAULT CURRENT_TIMESTAMP(6)
+);
+
+CREATE TABLE IF NOT EXISTS TP_HR_StaffAttendance (
+  AttendanceID INT AUTO_INCREMENT PRIMARY KEY,
+  StaffID INT NOT NULL,
+  AttendanceDate DATE NOT NULL,
+  WorkHours DECIMAL(6,2) NOT NULL DEFAULT 0,
+  OvertimeHours DECIMAL(6,2) NOT NULL DEFAULT 0,
+  Remarks VARCHAR(200) NULL,
+  UNIQUE KEY (StaffID, AttendanceDate)
+);
+
+-- 行政记录（奖惩）: Amount 奖为正、罚为负; ApprovalState、ValueFlag 同异动
+CREATE TABLE IF NOT EXISTS TP_HR_StaffAdminRAP (
+  RAPID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  StaffID INT NOT NULL,
+  RAPDate DATE NOT NULL,
+  RAPContent VARCHAR(200) NULL,
+  Amount DECIMAL(12,2) NOT NULL DEFAULT 0,
+  ApprovalState TINYINT NOT NULL DEFAULT 0,
+  ApprovalUserID INT NULL,
+  ValueFlag TINYINT NOT NULL DEFAULT 0,
+  CreateUserID INT NOT NULL,
+  OPTimeStamp DATETIME(6) NOT NULL DEFAULT CURRENT_TIMESTAMP(6)
+);
+
+CREATE TABLE IF NOT EXISTS TP_HR_StaffDailyMeal (
+  MealID INT AUTO_INCREMENT PRIMARY KEY,
+  StaffID INT NOT NULL,
+  MealDate DATE NOT NULL,
+  MealCount INT NOT NULL DEFAULT 0,
+  MealAmount DECIMAL(12,2) NOT NULL DEFAULT 0,
+  UNIQUE KEY (StaffID, MealDate)
+);
+
+CREATE TABLE IF NOT EXISTS TP_HR_SalaryMain (
+  MainId INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  BeginDate DATE NOT NULL,
+  EndDate DATE NOT NULL,
+  Remarks VARCHAR(200) NULL,
+  CreateUserID INT NOT NULL,
+  CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+);
+
+CREATE TABLE IF NOT EXISTS TP_HR_StaffSalary (
+  StaffSalaryID INT AUTO_INCREMENT PRIMARY KEY,
+  MainId INT NOT NULL,
+  StaffID INT NOT NULL,
+  BasicSalary DECIMAL(12,2) NOT NULL DEFAULT 0,
+  WorkDays INT NOT NULL DEFAULT 0,
+  MealAmount DECIMAL(12,2) NOT NULL DEFAULT 0,
+  RAPAmount DECIMAL(12,2) NOT NULL DEFAULT 0,
+  Salary DECIMAL(12,2) AS (BasicSalary + RAPAmount - MealAmount) PERSISTENT,
+  AuditFlag TINYINT NOT NULL DEFAULT 0,
+  AuditUserID INT NULL
+);
+
+-- 工资明细（结算时的基础数据: 奖惩等）
+CREATE TABLE IF NOT EXISTS TP_HR_StaffSalaryItem (
+  StaffSalaryID INT NOT NULL,
+  ItemName VARCHAR(200) NULL,
+  Amount DECIMAL(12,2) NOT NULL DEFAULT 0
+);
 
 -- ===== Piecework and payroll (PAM) =====
 

@@ -6,7 +6,7 @@ using System.ServiceModel.Activation;
 
 using Brisalin.IBOSS.PRD.WCF.DataModels.HRModule;
 using Brisalin.IBOSS.PRD.WCF.DataModels;
-using Brisalin.IBOSS.PRD.WCF.DataModels.WCFConstant;
+using static Brisalin.IBOSS.PRD.WCF.DataModels.WCFConstant;
 using Brisalin.IBOSS.PRD.WCF.Contracts;
 using Brisalin.IBOSS.PRD.Service.HRModuleLogic;
 
