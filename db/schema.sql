@@ -521,6 +521,227 @@ CREATE TABLE IF NOT EXISTS TP_MST_MouldMaterialSupplier (
 -- ===== Piecework and payroll (PAM) =====
 
 -- ===== Payroll documents (TAT) =====
+-- Document headers: the same columns in each, only the key differs. DocumentStatus: 0 new (may be edited, audited), 1 audited, 2 stopped (终止).
+-- Detail rows are replaced as a whole while the document is new.
+CREATE TABLE IF NOT EXISTS TP_TAT_DefectFine (
+  DefectFineID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  DocumentCode VARCHAR(50) NULL,
+  DocumentDate DATE NOT NULL,
+  DocumentStatus TINYINT NOT NULL DEFAULT 0,
+  Remarks VARCHAR(200) NULL,
+  CreateUserID INT NOT NULL,
+  CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  UpdateUserID INT NOT NULL,
+  UpdateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+);
+
+CREATE TABLE IF NOT EXISTS TP_TAT_BasicSalary (
+  BasicSalaryID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  DocumentCode VARCHAR(50) NULL,
+  DocumentDate DATE NOT NULL,
+  DocumentStatus TINYINT NOT NULL DEFAULT 0,
+  Remarks VARCHAR(200) NULL,
+  CreateUserID INT NOT NULL,
+  CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  UpdateUserID INT NOT NULL,
+  UpdateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+);
+
+CREATE TABLE IF NOT EXISTS TP_TAT_Attendance (
+  AttendanceID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  DocumentCode VARCHAR(50) NULL,
+  DocumentDate DATE NOT NULL,
+  DocumentStatus TINYINT NOT NULL DEFAULT 0,
+  Remarks VARCHAR(200) NULL,
+  CreateUserID INT NOT NULL,
+  CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  UpdateUserID INT NOT NULL,
+  UpdateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+);
+
+CREATE TABLE IF NOT EXISTS TP_TAT_Wages (
+  WagesID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  DocumentCode VARCHAR(50) NULL,
+  DocumentDate DATE NOT NULL,
+  DocumentStatus TINYINT NOT NULL DEFAULT 0,
+  Remarks VARCHAR(200) NULL,
+  CreateUserID INT NOT NULL,
+  CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  UpdateUserID INT NOT NULL,
+  UpdateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+);
+
+CREATE TABLE IF NOT EXISTS TP_TAT_Quality (
+  QualityID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  DocumentCode VARCHAR(50) NULL,
+  DocumentDate DATE NOT NULL,
+  DocumentStatus TINYINT NOT NULL DEFAULT 0,
+  Remarks VARCHAR(200) NULL,
+  CreateUserID INT NOT NULL,
+  CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  UpdateUserID INT NOT NULL,
+  UpdateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+);
+
+CREATE TABLE IF NOT EXISTS TP_TAT_Progress (
+  ProgressID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  DocumentCode VARCHAR(50) NULL,
+  DocumentDate DATE NOT NULL,
+  DocumentStatus TINYINT NOT NULL DEFAULT 0,
+  Remarks VARCHAR(200) NULL,
+  CreateUserID INT NOT NULL,
+  CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  UpdateUserID INT NOT NULL,
+  UpdateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+);
+
+CREATE TABLE IF NOT EXISTS TP_TAT_Administration (
+  AdministrationID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  DocumentCode VARCHAR(50) NULL,
+  DocumentDate DATE NOT NULL,
+  DocumentStatus TINYINT NOT NULL DEFAULT 0,
+  Remarks VARCHAR(200) NULL,
+  CreateUserID INT NOT NULL,
+  CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  UpdateUserID INT NOT NULL,
+  UpdateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+);
+
+CREATE TABLE IF NOT EXISTS TP_TAT_ManagerSalary (
+  ManagerSalaryID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  DocumentCode VARCHAR(50) NULL,
+  DocumentDate DATE NOT NULL,
+  DocumentStatus TINYINT NOT NULL DEFAULT 0,
+  Remarks VARCHAR(200) NULL,
+  CreateUserID INT NOT NULL,
+  CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  UpdateUserID INT NOT NULL,
+  UpdateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+);
+
+CREATE TABLE IF NOT EXISTS TP_TAT_DefectFineDetail (
+  DefectFineDetailID INT AUTO_INCREMENT PRIMARY KEY,
+  DefectFineID INT NOT NULL,
+  StaffID INT NOT NULL,
+  DefectID INT NULL,
+  Amount DECIMAL(12,2) NOT NULL DEFAULT 0,
+  Remarks VARCHAR(200) NULL
+);
+
+CREATE TABLE IF NOT EXISTS TP_TAT_BasicSalaryDetail (
+  BasicSalaryDetailID INT AUTO_INCREMENT PRIMARY KEY,
+  BasicSalaryID INT NOT NULL,
+  StaffID INT NOT NULL,
+  JobsID INT NULL,
+  Amount DECIMAL(12,2) NOT NULL DEFAULT 0,
+  Remarks VARCHAR(200) NULL
+);
+
+-- Amount: reward > 0, penalty < 0 (also for Progress and Administration)
+CREATE TABLE IF NOT EXISTS TP_TAT_QualityDetail (
+  QualityDetailID INT AUTO_INCREMENT PRIMARY KEY,
+  QualityID INT NOT NULL,
+  StaffID INT NOT NULL,
+  GoodsID INT NULL,
+  DefectID INT NULL,
+  Amount DECIMAL(12,2) NOT NULL DEFAULT 0,
+  Remarks VARCHAR(200) NULL
+);
+
+CREATE TABLE IF NOT EXISTS TP_TAT_ProgressDetail (
+  ProgressDetailID INT AUTO_INCREMENT PRIMARY KEY,
+  ProgressID INT NOT NULL,
+  StaffID INT NOT NULL,
+  ProcedureID INT NULL,
+  Amount DECIMAL(12,2) NOT NULL DEFAULT 0,
+  Remarks VARCHAR(200) NULL
+);
+
+CREATE TABLE IF NOT EXISTS TP_TAT_AdministrationDetail (
+  AdministrationDetailID INT AUTO_INCREMENT PRIMARY KEY,
+  AdministrationID INT NOT NULL,
+  StaffID INT NOT NULL,
+  Amount DECIMAL(12,2) NOT NULL DEFAULT 0,
+  Remarks VARCHAR(200) NULL
+);
+
+-- Attendance fine rules per job (工种): fine per absent day and per late arrival
+CREATE TABLE IF NOT EXISTS TP_TAT_AttFinesRules (
+  AttFinesRulesID INT AUTO_INCREMENT PRIMARY KEY,
+  AttendanceID INT NOT NULL,
+  JobsID INT NOT NULL,
+  AbsentFine DECIMAL(12,2) NOT NULL DEFAULT 0,
+  LateFine DECIMAL(12,2) NOT NULL DEFAULT 0,
+  Remarks VARCHAR(200) NULL,
+  UNIQUE KEY (AttendanceID, JobsID)
+);
+
+CREATE TABLE IF NOT EXISTS TP_TAT_AttendanceDetail (
+  AttendanceDetailID INT AUTO_INCREMENT PRIMARY KEY,
+  AttendanceID INT NOT NULL,
+  JobsID INT NOT NULL,
+  StaffID INT NOT NULL,
+  WorkDays DECIMAL(5,1) NOT NULL DEFAULT 0,
+  AbsentDays DECIMAL(5,1) NOT NULL DEFAULT 0,
+  LateTimes INT NOT NULL DEFAULT 0,
+  Remarks VARCHAR(200) NULL
+);
+
+-- Piece-rate categories (工序类别) of a wages document: the procedure whose production rows they are paid for
+CREATE TABLE IF NOT EXISTS TP_TAT_WagesDetail (
+  WagesDetailID INT AUTO_INCREMENT PRIMARY KEY,
+  WagesID INT NOT NULL,
+  JobsID INT NOT NULL,
+  ProcedureID INT NOT NULL,
+  Remarks VARCHAR(200) NULL,
+  UNIQUE KEY (WagesID, JobsID)
+);
+
+CREATE TABLE IF NOT EXISTS TP_TAT_WagesGoodsDetail (
+  WagesGoodsDetailID INT AUTO_INCREMENT PRIMARY KEY,
+  WagesID INT NOT NULL,
+  JobsID INT NOT NULL,
+  GoodsID INT NOT NULL,
+  UnitPrice DECIMAL(12,4) NOT NULL DEFAULT 0,
+  Remarks VARCHAR(200) NULL
+);
+
+-- Managers (管理人) of a manager bonus and their group members
+CREATE TABLE IF NOT EXISTS TP_TAT_Managers (
+  ManagersID INT AUTO_INCREMENT PRIMARY KEY,
+  ManagerSalaryID INT NOT NULL,
+  StaffID INT NOT NULL,
+  BonusAmount DECIMAL(12,2) NOT NULL DEFAULT 0,
+  Remarks VARCHAR(200) NULL
+);
+
+CREATE TABLE IF NOT EXISTS TP_TAT_Members (
+  MembersID INT AUTO_INCREMENT PRIMARY KEY,
+  ManagerSalaryID INT NOT NULL,
+  ManagersID INT NOT NULL,
+  StaffID INT NOT NULL,
+  Remarks VARCHAR(200) NULL
+);
+
+-- Salary strategies (工资策略), valid from BeginDate to EndDate (open when null)
+CREATE TABLE IF NOT EXISTS TP_TAT_SalaryStrategy (
+  SalaryStrategyID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  StrategyCode VARCHAR(20) NOT NULL,
+  StrategyName VARCHAR(50) NOT NULL,
+  BeginDate DATE NOT NULL,
+  EndDate DATE NULL,
+  ValueFlag TINYINT NOT NULL DEFAULT 1,
+  Remarks VARCHAR(200) NULL
+);
 
 -- ===== Production planning (PP) =====
 -- Named sequences (Seq): the last number handed out
