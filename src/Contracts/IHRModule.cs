@@ -42,21 +42,18 @@ namespace Brisalin.IBOSS.PRD.WCF.Contracts
         /// <summary>
         /// 根据条件查找HR员工资料
         /// </summary>
-        /// <param name="staffEntity">搜索对象</param>
         [OperationContract]
         DataSet SearchHrStaffAndRecord(SearchStaffEntity staffEntity);
 
         /// <summary>
         /// 根据条件查找HR转正离职审批资料
         /// </summary>
-        /// <param name="staffEntity">搜索对象</param>
         [OperationContract]
         DataSet SearchHrStaffApprove(SearchStaffEntity staffEntity);
 
         /// <summary>
         /// 根据员工获取照片
         /// </summary>
-        /// <param name="staffid">员工ID</param>
         [OperationContract]
         DataSet GetImageByStaffId(int staffid);
 

@@ -15,8 +15,6 @@ namespace Brisalin.IBOSS.PRD.WCF.Contracts
         /// <summary>
         /// 登录
         /// </summary>
-        /// <param name="requestEntity">requestEntity</param>
-        /// <returns>返回DATASET</returns>
         [OperationContract]
         DataSet DoLoginRefresh(LoginRequestEntity requestEntity);
 
@@ -44,24 +42,18 @@ namespace Brisalin.IBOSS.PRD.WCF.Contracts
         /// <summary>
         /// 取得符合条件的用户
         /// </summary>
-        /// <param name="user"></param>
-        /// <returns></returns>
         [OperationContract]
         DataTable SelectUserData(SUserEntity user);
 
         /// <summary>
         /// 根据条件获取组织树
         /// </summary>
-        /// <param name="valueFlag">有效性</param>
-        /// <param name="leafFlag">叶子标记</param>
-        /// <returns></returns>
         [OperationContract]
         DataTable GetOrganization(int valueFlag, int leafFlag);
 
         /// <summary>
         /// 获取流程模式类型
         /// </summary>
-        /// <returns></returns>
         [OperationContract]
         DataTable GetSYSProcessModelType();
 
@@ -80,16 +72,12 @@ namespace Brisalin.IBOSS.PRD.WCF.Contracts
         /// <summary>
         /// 获取产线
         /// </summary>
-        /// <param name="productionLineEntity"></param>
-        /// <returns></returns>
         [OperationContract]
         DataSet GetProductionLine(SearchProductionLineEntity productionLineEntity);
 
         /// <summary>
         /// 获取工序
         /// </summary>
-        /// <param name="productionLineEntity"></param>
-        /// <returns></returns>
         [OperationContract]
         DataSet GetProdureList(SearchProductionLineEntity productionLineEntity);
 
@@ -99,9 +87,6 @@ namespace Brisalin.IBOSS.PRD.WCF.Contracts
         /// <summary>
         /// 通过数据字典类型获取数据字典数据
         /// </summary>
-        /// <param name="dicType"></param>
-        /// <param name="valueFlag"></param>
-        /// <returns></returns>
         [OperationContract]
         DataTable GetDataDictionaryByType(string dicType, int valueFlag);
 
@@ -159,8 +144,6 @@ namespace Brisalin.IBOSS.PRD.WCF.Contracts
         /// <summary>
         /// 编辑职位信息
         /// </summary>
-        /// <param name="datatJobsData"></param>
-        /// <returns></returns>
         [OperationContract]
         int SavetJobsData(DataTable datatJobsData);
 
@@ -179,56 +162,42 @@ namespace Brisalin.IBOSS.PRD.WCF.Contracts
         /// <summary>
         /// 查询用户
         /// </summary>
-        /// <param name="requestEntity"></param>
-        /// <returns></returns>
         [OperationContract]
         DataSet SearchUserData(SUserEntity requestEntity);
 
         /// <summary>
         ///获取是人员的用户
         /// </summary>
-        /// <param name="requestEntity"></param>
-        /// <returns></returns>
         [OperationContract]
         DataSet GetUserIsWorker(SUserEntity requestEntity);
 
         /// <summary>
         /// 判断用户是否已存在
         /// </summary>
-        /// <param name="usercode"></param>
-        /// <returns></returns>
         [OperationContract]
         DataSet IsExistsUserCode(string usercode);
 
         /// <summary>
         /// 判断工号是否重复
         /// </summary>
-        /// <param name="workcode"></param>
-        /// <returns></returns>
         [OperationContract]
         DataSet IsExistWorkCode(string workcode);
 
         /// <summary>
         /// 修改用户信息
         /// </summary>
-        /// <param name="requestEntity"></param>
-        /// <returns></returns>
         [OperationContract]
         int EditUserInfo(SUserEntity requestEntity);
 
         /// <summary>
         /// 新增用户信息
         /// </summary>
-        /// <param name="requestEntity"></param>
-        /// <returns></returns>
         [OperationContract]
         int AddUserInfo(SUserEntity requestEntity);
 
         /// <summary>
         /// 根据用户ID获取对应的数据
         /// </summary>
-        /// <param name="UserID"></param>
-        /// <returns></returns>
         [OperationContract]
         DataSet GetUserRowData(int UserID);
 
@@ -244,8 +213,6 @@ namespace Brisalin.IBOSS.PRD.WCF.Contracts
         /// <summary>
         /// 编辑岗位信息
         /// </summary>
-        /// <param name="datatPostData"></param>
-        /// <returns></returns>
         [OperationContract]
         int SavePostData(DataTable datatPostData);
 
@@ -267,8 +234,6 @@ namespace Brisalin.IBOSS.PRD.WCF.Contracts
         /// <summary>
         /// 编辑模具类型维护信息
         /// </summary>
-        /// <param name="datatGMouldTypeData"></param>
-        /// <returns></returns>
         [OperationContract]
         int SavetGMouldTypeData(DataTable datatGMouldTypeData);
 
@@ -293,8 +258,6 @@ namespace Brisalin.IBOSS.PRD.WCF.Contracts
         /// <summary>
         /// 编辑温度计维护信息
         /// </summary>
-        /// <param name="thermometerEntity"></param>
-        /// <returns></returns>
         [OperationContract]
         int UpdateThermometerEntity(ThermometerEntity thermometerEntity);
 
@@ -313,33 +276,24 @@ namespace Brisalin.IBOSS.PRD.WCF.Contracts
         /// <summary>
         /// 根据货物类型维护获取相关信息
         /// </summary>
-        /// <param name="GoodsTypeID"></param>
-        /// <returns></returns>
         [OperationContract]
         DataSet GetGoodsTypeIDData(int GoodsTypeID);
 
         /// <summary>
         /// 根据userID获取用户权限
         /// </summary>
-        /// <param name="userID"></param>
-        /// <returns></returns>
         [OperationContract]
         DataSet GetUserRightData(int userID);
 
         /// <summary>
         /// 保存用户权限
         /// </summary>
-        /// <param name="userRightData"></param>
-        /// <param name="userID"></param>
-        /// <returns></returns>
         [OperationContract]
         int SaveUserRight(DataSet userRightData, int userID);
 
         /// <summary>
         /// 根据用戶id获取功能权限信息
         /// </summary>
-        /// <param name="userID">用户id</param>
-        /// <returns>功能权限列表</returns>
         [OperationContract]
         DataSet GetUserFunctionRightInfo(int userID);
 
@@ -349,18 +303,12 @@ namespace Brisalin.IBOSS.PRD.WCF.Contracts
         /// <summary>
         /// 根据功能编号获取可已授权的用户列表
         /// </summary>
-        /// <param name="functionCode">功能编号</param>
-        /// <returns>用户列表</returns>
         [OperationContract]
         DataSet GetFunctionUsers(string functionCode);
 
         /// <summary>
         /// 保存用户功能权限
         /// </summary>
-        /// <param name="userID"></param>
-        /// <param name="licenseType"></param>
-        /// <param name="userRightData"></param>
-        /// <returns></returns>
         [OperationContract]
         FunRightResultEntity SaveUserFunctionRightData(int userID, int licenseType, DataSet userRightData);
 
@@ -370,44 +318,30 @@ namespace Brisalin.IBOSS.PRD.WCF.Contracts
         /// <summary>
         /// 获取用户的权限信息
         /// </summary>
-        /// <param name="PurviewType"></param>
-        /// <param name="UserID"></param>
-        /// <returns></returns>
         [OperationContract]
         DataSet GetUserPurview(int PurviewType, int UserID);
 
         /// <summary>
         /// 修改用户状态为可用
         /// </summary>
-        /// <param name="UserID"></param>
-        /// <returns></returns>
         [OperationContract]
         int UnlockUserStatus(int UserID);
 
         /// <summary>
         /// 保存用户密码
         /// </summary>
-        /// <param name="userPassWord"></param>
-        /// <param name="userCode"></param>
-        /// <param name="userName"></param>
-        /// <returns></returns>
         [OperationContract]
         string SaveUserPassWord(string userPassWord, string userCode, string userName);
 
         /// <summary>
         /// 获取账号类型信息
         /// </summary>
-        /// <param name="pValue"></param>
-        /// <returns></returns>
         [OperationContract]
         DataSet GetAccountInfo(bool pValue);
 
         /// <summary>
         /// 保存账号类型信息
         /// </summary>
-        /// <param name="accountData"></param>
-        /// <param name="defaultPassword"></param>
-        /// <returns></returns>
         [OperationContract]
         int SaveAccountData(DataTable accountData, string defaultPassword);
 
@@ -459,42 +393,30 @@ namespace Brisalin.IBOSS.PRD.WCF.Contracts
         /// <summary>
         /// 新增报表
         /// </summary>
-        /// <param name="rptProcedureEntity"></param>
-        /// <param name="dsSourse"></param>
-        /// <returns></returns>
         [OperationContract]
         int AddRptProcedure(RptProcedureEntity rptProcedureEntity, DataSet dsSourse);
 
         /// <summary>
         /// 修改报表
         /// </summary>
-        /// <param name="rptProcedureEntity"></param>
-        /// <param name="dsSourse"></param>
-        /// <returns></returns>
         [OperationContract]
         int UpdateRptProcedure(RptProcedureEntity rptProcedureEntity, DataSet dsSourse);
 
         /// <summary>
         /// 停用报表
         /// </summary>
-        /// <param name="rptProcedureEntity"></param>
-        /// <returns></returns>
         [OperationContract]
         int StopRptProcedure(RptProcedureEntity rptProcedureEntity);
 
         /// <summary>
         /// 获取查询报表模块列表
         /// </summary>
-        /// <param name="rptProcedureEntity"></param>
-        /// <returns></returns>
         [OperationContract]
         DataSet GetRptProcedureModule(RptProcedureEntity rptProcedureEntity);
 
         /// <summary>
         /// 通过报表ID获取报表信息
         /// </summary>
-        /// <param name="rptProcedureId"></param>
-        /// <returns></returns>
         [OperationContract]
         DataSet GetRptProcedureIdByProcedureInfo(int rptProcedureId);
 
@@ -504,36 +426,30 @@ namespace Brisalin.IBOSS.PRD.WCF.Contracts
         /// <summary>
         /// 查詢缺陷类型
         /// </summary>
-        /// <returns></returns>
         [OperationContract]
         DataSet GetAllDefectTypeInfo();
 
         /// <summary>
         /// 保存缺陷类型
         /// </summary>
-        /// <param name="dataDefectData"></param>
-        /// <returns></returns>
         [OperationContract]
         int SaveDefectTypeData(DataTable dataDefectData);
 
         /// <summary>
         /// 查询结算周期
         /// </summary>
-        /// <returns></returns>
         [OperationContract]
         DataSet GetSettlementTime();
 
         /// <summary>
         /// 从文本读取功能权限
         /// </summary>
-        /// <returns>功能权限列表</returns>
         [OperationContract]
         DataSet GetFunctionRight();
 
         /// <summary>
         /// 获取所有可已授权的用户列表
         /// </summary>
-        /// <returns>用户列表</returns>
         [OperationContract]
         DataSet GetFunctionUsersList();
 
@@ -543,141 +459,114 @@ namespace Brisalin.IBOSS.PRD.WCF.Contracts
         /// <summary>
         /// 保存用户功能权限
         /// </summary>
-        /// <param name="userRightData">用户功能权限数据集</param>
-        /// <returns>FunRightResultEntity</returns>
         [OperationContract]
         FunRightResultEntity SaveUserFunctionRightList(DataTable userRightData);
 
         /// <summary>
         /// 获取用户信息及其权限
         /// </summary>
-        /// <returns>用户信息及其权限</returns>
         [OperationContract]
         DataSet GetFunctionUserPurviewList();
 
         /// <summary>
         /// 保存用户权限
         /// </summary>
-        /// <returns>result</returns>
         [OperationContract]
         int SaveUserRightList(DataTable userRightData);
 
         /// <summary>
         /// 公司标识
         /// </summary>
-        /// <returns>公司标识</returns>
         [OperationContract]
         DataSet GetAllLogoInfo();
 
         /// <summary>
         ///查询公司标识
         /// </summary>
-        /// <returns>公司标识</returns>
         [OperationContract]
         DataSet GetLogoInfo();
 
         /// <summary>
         /// 保存公司标识信息
         /// </summary>
-        /// <param name="datatLogoData"></param>
-        /// <returns></returns>
         [OperationContract]
         int SaveLogoData(DataTable datatLogoData);
 
         /// <summary>
         /// 查询缺陷罚分
         /// </summary>
-        /// <returns></returns>
         [OperationContract]
         DataSet GetAllDefectFine();
 
         /// <summary>
         /// 编辑缺陷罚分信息
         /// </summary>
-        /// <param name="dataDefectFineData"></param>
-        /// <returns></returns>
         [OperationContract]
         int SaveDefectFineData(DataTable dataDefectFineData);
 
         /// <summary>
         /// 获取缺陷扣分
         /// </summary>
-        /// <returns></returns>
         [OperationContract]
         DataSet GetAllDefectDeduction();
 
         /// <summary>
         /// 保存缺陷扣分
         /// </summary>
-        /// <param name="dataDefectDeduction"></param>
-        /// <returns></returns>
         [OperationContract]
         int SaveDefectDeduction(DataTable dataDefectDeduction);
 
         /// <summary>
         /// 查询关联组信息
         /// </summary>
-        /// <returns></returns>
         [OperationContract]
         DataSet GetAllDefectFineRelation();
 
         /// <summary>
         /// 查询关联组信息（扣分)
         /// </summary>
-        /// <returns></returns>
         [OperationContract]
         DataSet GetAllDefectDeductionRelation();
 
         /// <summary>
         /// 编辑缺陷
         /// </summary>
-        /// <param name="dataDefectFineRelation"></param>
-        /// <param name="dataDefectDeductionRelation"></param>
-        /// <returns></returns>
         [OperationContract]
         int SaveDefectRelation(DataTable dataDefectFineRelation,DataTable dataDefectDeductionRelation);
 
         /// <summary>
         /// 查询半成品缺陷
         /// </summary>
-        /// <returns></returns>
         [OperationContract]
         DataSet GetAllSemicheckDefect();
 
         /// <summary>
         /// 查询半成品缺陷位
         /// </summary>
-        /// <returns></returns>
         [OperationContract]
         DataSet GetAllScdefectPosition();
 
         /// <summary>
         /// 编辑半成品缺陷信息
         /// </summary>
-        /// <param name="dataDefectData"></param>
-        /// <returns></returns>
         [OperationContract]
         int SaveSemicheckDefect(DataTable dataDefectData);
 
         /// <summary>
         /// 编辑半成品缺陷位置
         /// </summary>
-        /// <param name="dataDefectPositionData"></param>
-        /// <returns></returns>
         [OperationContract]
         int SaveScdefectPosition(DataTable dataDefectPositionData);
 
         /// <summary>
         /// 半成品类型
         /// </summary>
-        /// <returns></returns>
         [OperationContract]
         DataSet GetSemiCheckType();
 
         /// <summary>
         /// 查询内部组织信息
         /// </summary>
-        /// <returns></returns>
         [OperationContract]
         DataSet GetAllTecDepInfo();
 
@@ -690,7 +579,6 @@ namespace Brisalin.IBOSS.PRD.WCF.Contracts
         /// <summary>
         /// 查询内部组织调动
         /// </summary>
-        /// <returns></returns>
         [OperationContract]
         DataSet GetTransfer(TecDepEntity tecDepEntity);
 
@@ -700,24 +588,18 @@ namespace Brisalin.IBOSS.PRD.WCF.Contracts
         /// <summary>
         /// 获取内部转移信息
         /// </summary>
-        /// <param name="PTID"></param>
-        /// <returns></returns>
         [OperationContract]
         DataSet GetTransferEditInfo(int PTID);
 
         /// <summary>
         /// 条码打印单元请求
         /// </summary>
-        /// <param name="cre"></param>
-        /// <returns></returns>
         [OperationContract]
         ServiceResultEntity DoBarCodePrint(ClientRequestEntity cre);
 
         /// <summary>
         /// 获取SAP物料信息
         /// </summary>
-        /// <param name="cre"></param>
-        /// <returns></returns>
         [OperationContract]
         ServiceResultEntity DoRequest(ClientRequestEntity cre);
     }
