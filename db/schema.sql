@@ -519,6 +519,98 @@ CREATE TABLE IF NOT EXISTS TP_MST_MouldMaterialSupplier (
 -- ===== HR =====
 
 -- ===== Piecework and payroll (PAM) =====
+-- Pay plans (工资方案); a job type (TP_MST_Jobs) is paid by one plan, which pays its wage types
+CREATE TABLE IF NOT EXISTS TP_PAM_PayPlan (
+  PayPlanID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  PayPlanName VARCHAR(50) NOT NULL,
+  ValueFlag TINYINT NOT NULL DEFAULT 1,
+  Remarks VARCHAR(200) NULL
+);
+
+CREATE TABLE IF NOT EXISTS TP_PAM_JobsPayPlan (
+  JobsID INT PRIMARY KEY,
+  PayPlanID INT NOT NULL
+);
+
+CREATE TABLE IF NOT EXISTS TP_PAM_WagesType (
+  WagesTypeID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  WagesTypeName VARCHAR(50) NOT NULL,
+  ValueFlag TINYINT NOT NULL DEFAULT 1
+);
+
+CREATE TABLE IF NOT EXISTS TP_PAM_JobsWagesType (
+  PayPlanID INT NOT NULL,
+  WagesTypeID INT NOT NULL,
+  PRIMARY KEY (PayPlanID, WagesTypeID)
+);
+
+-- Piece price of a goods at a procedure under a wage type (工序工资类型)
+CREATE TABLE IF NOT EXISTS TP_PAM_GoodsWagesType (
+  GoodsWagesTypeID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  WagesTypeID INT NOT NULL,
+  GoodsID INT NOT NULL,
+  ProcedureID INT NOT NULL,
+  UnitPrice DECIMAL(12,4) NOT NULL DEFAULT 0
+);
+
+-- Piecework rules (计件制度): the procedures at which a plan counts pieces
+CREATE TABLE IF NOT EXISTS TP_PAM_PieceTactics (
+  PieceTacticsID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  PieceTacticsName VARCHAR(50) NOT NULL,
+  PayPlanID INT NOT NULL,
+  ProcedureID INT NOT NULL,
+  ValueFlag TINYINT NOT NULL DEFAULT 1,
+  Remarks VARCHAR(200) NULL
+);
+
+-- Quality audits (品质稽核): UnitAmount per counted piece whose barcode reached the base procedure
+CREATE TABLE IF NOT EXISTS TP_PAM_QualityASSTactics (
+  QualityASSTacticsID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  QualityTacticsName VARCHAR(50) NOT NULL,
+  PayPlanID INT NOT NULL,
+  QualityBaseProcedureID INT NOT NULL,
+  UnitAmount DECIMAL(12,4) NOT NULL DEFAULT 0,
+  ValueFlag TINYINT NOT NULL DEFAULT 1,
+  Remarks VARCHAR(200) NULL
+);
+
+-- Administrative audits (行政稽核): a staff member's reward (+) or fine (-); AuditStatus 0 open, 1 approved, 2 rejected
+CREATE TABLE IF NOT EXISTS TP_PAM_AdminEXA (
+  AdminEXAID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  StaffID INT NOT NULL,
+  EXADate DATE NOT NULL,
+  Amount DECIMAL(12,2) NOT NULL DEFAULT 0,
+  Remarks VARCHAR(200) NULL,
+  AuditStatus TINYINT NOT NULL DEFAULT 0,
+  AuditUserID INT NULL,
+  CreateUserID INT NOT NULL,
+  ValueFlag TINYINT NOT NULL DEFAULT 1,
+  OPTimeStamp DATETIME(6) NOT NULL DEFAULT CURRENT_TIMESTAMP(6)
+);
+
+-- Payroll (工资表) of a month (YYYYMM) for the period StartDate..EndDate
+CREATE TABLE IF NOT EXISTS TP_PAM_Payroll (
+  PayrollID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  YYYYMM CHAR(6) NOT NULL,
+  StaffID INT NOT NULL,
+  StartDate DATE NOT NULL,
+  EndDate DATE NOT NULL,
+  PieceWages DECIMAL(12,2) NOT NULL DEFAULT 0,
+  QualityWages DECIMAL(12,2) NOT NULL DEFAULT 0,
+  AdminAmount DECIMAL(12,2) NOT NULL DEFAULT 0,
+  ChangeAmount DECIMAL(12,2) NOT NULL DEFAULT 0,
+  TotalWages DECIMAL(12,2) AS (PieceWages + QualityWages + AdminAmount + ChangeAmount) VIRTUAL,
+  AuditStatus TINYINT NOT NULL DEFAULT 0,
+  Remarks VARCHAR(200) NULL,
+  UNIQUE KEY (AccountID, YYYYMM, StaffID)
+);
 
 -- ===== Payroll documents (TAT) =====
 

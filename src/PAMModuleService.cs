@@ -5,9 +5,8 @@ using System.ServiceModel.Activation;
 using Brisalin.IBOSS.PRD.Service.PAMModuleService;
 using Brisalin.IBOSS.PRD.WCF.Contracts;
 using Brisalin.IBOSS.PRD.WCF.DataModels;
-using Brisalin.IBOSS.PRD.Utilities;
 using Brisalin.IBOSS.PRD.WCF.DataModels.PAMModule;
-using Brisalin.IBOSS.PRD.Basics.BaseResources.Constant;
+using static Brisalin.IBOSS.PRD.Basics.BaseResources.Constant;
 
 namespace Brisalin.IBOSS.PRD.WCF.Services
 {

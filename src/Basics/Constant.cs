@@ -14,5 +14,14 @@ namespace Brisalin.IBOSS.PRD.Basics.BaseResources
             NoResult = 1,
             Unexist = 2,
         }
+
+        /// <summary>
+        /// 审核状态
+        /// </summary>
+        public enum AuditStatus
+        {
+            Approved = 1,
+            Rejected = 2,
+        }
     }
 }
