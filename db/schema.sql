@@ -217,7 +217,7 @@ CREATE TABLE IF NOT EXISTS TP_PC_GroutingLineDetail (
   Remarks VARCHAR(200) NULL
 );
 
--- Moulds (模具); MouldStatus: 1 in stock, 3 issued / in use, 4 scrapped
+-- Moulds (模具); MouldStatus: 1 in stock, 3 issued / in use, 4 scrapped; UserID: 制模工号
 CREATE TABLE IF NOT EXISTS TP_PC_Mould (
   MouldID INT AUTO_INCREMENT PRIMARY KEY,
   AccountID INT NOT NULL,
@@ -229,6 +229,7 @@ CREATE TABLE IF NOT EXISTS TP_PC_Mould (
   ProductionDate DATE NULL,
   MouldOutputNo INT NOT NULL DEFAULT 1,
   GroutingCount INT NOT NULL DEFAULT 0,
+  UserID INT NULL,
   ValueFlag TINYINT NOT NULL DEFAULT 1,
   Remarks VARCHAR(200) NULL
 );
@@ -598,6 +599,95 @@ CREATE TABLE IF NOT EXISTS TP_PP_PlanDayGoods (
 );
 
 -- ===== Production control (PC) =====
+-- PCModuleServiceNew
+-- 班组（FPC0402）及组员
+CREATE TABLE IF NOT EXISTS TP_PC_Team (
+  TeamID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  TeamCode VARCHAR(20) NOT NULL,
+  TeamName VARCHAR(50) NOT NULL,
+  ValueFlag TINYINT NOT NULL DEFAULT 1,
+  Remarks VARCHAR(200) NULL
+);
+
+CREATE TABLE IF NOT EXISTS TP_PC_TeamDetail (
+  TeamID INT NOT NULL,
+  StaffID INT NOT NULL,
+  JobsID INT NULL,
+  PRIMARY KEY (TeamID, StaffID)
+);
+
+-- 人员指定工段（FPC0602）：用户负责的成型线
+CREATE TABLE IF NOT EXISTS TP_PC_UserGroutingLine (
+  UserID INT NOT NULL,
+  GroutingLineID INT NOT NULL,
+  PRIMARY KEY (UserID, GroutingLineID)
+);
+
+-- 模具履历；MouldOperationType: 1 登记, 2 报损, 3 撤销报损, 4 领用, 5 回收, -1 变更型号, 6 成型线报损, 7 条码变更
+CREATE TABLE IF NOT EXISTS TP_PC_MouldRecord (
+  MouldRecordID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  MouldID INT NOT NULL,
+  MouldOperationType INT NOT NULL,
+  MouldBarcode VARCHAR(50) NULL,
+  NewMouldBarcode VARCHAR(50) NULL,
+  GoodsID INT NULL,
+  ScrapReason INT NULL,
+  ScrapResponsibility VARCHAR(50) NULL,
+  Remarks VARCHAR(200) NULL,
+  CreateUserID INT NOT NULL,
+  CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  KEY (MouldID)
+);
+
+-- 模具盘点（FPC1101）；明细在建单时取当时的模具，CheckedFlag 1 为已盘到
+CREATE TABLE IF NOT EXISTS TP_PC_MouldChecked (
+  CheckedID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  CheckedName VARCHAR(50) NOT NULL,
+  CheckedDate DATE NULL,
+  ValueFlag TINYINT NOT NULL DEFAULT 1,
+  Remarks VARCHAR(200) NULL,
+  CreateUserID INT NOT NULL,
+  CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+);
+
+CREATE TABLE IF NOT EXISTS TP_PC_MouldCheckedDetail (
+  CheckedID INT NOT NULL,
+  MouldID INT NOT NULL,
+  CheckedFlag TINYINT NOT NULL DEFAULT 0,
+  CheckedUserID INT NULL,
+  CheckedTime DATETIME NULL,
+  PRIMARY KEY (CheckedID, MouldID)
+);
+
+-- 插件（FPC1201-1204）；PluginStatus: 0 未入库, 1 在库, 2 出库
+CREATE TABLE IF NOT EXISTS TP_PC_Plugin (
+  PluginID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  PluginCode VARCHAR(50) NOT NULL,
+  PluginName VARCHAR(50) NOT NULL,
+  GoodsID INT NULL,
+  PluginStatus TINYINT NOT NULL DEFAULT 0,
+  ValueFlag TINYINT NOT NULL DEFAULT 1,
+  Remarks VARCHAR(200) NULL
+);
+
+-- 插件履历；RecordType: 1 入库, 2 出库, 3 维护
+CREATE TABLE IF NOT EXISTS TP_PC_PluginRecord (
+  PluginRecordID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  PluginID INT NOT NULL,
+  RecordType TINYINT NOT NULL,
+  Remarks VARCHAR(200) NULL,
+  CreateUserID INT NOT NULL,
+  CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  KEY (PluginID)
+);
+
+INSERT IGNORE INTO TP_SYS_ListItem (ListType, ItemValue, ItemName) VALUES ('MouldStatus', 1, '在库'), ('MouldStatus', 3, '在用'),
+  ('MouldStatus', 4, '报损'), ('PluginStatus', 0, '未入库'), ('PluginStatus', 1, '在库'), ('PluginStatus', 2, '出库');
 
 -- ===== Production management =====
 CREATE TABLE IF NOT EXISTS TP_PM_ProductionData (
