@@ -13,47 +13,36 @@ namespace Brisalin.IBOSS.PRD.WCF.Contracts
         /// <summary>获取职员分类数据
         /// 获取职员分类数据
         /// </summary>
-        /// <returns></returns>
         [OperationContract]
         ServiceResultEntity GetFPC0101IData();
 
         /// <summary>
         /// 获取FPC0101查询结果
         /// </summary>
-        /// <param name="se"></param>
-        /// <returns></returns>
         [OperationContract]
         ServiceResultEntity GetFPC0101SData(FPC0101_SE se);
 
         /// <summary>
         /// 获取FPC0101查询结果
         /// </summary>
-        /// <param name="ids"></param>
-        /// <returns></returns>
         [OperationContract]
         ServiceResultEntity GetFPC0101SNData(string ids);
 
         /// <summary>
         /// 根据ID获取 FPC0101查询结果
         /// </summary>
-        /// <param name="id"></param>
-        /// <returns></returns>
         [OperationContract]
         ServiceResultEntity GetFPC0101SDData(int id);
 
         /// <summary>
         /// 职员职位设置查询方法
         /// </summary>
-        /// <param name="se"></param>
-        /// <returns></returns>
         [OperationContract]
         ServiceResultEntity GetFPC0401SData(FPC0401_SE se);
 
         /// <summary>
         /// 根据职员ID查找其所管辖的工作中心信息由多个ID组成
         /// </summary>
-        /// <param name="ids"></param>
-        /// <returns></returns>
         [OperationContract]
         ServiceResultEntity GetFPC0401NSData(string ids);
 
@@ -63,10 +52,6 @@ namespace Brisalin.IBOSS.PRD.WCF.Contracts
         /// <summary>
         /// 保存班组数据
         /// </summary>
-        /// <param name="se"></param>
-        /// <param name="editStatus"></param>
-        /// <param name="dtClassesSettingDetail"></param>
-        /// <returns></returns>
         [OperationContract]
         ServiceResultEntity SetFPC0402SData(FPC0402_SE se, int editStatus, System.Data.DataTable dtClassesSettingDetail);
 
@@ -79,7 +64,6 @@ namespace Brisalin.IBOSS.PRD.WCF.Contracts
         /// <summary>
         /// 获取查询数据
         /// </summary>
-        /// <returns></returns>
         [OperationContract]
         ServiceResultEntity GetFPC0601SData(FPC0601_SE se);
 
@@ -89,9 +73,6 @@ namespace Brisalin.IBOSS.PRD.WCF.Contracts
         /// <summary>3.1	人员指定工段 SetFPC0602Data 保存人员指定工
         ///
         /// </summary>
-        /// <param name="UserId"></param>
-        /// <param name="StaffInfo"></param>
-        /// <returns></returns>
         [OperationContract]
         ServiceResultEntity SetFPC0602Data(int UserId, System.Data.DataSet StaffInfo);
 
@@ -101,8 +82,6 @@ namespace Brisalin.IBOSS.PRD.WCF.Contracts
         /// <summary>
         /// 提交请求
         /// </summary>
-        /// <param name="cre"></param>
-        /// <returns></returns>
         [OperationContract]
         ServiceResultEntity HandleRequest(ClientRequestEntity cre);
     }
