@@ -189,7 +189,9 @@ CREATE TABLE IF NOT EXISTS TP_PC_ProductionLine (
   ProductionLineCode VARCHAR(20) NOT NULL,
   ProductionLineName VARCHAR(50) NOT NULL,
   ValueFlag TINYINT NOT NULL DEFAULT 1,
-  Remarks VARCHAR(200) NULL
+  Remarks VARCHAR(200) NULL,
+  ProductionFlag TINYINT NOT NULL DEFAULT 1,
+  ReadyFlag TINYINT NOT NULL DEFAULT 0
 );
 
 CREATE TABLE IF NOT EXISTS TP_PC_GroutingLine (
@@ -199,7 +201,8 @@ CREATE TABLE IF NOT EXISTS TP_PC_GroutingLine (
   GroutingLineName VARCHAR(50) NOT NULL,
   GMouldTypeID INT NULL,
   ValueFlag TINYINT NOT NULL DEFAULT 1,
-  Remarks VARCHAR(200) NULL
+  Remarks VARCHAR(200) NULL,
+  OPTimeStamp DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
 );
 
 -- Mould positions of a grouting line (成型线模具配模明细); DetailStatus: 1 running, 2 stopped, 3 under repair, 4 being changed, 5 unloaded
@@ -214,7 +217,8 @@ CREATE TABLE IF NOT EXISTS TP_PC_GroutingLineDetail (
   GroutingCount INT NOT NULL DEFAULT 0,
   DetailStatus TINYINT NOT NULL DEFAULT 1,
   OPTimeStamp DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
-  Remarks VARCHAR(200) NULL
+  Remarks VARCHAR(200) NULL,
+  MouldCode VARCHAR(50) NULL
 );
 
 -- Moulds (模具); MouldStatus: 1 in stock, 3 issued / in use, 4 scrapped
@@ -598,6 +602,112 @@ CREATE TABLE IF NOT EXISTS TP_PP_PlanDayGoods (
 );
 
 -- ===== Production control (PC) =====
+-- ProductionLine 加列: ProductionFlag 0 投产 1 停产, ReadyFlag 准备生产; GroutingLine.OPTimeStamp 线的并发戳 (LineOPTimeStamp);
+-- GroutingLineDetail.MouldCode 模位上的模具编码 (无登记模具时手填)
+CREATE TABLE IF NOT EXISTS TP_PC_GroutingLineUser (
+  GroutingLineID INT NOT NULL,
+  UserID INT NOT NULL,
+  PRIMARY KEY (GroutingLineID, UserID)
+);
+
+-- 模位动作记录; GMouldRecordType: 1 停产 2 告修 3 换模 4 换订单 5 整线变更 6 卸模; EndTime 为空 = 进行中
+CREATE TABLE IF NOT EXISTS TP_PC_GMouldRecord (
+  GMouldRecordID INT AUTO_INCREMENT PRIMARY KEY,
+  GroutingLineID INT NOT NULL,
+  GroutingLineDetailID INT NOT NULL,
+  GMouldRecordType TINYINT NOT NULL,
+  MouldID INT NULL,
+  MouldCode VARCHAR(50) NULL,
+  BeginTime DATETIME NOT NULL,
+  EndTime DATETIME NULL,
+  Rreason VARCHAR(200) NULL,
+  Remarks VARCHAR(200) NULL,
+  MouldStatus TINYINT NULL,
+  ScrapReason INT NULL,
+  ScrapResponsibility VARCHAR(200) NULL,
+  CreateUserID INT NULL,
+  KEY (GroutingLineDetailID)
+);
+
+-- 配模历史: 模位上的模具与品名及其期间
+CREATE TABLE IF NOT EXISTS TP_PC_GMouldHistory (
+  GMouldHistoryID INT AUTO_INCREMENT PRIMARY KEY,
+  GroutingLineID INT NOT NULL,
+  GroutingLineDetailID INT NOT NULL,
+  MouldID INT NULL,
+  MouldCode VARCHAR(50) NULL,
+  GoodsID INT NULL,
+  BeginTime DATETIME NOT NULL,
+  EndTime DATETIME NULL,
+  Remarks VARCHAR(200) NULL,
+  KEY (GroutingLineDetailID)
+);
+
+-- 整线变更的工单: 自 BeginTime 起生效
+CREATE TABLE IF NOT EXISTS TP_PC_GroutingLineOrder (
+  LineOrderID INT AUTO_INCREMENT PRIMARY KEY,
+  GroutingLineID INT NOT NULL,
+  BeginTime DATETIME NOT NULL,
+  Rreason VARCHAR(200) NULL,
+  CreateUserID INT NULL
+);
+
+-- 班次设定与其人员 (工种)
+CREATE TABLE IF NOT EXISTS TP_PC_ClassesSetting (
+  ClassesSettingID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  ClassesSettingCode VARCHAR(20) NOT NULL,
+  ClassesSettingName VARCHAR(50) NOT NULL,
+  ValueFlag TINYINT NOT NULL DEFAULT 1,
+  Remarks VARCHAR(200) NULL
+);
+
+CREATE TABLE IF NOT EXISTS TP_PC_ClassesDetail (
+  ClassesDetailID INT AUTO_INCREMENT PRIMARY KEY,
+  ClassesSettingID INT NOT NULL,
+  UserID INT NOT NULL,
+  JobsID INT NULL,
+  Remarks VARCHAR(200) NULL
+);
+
+-- 工序操作人 (工序明细为 TP_MST_GoodsProcedure)
+CREATE TABLE IF NOT EXISTS TP_PC_ProcedureUser (
+  ProcedureID INT NOT NULL,
+  UserID INT NOT NULL,
+  PRIMARY KEY (ProcedureID, UserID)
+);
+
+-- 注浆日报与明细 (一件一行); 标志为文本 '0'/'1'
+CREATE TABLE IF NOT EXISTS TP_PM_GroutingDaily (
+  GroutingDailyID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  GroutingLineID INT NOT NULL,
+  GroutingDate DATE NOT NULL,
+  GroutingUserID INT NULL,
+  GroutingUserCode VARCHAR(20) NULL,
+  Remarks VARCHAR(200) NULL,
+  CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+);
+
+CREATE TABLE IF NOT EXISTS TP_PM_GroutingDailyDetail (
+  GroutingDailyDetailID INT AUTO_INCREMENT PRIMARY KEY,
+  GroutingDailyID INT NOT NULL,
+  GroutingLineDetailID INT NULL,
+  GroutingMouldCode VARCHAR(20) NULL,
+  MouldCode VARCHAR(50) NULL,
+  GoodsID INT NULL,
+  BarCode VARCHAR(50) NULL,
+  GroutingUserID INT NULL,
+  GroutingUserCode VARCHAR(20) NULL,
+  GroutingNum INT NOT NULL DEFAULT 1,
+  GroutingFlag VARCHAR(1) NOT NULL DEFAULT '0',
+  DeliverFlag VARCHAR(1) NOT NULL DEFAULT '0',
+  ScrapFlag VARCHAR(1) NOT NULL DEFAULT '0',
+  ScrapType INT NULL,
+  ScrapDate DATETIME NULL,
+  KEY (GroutingDailyID),
+  KEY (BarCode)
+);
 
 -- ===== Production management =====
 CREATE TABLE IF NOT EXISTS TP_PM_ProductionData (
