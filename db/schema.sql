@@ -1042,62 +1042,6 @@ CREATE TABLE IF NOT EXISTS TP_PC_Team (
   AccountID INT NOT NULL,
   TeamCode VARCHAR(20) NOT NULL,
   TeamName VARCHAR(50) NOT NULL,
--- ProductionLine 加列: ProductionFlag 0 投产 1 停产, ReadyFlag 准备生产; GroutingLine.OPTimeStamp 线的并发戳 (LineOPTimeStamp);
--- GroutingLineDetail.MouldCode 模位上的模具编码 (无登记模具时手填)
-CREATE TABLE IF NOT EXISTS TP_PC_GroutingLineUser (
-  GroutingLineID INT NOT NULL,
-  UserID INT NOT NULL,
-  PRIMARY KEY (GroutingLineID, UserID)
-);
-
--- 模位动作记录; GMouldRecordType: 1 停产 2 告修 3 换模 4 换订单 5 整线变更 6 卸模; EndTime 为空 = 进行中
-CREATE TABLE IF NOT EXISTS TP_PC_GMouldRecord (
-  GMouldRecordID INT AUTO_INCREMENT PRIMARY KEY,
-  GroutingLineID INT NOT NULL,
-  GroutingLineDetailID INT NOT NULL,
-  GMouldRecordType TINYINT NOT NULL,
-  MouldID INT NULL,
-  MouldCode VARCHAR(50) NULL,
-  BeginTime DATETIME NOT NULL,
-  EndTime DATETIME NULL,
-  Rreason VARCHAR(200) NULL,
-  Remarks VARCHAR(200) NULL,
-  MouldStatus TINYINT NULL,
-  ScrapReason INT NULL,
-  ScrapResponsibility VARCHAR(200) NULL,
-  CreateUserID INT NULL,
-  KEY (GroutingLineDetailID)
-);
-
--- 配模历史: 模位上的模具与品名及其期间
-CREATE TABLE IF NOT EXISTS TP_PC_GMouldHistory (
-  GMouldHistoryID INT AUTO_INCREMENT PRIMARY KEY,
-  GroutingLineID INT NOT NULL,
-  GroutingLineDetailID INT NOT NULL,
-  MouldID INT NULL,
-  MouldCode VARCHAR(50) NULL,
-  GoodsID INT NULL,
-  BeginTime DATETIME NOT NULL,
-  EndTime DATETIME NULL,
-  Remarks VARCHAR(200) NULL,
-  KEY (GroutingLineDetailID)
-);
-
--- 整线变更的工单: 自 BeginTime 起生效
-CREATE TABLE IF NOT EXISTS TP_PC_GroutingLineOrder (
-  LineOrderID INT AUTO_INCREMENT PRIMARY KEY,
-  GroutingLineID INT NOT NULL,
-  BeginTime DATETIME NOT NULL,
-  Rreason VARCHAR(200) NULL,
-  CreateUserID INT NULL
-);
-
--- 班次设定与其人员 (工种)
-CREATE TABLE IF NOT EXISTS TP_PC_ClassesSetting (
-  ClassesSettingID INT AUTO_INCREMENT PRIMARY KEY,
-  AccountID INT NOT NULL,
-  ClassesSettingCode VARCHAR(20) NOT NULL,
-  ClassesSettingName VARCHAR(50) NOT NULL,
   ValueFlag TINYINT NOT NULL DEFAULT 1,
   Remarks VARCHAR(200) NULL
 );
@@ -1180,6 +1124,67 @@ CREATE TABLE IF NOT EXISTS TP_PC_PluginRecord (
 
 INSERT IGNORE INTO TP_SYS_ListItem (ListType, ItemValue, ItemName) VALUES ('MouldStatus', 1, '在库'), ('MouldStatus', 3, '在用'),
   ('MouldStatus', 4, '报损'), ('PluginStatus', 0, '未入库'), ('PluginStatus', 1, '在库'), ('PluginStatus', 2, '出库');
+
+-- ProductionLine 加列: ProductionFlag 0 投产 1 停产, ReadyFlag 准备生产; GroutingLine.OPTimeStamp 线的并发戳 (LineOPTimeStamp);
+-- GroutingLineDetail.MouldCode 模位上的模具编码 (无登记模具时手填)
+CREATE TABLE IF NOT EXISTS TP_PC_GroutingLineUser (
+  GroutingLineID INT NOT NULL,
+  UserID INT NOT NULL,
+  PRIMARY KEY (GroutingLineID, UserID)
+);
+
+-- 模位动作记录; GMouldRecordType: 1 停产 2 告修 3 换模 4 换订单 5 整线变更 6 卸模; EndTime 为空 = 进行中
+CREATE TABLE IF NOT EXISTS TP_PC_GMouldRecord (
+  GMouldRecordID INT AUTO_INCREMENT PRIMARY KEY,
+  GroutingLineID INT NOT NULL,
+  GroutingLineDetailID INT NOT NULL,
+  GMouldRecordType TINYINT NOT NULL,
+  MouldID INT NULL,
+  MouldCode VARCHAR(50) NULL,
+  BeginTime DATETIME NOT NULL,
+  EndTime DATETIME NULL,
+  Rreason VARCHAR(200) NULL,
+  Remarks VARCHAR(200) NULL,
+  MouldStatus TINYINT NULL,
+  ScrapReason INT NULL,
+  ScrapResponsibility VARCHAR(200) NULL,
+  CreateUserID INT NULL,
+  KEY (GroutingLineDetailID)
+);
+
+-- 配模历史: 模位上的模具与品名及其期间
+CREATE TABLE IF NOT EXISTS TP_PC_GMouldHistory (
+  GMouldHistoryID INT AUTO_INCREMENT PRIMARY KEY,
+  GroutingLineID INT NOT NULL,
+  GroutingLineDetailID INT NOT NULL,
+  MouldID INT NULL,
+  MouldCode VARCHAR(50) NULL,
+  GoodsID INT NULL,
+  BeginTime DATETIME NOT NULL,
+  EndTime DATETIME NULL,
+  Remarks VARCHAR(200) NULL,
+  KEY (GroutingLineDetailID)
+);
+
+-- 整线变更的工单: 自 BeginTime 起生效
+CREATE TABLE IF NOT EXISTS TP_PC_GroutingLineOrder (
+  LineOrderID INT AUTO_INCREMENT PRIMARY KEY,
+  GroutingLineID INT NOT NULL,
+  BeginTime DATETIME NOT NULL,
+  Rreason VARCHAR(200) NULL,
+  CreateUserID INT NULL
+);
+
+-- 班次设定与其人员 (工种)
+CREATE TABLE IF NOT EXISTS TP_PC_ClassesSetting (
+  ClassesSettingID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  ClassesSettingCode VARCHAR(20) NOT NULL,
+  ClassesSettingName VARCHAR(50) NOT NULL,
+  ValueFlag TINYINT NOT NULL DEFAULT 1,
+  Remarks VARCHAR(200) NULL
+);
+
 CREATE TABLE IF NOT EXISTS TP_PC_ClassesDetail (
   ClassesDetailID INT AUTO_INCREMENT PRIMARY KEY,
   ClassesSettingID INT NOT NULL,
