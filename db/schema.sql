@@ -1233,6 +1233,7 @@ CREATE TABLE IF NOT EXISTS TP_PM_GroutingDailyDetail (
 );
 
 -- ===== Production management =====
+-- One row per barcode per procedure passed (生产数据); ProductionType: 0 normal, 1 half-repair, 2 dry-repair, 3 substandard, 4 refine, 5 recycling
 CREATE TABLE IF NOT EXISTS TP_PM_ProductionData (
   ProductionDataID INT AUTO_INCREMENT PRIMARY KEY,
   AccountID INT NOT NULL,
@@ -1240,8 +1241,77 @@ CREATE TABLE IF NOT EXISTS TP_PM_ProductionData (
   GoodsID INT NOT NULL,
   ProcedureID INT NOT NULL,
   UserID INT NOT NULL,
+  CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  GroutingDailyDetailID INT NULL,
+  GoodsLevelID INT NULL,
+  KilnID INT NULL,
+  KilnCarID INT NULL,
+  LogoID INT NULL,
+  ProductionType TINYINT NOT NULL DEFAULT 0,
+  ValueFlag TINYINT NOT NULL DEFAULT 1,
+  Remarks VARCHAR(200) NULL,
+  KEY (BarCode)
+);
+
+-- Work in process (在产品): one row per live barcode, with the last procedure it completed
+CREATE TABLE IF NOT EXISTS TP_PM_InProduction (
+  InProductionID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  BarCode VARCHAR(50) NOT NULL,
+  GoodsID INT NOT NULL,
+  GroutingDailyDetailID INT NULL,
+  ProcedureID INT NULL,
+  ProductionDataID INT NULL,
+  GoodsLevelID INT NULL,
+  KilnCarID INT NULL,
+  LogoID INT NULL,
+  SpecialRepairFlag TINYINT NOT NULL DEFAULT 0,
+  RecyclingFlag TINYINT NOT NULL DEFAULT 0,
+  CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  UNIQUE KEY (AccountID, BarCode)
+);
+
+-- Defects recorded against a production row (检验不良), with the responsible procedure and worker
+CREATE TABLE IF NOT EXISTS TP_PM_ProductionDefect (
+  ProductionDefectID INT AUTO_INCREMENT PRIMARY KEY,
+  ProductionDataID INT NOT NULL,
+  BarCode VARCHAR(50) NOT NULL,
+  DefectID INT NOT NULL,
+  DefectPositionID INT NULL,
+  DutyProcedureID INT NULL,
+  DutyUserID INT NULL,
+  DutyJobsID INT NULL,
   CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
 );
+
+-- Finished products (成品) and their handover to an order (成品交接)
+CREATE TABLE IF NOT EXISTS TP_PM_FinishedProduct (
+  FinishedProductID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  BarCode VARCHAR(50) NOT NULL,
+  GoodsID INT NOT NULL,
+  GoodsLevelID INT NULL,
+  ProductionDataID INT NULL,
+  LogoID INT NULL,
+  OrderID INT NULL,
+  HandoverFlag TINYINT NOT NULL DEFAULT 0,
+  HandoverUserID INT NULL,
+  HandoverTime DATETIME NULL,
+  CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  UNIQUE KEY (AccountID, BarCode)
+);
+
+-- ===== Production management: grouting daily reports, barcodes, temperatures =====
+
+-- ===== Production management: scrap, undo, WIP clearance =====
+
+-- ===== Production management: station scanning, inspection, kiln cars =====
+
+-- ===== Production management: queries, fettling sheets, semi-inspection =====
+
+-- ===== Production management: semi-finished check, stocktake, orders and handover =====
+
+-- ===== Production management: new screens (PMModuleServiceNew) =====
 
 -- ===== Reports =====
 

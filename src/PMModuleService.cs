@@ -2,15 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.ServiceModel;
 using System.ServiceModel.Activation;
-using Brisalin.IBOSS.Library.Utilities;
 using System.Data;
 using System.Data.Common;
-using Brisalin.IBOSS.Library;
 using Brisalin.IBOSS.PRD.WCF.Contracts;
 using Brisalin.IBOSS.PRD.WCF.DataModels;
 using Brisalin.IBOSS.PRD.Service.PMModuleLogic;
 using Brisalin.IBOSS.PRD.Service.ReportModuleLogic;
-using Brisalin.IBOSS.PRD.Service.BaseLogic;
 using Brisalin.IBOSS.PRD.WCF.DataModels.PMModule;
 namespace Brisalin.IBOSS.PRD.WCF.Services
 {

@@ -49,7 +49,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                 parms.Rows[0]["BarCode"] = barcode;
                 ProcedureEntity pe = null;
                 DataTable dt = PMModuleLogicDAL.AddWorkPiece(procedureID,
-                              parms , userinfo, out pe);
+                              parms , userinfo, ref pe);
 
                 if ((dt != null) && (dt.Rows.Count > 0) && (!string.IsNullOrWhiteSpace(dt.Rows[0]["out_errMsg"].ToString())))
                 {
@@ -108,7 +108,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                 parms.Rows[0]["Remarks"] = remarks;
                 ProcedureEntity pe = null;
                 DataTable dt = PMModuleLogicDAL.AddWorkPiece(procedureID,
-                              parms, userinfo, out pe);
+                              parms, userinfo, ref pe);
 
                 string err = ((dt != null) && (dt.Rows.Count > 0)) ? dt.Rows[0]["out_errMsg"].ToString() : null;
                 if ((dt != null) && (dt.Rows.Count > 0) && (!string.IsNullOrWhiteSpace(err)))

@@ -1,0 +1,6 @@
+namespace Brisalin.IBOSS.PRD.WCF.DataModels
+{
+    public class FPM0104_SE
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Brisalin.IBOSS.PRD.WCF.DataModels.PMModule
+{
+    public class SearchFinishedProductEntity
+    {
+    }
+}

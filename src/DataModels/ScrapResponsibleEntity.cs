@@ -1,0 +1,6 @@
+namespace Brisalin.IBOSS.PRD.WCF.DataModels
+{
+    public class ScrapResponsibleEntity
+    {
+    }
+}
