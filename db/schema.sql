@@ -1308,6 +1308,56 @@ CREATE TABLE IF NOT EXISTS TP_PM_FinishedProduct (
 -- ===== Production management: station scanning, inspection, kiln cars =====
 
 -- ===== Production management: queries, fettling sheets, semi-inspection =====
+-- 刷坯不良统计单: 工号在工序、期间内的刷坯数与责任不良数; ApprovalState 0 待审, 1 通过, 2 驳回; ValueFlag 1 已计算
+CREATE TABLE IF NOT EXISTS TP_PM_ProgressRAP (
+  RAPID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  RAPDate DATE NOT NULL,
+  UserID INT NOT NULL,
+  ProcedureID INT NOT NULL,
+  BeginDate DATE NOT NULL,
+  EndDate DATE NOT NULL,
+  ProductionNum INT NOT NULL DEFAULT 0,
+  DefectNum INT NOT NULL DEFAULT 0,
+  DefectRate DECIMAL(7,4) NOT NULL DEFAULT 0,
+  RAPAmount DECIMAL(12,2) NOT NULL DEFAULT 0,
+  Remarks VARCHAR(200) NULL,
+  ApprovalState TINYINT NOT NULL DEFAULT 0,
+  ApprovalUserID INT NULL,
+  ValueFlag TINYINT NOT NULL DEFAULT 0,
+  CreateUserID INT NOT NULL,
+  OPTimeStamp DATETIME(6) NOT NULL DEFAULT CURRENT_TIMESTAMP(6)
+);
+
+-- 半检单与明细 (一件一行, DefectID 空为合格); AuditStatus 0 待审, 1 通过, 2 不通过; ValueFlag 0 已删除
+CREATE TABLE IF NOT EXISTS TP_PM_SemiTest (
+  SemiTestID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  SemiTestDate DATE NOT NULL,
+  ProcedureID INT NULL,
+  TestNum INT NOT NULL DEFAULT 0,
+  OKNum INT NOT NULL DEFAULT 0,
+  Remarks VARCHAR(200) NULL,
+  AuditStatus TINYINT NOT NULL DEFAULT 0,
+  AuditUserID INT NULL,
+  AuditTime DATETIME NULL,
+  ValueFlag TINYINT NOT NULL DEFAULT 1,
+  CreateUserID INT NOT NULL,
+  CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  OPTimeStamp DATETIME(6) NOT NULL DEFAULT CURRENT_TIMESTAMP(6)
+);
+
+CREATE TABLE IF NOT EXISTS TP_PM_SemiTestDetail (
+  SemiTestDetailID INT AUTO_INCREMENT PRIMARY KEY,
+  SemiTestID INT NOT NULL,
+  BarCode VARCHAR(50) NOT NULL,
+  GoodsID INT NOT NULL,
+  DefectID INT NULL,
+  DutyUserID INT NULL,
+  Remarks VARCHAR(200) NULL,
+  KEY (SemiTestID)
+);
+
 
 -- ===== Production management: semi-finished check, stocktake, orders and handover =====
 
