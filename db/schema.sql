@@ -1302,6 +1302,30 @@ CREATE TABLE IF NOT EXISTS TP_PM_FinishedProduct (
 );
 
 -- ===== Production management: grouting daily reports, barcodes, temperatures =====
+-- 窑炉温度记录：每个记录时间每支温度计 (TP_MST_Thermometer) 一行
+CREATE TABLE IF NOT EXISTS TP_PM_CelsiusRecord (
+  RecordID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  RecordTime DATETIME NOT NULL,
+  ThermometerID INT NOT NULL,
+  Celsius DECIMAL(8,2) NOT NULL,
+  Remarks VARCHAR(200) NULL,
+  CreateUserID INT NULL,
+  CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  KEY (AccountID, RecordTime)
+);
+
+-- 缺少注浆记录的条码 (在工序上出现而日报中没有) 与补填的成型工号
+CREATE TABLE IF NOT EXISTS TP_PM_BarCodeMissing (
+  MissingID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  BarCode VARCHAR(50) NOT NULL,
+  ProcedureID INT NULL,
+  GroutingUserID INT NULL,
+  GroutingUserCode VARCHAR(20) NULL,
+  UpdateUserID INT NULL,
+  CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+);
 
 -- ===== Production management: scrap, undo, WIP clearance =====
 
