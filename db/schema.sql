@@ -1310,6 +1310,83 @@ CREATE TABLE IF NOT EXISTS TP_PM_FinishedProduct (
 -- ===== Production management: queries, fettling sheets, semi-inspection =====
 
 -- ===== Production management: semi-finished check, stocktake, orders and handover =====
+-- 半成品检验: SemiCheckType 1 检验 2 复检; SemiCheckValue 1 合格 2 不合格; ValueFlag 0 已撤销
+CREATE TABLE IF NOT EXISTS TP_PM_SemiCheck (
+  SemiCheckID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  BarCode VARCHAR(50) NOT NULL,
+  GoodsID INT NOT NULL,
+  ProcedureID INT NULL,
+  SemiCheckType TINYINT NOT NULL DEFAULT 1,
+  SemiCheckValue TINYINT NOT NULL DEFAULT 1,
+  ValueFlag TINYINT NOT NULL DEFAULT 1,
+  Remarks VARCHAR(200) NULL,
+  CreateUserID INT NOT NULL,
+  CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  KEY (BarCode)
+);
+
+-- 半成品检验的缺陷 (SemiCheckDefectID: TP_MST_SemiCheckDefect), 责任工序与责任人
+CREATE TABLE IF NOT EXISTS TP_PM_SemiCheckDefect (
+  SCDefectID INT AUTO_INCREMENT PRIMARY KEY,
+  SemiCheckID INT NOT NULL,
+  SemiCheckDefectID INT NOT NULL,
+  ScDefectPositionID INT NULL,
+  DefectProcedureID INT NULL,
+  DefectUserID INT NULL,
+  DefectStaffID INT NULL,
+  KEY (SemiCheckID)
+);
+
+-- 在检 (盘点): ValueFlag 0 作废; 明细为建立时的在产品, CheckedFlag 已确认, ClearFlag 已清除 (移出在产品)
+CREATE TABLE IF NOT EXISTS TP_PM_InChecked (
+  InCheckedID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  ValueFlag TINYINT NOT NULL DEFAULT 1,
+  Remarks VARCHAR(200) NULL,
+  CreateUserID INT NOT NULL,
+  CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+);
+
+CREATE TABLE IF NOT EXISTS TP_PM_InCheckedDetail (
+  InCheckedDetailID INT AUTO_INCREMENT PRIMARY KEY,
+  InCheckedID INT NOT NULL,
+  BarCode VARCHAR(50) NOT NULL,
+  GoodsID INT NOT NULL,
+  ProcedureID INT NULL,
+  InProductionTime DATETIME NULL,
+  CheckedFlag TINYINT NOT NULL DEFAULT 0,
+  CheckedUserID INT NULL,
+  CheckedTime DATETIME NULL,
+  ClearFlag TINYINT NOT NULL DEFAULT 0,
+  ClearUserID INT NULL,
+  ClearTime DATETIME NULL,
+  KEY (InCheckedID, BarCode)
+);
+
+-- 订单 (成品交接到订单); OrderFlag 0 未完结 1 完结
+CREATE TABLE IF NOT EXISTS TP_PM_Order (
+  OrderID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  OrderNo VARCHAR(50) NOT NULL,
+  OrderDate DATE NULL,
+  OrderFlag TINYINT NOT NULL DEFAULT 0,
+  Remarks VARCHAR(200) NULL,
+  CreateUserID INT NOT NULL,
+  CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  UNIQUE KEY (AccountID, OrderNo)
+);
+
+-- 条码与开柜 LOGO 的关系 (历史, 最新一行有效)
+CREATE TABLE IF NOT EXISTS TP_PM_BarCodeLogo (
+  BarCodeLogoID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  BarCode VARCHAR(50) NOT NULL,
+  LogoID INT NOT NULL,
+  CreateUserID INT NOT NULL,
+  CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  KEY (BarCode)
+);
 
 -- ===== Production management: new screens (PMModuleServiceNew) =====
 
