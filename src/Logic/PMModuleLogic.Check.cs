@@ -51,9 +51,6 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
             "from TP_PM_FinishedProduct f join TP_MST_Goods g on g.GoodsID = f.GoodsID left join TP_MST_Logo l on l.LogoID = f.LogoID " +
             "left join TP_PM_Order o on o.OrderID = f.OrderID left join TP_MST_User u on u.UserID = f.HandoverUserID where f.AccountID = ? and " + where;
 
-        // 查询实体的属性值（SearchFinishedProductEntity 属查询组，本分支中尚无成员；无此属性时为 null）
-        private static object CheckProp(object entity, string name) => entity?.GetType().GetProperty(name)?.GetValue(entity);
-
         /// <summary>
         /// 所选工序（逗号分隔的 ID）上的在产品：条码、商品、工序、到达时间
         /// </summary>
@@ -244,11 +241,10 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         /// </summary>
         public static DataSet GetFinishedHandover(SearchFinishedProductEntity entity, SUserInfo sUserInfo)
         {
-            object barcode = CheckProp(entity, "BarCode"), goodsCode = CheckProp(entity, "GoodsCode"), order = CheckProp(entity, "OrderID"),
-                begin = CheckProp(entity, "BeginDate"), end = CheckProp(entity, "EndDate");
             return DbHelper.GetDataSet(CheckFinished("f.HandoverFlag = 1 and (coalesce(?, '') = '' or f.BarCode = ?) and (coalesce(?, '') = '' or g.GoodsCode = ?) " +
                 "and (? is null or f.OrderID = ?) and (? is null or f.HandoverTime >= ?) and (? is null or f.HandoverTime <= ?) order by f.HandoverTime desc"),
-                sUserInfo.AccountID, barcode, barcode, goodsCode, goodsCode, order, order, begin, begin, end, end);
+                sUserInfo.AccountID, entity.BarCode, entity.BarCode, entity.GoodsCode, entity.GoodsCode, entity.OrderID, entity.OrderID,
+                entity.BeginDate, entity.BeginDate, entity.EndDate, entity.EndDate);
         }
 
         /// <summary>
