@@ -1304,6 +1304,60 @@ CREATE TABLE IF NOT EXISTS TP_PM_FinishedProduct (
 -- ===== Production management: grouting daily reports, barcodes, temperatures =====
 
 -- ===== Production management: scrap, undo, WIP clearance =====
+-- 报废品：报废时在产品的快照（取消报废时据此放回在产品）；AuditStatus 0 未审核、1 已审核；ValueFlag 0 已取消
+CREATE TABLE IF NOT EXISTS TP_PM_ScrapProduct (
+  SPId INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  BarCode VARCHAR(50) NOT NULL,
+  GoodsID INT NOT NULL,
+  GroutingDailyDetailID INT NULL,
+  ProcedureID INT NULL,
+  ProductionDataID INT NULL,
+  KilnCarID INT NULL,
+  UserID INT NOT NULL,
+  ScrapDate DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  AuditStatus TINYINT NOT NULL DEFAULT 0,
+  AuditUserID INT NULL,
+  AuditTime DATETIME NULL,
+  Remarks VARCHAR(200) NULL,
+  ValueFlag TINYINT NOT NULL DEFAULT 1,
+  KEY (BarCode),
+  KEY (ProductionDataID)
+);
+
+-- 报废的责任工序（ProductionDataID：该条码在此工序最后的生产数据）与责任人
+CREATE TABLE IF NOT EXISTS TP_PM_ResponProcedure (
+  ResponProcedureID INT AUTO_INCREMENT PRIMARY KEY,
+  SPId INT NOT NULL,
+  ProcedureID INT NOT NULL,
+  ProductionDataID INT NULL,
+  KEY (SPId)
+);
+
+CREATE TABLE IF NOT EXISTS TP_PM_ScrapResponsible (
+  ScrapResponsibleID INT AUTO_INCREMENT PRIMARY KEY,
+  SPId INT NOT NULL,
+  ResponProcedureID INT NULL,
+  StaffID INT NOT NULL,
+  UserID INT NULL,
+  UJobsID INT NULL,
+  SJobsID INT NULL,
+  KEY (SPId)
+);
+
+-- 在产品清除记录；ClearType 1 在产品（PM2108）、2 在产品消耗（PM2110）、3 未完成产品（PM2112）
+CREATE TABLE IF NOT EXISTS TP_PM_WIPClearLog (
+  ClearLogID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  ClearType TINYINT NOT NULL,
+  BarCode VARCHAR(50) NOT NULL,
+  GoodsID INT NULL,
+  ProcedureID INT NULL,
+  ProductionDataID INT NULL,
+  UserID INT NULL,
+  ClearTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  KEY (AccountID, BarCode)
+);
 
 -- ===== Production management: station scanning, inspection, kiln cars =====
 
