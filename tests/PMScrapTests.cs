@@ -111,7 +111,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
             int car = Id("insert into TP_MST_KilnCar (AccountID, KilnID, KilnCarCode, KilnCarName) values (?, 1, ?, 'Car')", user.AccountID, tag);
             int first = Book("C", p1);
             int loaded = Book("C", p2, car);
-            Assert.False(service.CheckCancelLoadCar(p1, tag + "C").CanCancel);
+            Assert.Equal(-3, service.CheckCancelLoadCar(p1, tag + "C").Result);
 
             Assert.Null(service.AddCancelLoadCar(p2, tag + "C"));
             Assert.Equal(0, Convert.ToInt32(DbHelper.ExecuteScalar("select ValueFlag from TP_PM_ProductionData where ProductionDataID = ?", loaded)));

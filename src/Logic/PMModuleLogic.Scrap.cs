@@ -152,15 +152,16 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
             return ScrapWip(BarCode, sUserInfo.AccountID) == null ? "-1:在产品中没有该条码" : "0";
         }
 
+        private static readonly string[] ScrapLoadWhy = { null, "在产品中没有该条码", "该条码没有装车", "该条码不是在此工序装车" };
+
         /// <summary>
-        /// 可否取消装车：条码在在产品中、已装车，且最后完成的是此工序
+        /// 可否取消装车：条码在在产品中、已装车，且最后完成的是此工序（Result 0）；否则 -1、-2、-3 及原因
         /// </summary>
         public static CheckCancelLoadCar CheckCancelLoadCar(int procedureID, string barcode, SUserInfo sUserInfo)
         {
             DataRow wip = ScrapWip(barcode, sUserInfo.AccountID);
-            string message = wip == null ? "在产品中没有该条码" : wip["KilnCarID"] is DBNull ? "该条码没有装车"
-                : !Equals(wip["ProcedureID"], procedureID) ? "该条码不是在此工序装车" : null;
-            return new CheckCancelLoadCar { CanCancel = message == null, Message = message, KilnCarCode = wip == null ? null : wip["KilnCarCode"] as string };
+            int result = wip == null ? -1 : wip["KilnCarID"] is DBNull ? -2 : !Equals(wip["ProcedureID"], procedureID) ? -3 : 0;
+            return new CheckCancelLoadCar { Result = result, Message = ScrapLoadWhy[-result], KilnCarCode = wip == null ? null : wip["KilnCarCode"] as string };
         }
 
         /// <summary>

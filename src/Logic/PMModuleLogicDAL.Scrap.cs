@@ -122,7 +122,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         public static string AddCancelLoadCar(int procedureID, string barcode, SUserInfo sUserInfo)
         {
             var check = PMModuleLogic.CheckCancelLoadCar(procedureID, barcode, sUserInfo);
-            return check.CanCancel ? DbHelper.InTransaction(() => ScrapUndoStep(barcode, sUserInfo.AccountID)) : check.Message;
+            return check.Result == 0 ? DbHelper.InTransaction(() => ScrapUndoStep(barcode, sUserInfo.AccountID)) : check.Message;
         }
 
         /// <summary>

@@ -1,11 +1,11 @@
 namespace Brisalin.IBOSS.PRD.WCF.DataModels.PMModule
 {
     /// <summary>
-    /// 取消装车检查的结果：可否取消、不可时的原因、所在窑车
+    /// 取消装车检查结果：Result 0 可取消，负数为不可取消的原因（Message）；KilnCarCode 为条码所在窑车
     /// </summary>
     public class CheckCancelLoadCar
     {
-        public bool CanCancel { get; set; }
+        public int Result { get; set; }
         public string Message { get; set; }
         public string KilnCarCode { get; set; }
     }
