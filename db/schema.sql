@@ -98,7 +98,8 @@ CREATE TABLE IF NOT EXISTS TP_MST_Procedure (
   DisplayNo INT NOT NULL DEFAULT 0,
   ProductionLineID INT NULL,
   ValueFlag TINYINT NOT NULL DEFAULT 1,
-  Remarks VARCHAR(200) NULL
+  Remarks VARCHAR(200) NULL,
+  ModelType TINYINT NOT NULL DEFAULT 0
 );
 
 -- Goods that may pass a procedure
@@ -1306,6 +1307,20 @@ CREATE TABLE IF NOT EXISTS TP_PM_FinishedProduct (
 -- ===== Production management: scrap, undo, WIP clearance =====
 
 -- ===== Production management: station scanning, inspection, kiln cars =====
+-- 工序流转按 TP_MST_Procedure.DisplayNo 向后; ModelType 0 普通, 1 装窑车, 2 卸窑车, 3 成品 (出在产品, 入成品)
+-- 工序的缺陷 (在该工序产生, 可为责任工序)
+CREATE TABLE IF NOT EXISTS TP_PM_ProcedureDefect (
+  ProcedureID INT NOT NULL,
+  DefectID INT NOT NULL,
+  PRIMARY KEY (ProcedureID, DefectID)
+);
+
+-- 返工工序: 在 ProcedureID 检出缺陷的产品可回到 ReworkProcedureID
+CREATE TABLE IF NOT EXISTS TP_PM_ReworkProcedure (
+  ProcedureID INT NOT NULL,
+  ReworkProcedureID INT NOT NULL,
+  PRIMARY KEY (ProcedureID, ReworkProcedureID)
+);
 
 -- ===== Production management: queries, fettling sheets, semi-inspection =====
 

@@ -11,6 +11,8 @@ namespace Brisalin.IBOSS.PRD.WCF.DataModels
         public string ProcedureCode { get; set; }
         public string ProcedureName { get; set; }
         public int DisplayNo { get; set; }
+        /// <summary>工序模型：0 普通, 1 装窑车, 2 卸窑车, 3 成品</summary>
+        public int ModelType { get; set; }
         public int? ProductionLineID { get; set; }
         public int? ValueFlag { get; set; }
         public string Remarks { get; set; }
