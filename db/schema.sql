@@ -87,7 +87,8 @@ CREATE TABLE IF NOT EXISTS TP_MST_Goods (
   GoodsSpecification VARCHAR(100) NULL,
   MaterialCode VARCHAR(50) NULL,
   ValueFlag TINYINT NOT NULL DEFAULT 1,
-  Remarks VARCHAR(200) NULL
+  Remarks VARCHAR(200) NULL,
+  PlatelitNum INT NULL
 );
 
 CREATE TABLE IF NOT EXISTS TP_MST_Procedure (
@@ -1312,6 +1313,108 @@ CREATE TABLE IF NOT EXISTS TP_PM_FinishedProduct (
 -- ===== Production management: semi-finished check, stocktake, orders and handover =====
 
 -- ===== Production management: new screens (PMModuleServiceNew) =====
+-- 饼干上下玻璃板（FPM0101）：OffTime 为空时仍在板上
+CREATE TABLE IF NOT EXISTS TP_PM_GlassPlate (
+  GlassPlateID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  GlassPlateCode VARCHAR(50) NOT NULL,
+  GoodsID INT NULL,
+  OnUserID INT NULL,
+  OnTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  OffUserID INT NULL,
+  OffTime DATETIME NULL,
+  Remarks VARCHAR(200) NULL
+);
+
+-- 生坯/背板上线（FPM0201）；NewBarCode 为换上的条码
+CREATE TABLE IF NOT EXISTS TP_PM_LineOn (
+  LineOnID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  GroutingDailyDetailID INT NOT NULL,
+  BarCode VARCHAR(50) NOT NULL,
+  NewBarCode VARCHAR(50) NULL,
+  GoodsID INT NULL,
+  GroutingUserCode VARCHAR(20) NULL,
+  Remarks VARCHAR(200) NULL,
+  CreateUserID INT NOT NULL,
+  CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+);
+
+-- 生坯盘点（GBChecked）；明细在建单时取已注浆、未交坯、未报损的生坯，CheckedFlag 1 为已盘到
+CREATE TABLE IF NOT EXISTS TP_PM_GBChecked (
+  CheckedID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  CheckedName VARCHAR(50) NOT NULL,
+  CheckedDate DATE NULL,
+  ValueFlag TINYINT NOT NULL DEFAULT 1,
+  Remarks VARCHAR(200) NULL,
+  CreateUserID INT NOT NULL,
+  CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+);
+
+CREATE TABLE IF NOT EXISTS TP_PM_GBCheckedDetail (
+  CheckedID INT NOT NULL,
+  GroutingDailyDetailID INT NOT NULL,
+  CheckedFlag TINYINT NOT NULL DEFAULT 0,
+  CheckedUserID INT NULL,
+  CheckedTime DATETIME NULL,
+  PRIMARY KEY (CheckedID, GroutingDailyDetailID)
+);
+
+-- 注浆报损；AuditStatus 0 待审、1 通过、2 不通过；ValueFlag 0 为已撤销；ScrapKm 报损科目
+CREATE TABLE IF NOT EXISTS TP_PM_GroutingScrapProduct (
+  GroutingScrapProductID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  GroutingDailyDetailID INT NOT NULL,
+  BarCode VARCHAR(50) NULL,
+  ScrapType INT NULL,
+  ScrapDate DATETIME NOT NULL,
+  ScrapRreasonID INT NULL,
+  ResponUserID INT NULL,
+  ResponUserCode VARCHAR(20) NULL,
+  Remarks VARCHAR(200) NULL,
+  AuditStatus TINYINT NOT NULL DEFAULT 0,
+  AuditUserID INT NULL,
+  AuditTime DATETIME NULL,
+  ScrapKm VARCHAR(50) NULL,
+  ValueFlag TINYINT NOT NULL DEFAULT 1,
+  CreateUserID INT NOT NULL,
+  CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  ReverseUserID INT NULL,
+  ReverseTime DATETIME NULL,
+  KEY (BarCode)
+);
+
+-- 注浆报损的责任员工（明细表）
+CREATE TABLE IF NOT EXISTS TP_PM_GroutingScrapResponsible (
+  GroutingScrapProductID INT NOT NULL,
+  StaffID INT NOT NULL,
+  PRIMARY KEY (GroutingScrapProductID, StaffID)
+);
+
+-- 产品挂起：生坯在工序 SuspendProcedureID 挂起
+CREATE TABLE IF NOT EXISTS TP_PM_ProductSuspend (
+  AccountID INT NOT NULL,
+  GroutingDailyDetailID INT NOT NULL,
+  SuspendProcedureID INT NOT NULL,
+  Remarks VARCHAR(200) NULL,
+  CreateUserID INT NOT NULL,
+  CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  PRIMARY KEY (GroutingDailyDetailID, SuspendProcedureID)
+);
+
+-- QA 修边抽检；CheckFlag 1 合格、0 不合格
+CREATE TABLE IF NOT EXISTS TP_PM_QASpotCheck (
+  QASpotCheckID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  BarCode VARCHAR(50) NOT NULL,
+  GoodsID INT NOT NULL,
+  ProcedureID INT NULL,
+  CheckFlag TINYINT NOT NULL DEFAULT 1,
+  CheckTime DATETIME NOT NULL,
+  CheckUserID INT NOT NULL,
+  Remarks VARCHAR(200) NULL
+);
 
 -- ===== Reports =====
 
