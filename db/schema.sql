@@ -1638,6 +1638,12 @@ CREATE TABLE IF NOT EXISTS TP_PM_QASpotCheck (
 
 -- ===== Reports =====
 
+-- ===== Reports: production =====
+
+-- ===== Reports: body and drying kiln =====
+
+-- ===== Reports: finished products, kilns, look-ups =====
+
 -- ===== SAP data exchange =====
 
 -- ===== Handheld scanner (PDA) =====
