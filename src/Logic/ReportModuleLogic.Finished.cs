@@ -179,10 +179,5 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         {
             throw new NotImplementedException();
         }
-
-        public static ServiceResultEntity GetSemiReworkDayCount(SUserInfo sUserInfo, string date)
-        {
-            throw new NotImplementedException();
-        }
     }
 }
