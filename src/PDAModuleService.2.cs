@@ -4,13 +4,12 @@ using System.Reflection;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using Brisalin.IBOSS.PRD.Basics.BaseResources;
-using Brisalin.IBOSS.PRD.Basics.BaseResources.Constant;
+using static Brisalin.IBOSS.PRD.Basics.BaseResources.Constant;
 using Brisalin.IBOSS.PRD.Basics.Library;
 using Brisalin.IBOSS.PRD.WCF.DataModels;
 using Brisalin.IBOSS.PRD.WCF.Contracts;
 using Brisalin.IBOSS.PRD.Service.DataModels;
 using Brisalin.IBOSS.PRD.Service.PCModuleService;
-using Brisalin.IBOSS.PRD.Service.PDAModuleService;
 
 namespace Brisalin.IBOSS.PRD.WCF.Services
 {

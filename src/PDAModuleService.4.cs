@@ -10,8 +10,6 @@ using Brisalin.IBOSS.PRD.Service.PDAModuleLogic;
 using Brisalin.IBOSS.PRD.Service.DataModels;
 using Constant = Brisalin.IBOSS.PRD.Basics.BaseResources.Constant;
 using Brisalin.IBOSS.PRD.WCF.DataModels.PMModule;
-using Brisalin.IBOSS.PRD.WCF.DataModels.StaticDataModule;
-using Brisalin.IBOSS.PRD.Basics.Utility;
 using Brisalin.IBOSS.PRD.Service.PMModuleLogic;
 using System.Data.SqlClient;
 

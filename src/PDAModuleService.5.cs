@@ -9,7 +9,6 @@ using System.Reflection;
 using System.Data;
 using Brisalin.IBOSS.PRD.Service.PDAModuleLogic;
 using Brisalin.IBOSS.PRD.Service.SystemModuleLogic;
-using Brisalin.IBOSS.PRD.Service.BarcodePrintService;
 using Brisalin.IBOSS.PRD.Service.PMModuleService;
 using Brisalin.IBOSS.PRD.Service.CommonModuleLogic;
 using Brisalin.IBOSS.PRD.Service.PCModuleService;

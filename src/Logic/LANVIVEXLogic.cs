@@ -87,14 +87,26 @@ namespace Brisalin.IBOSS.PRD.Service.LANVIVEXLogic
         /// </summary>
         public static string AuthenticateRepeatLogin(LoginRequestEntity loginInfo, out SUserInfo sUserInfo)
         {
+            string result = AuthenticateUser(loginInfo, out sUserInfo);
+            if (result == "0" && !LicenseServer.IsLicensed(loginInfo.AccountCode))
+            {
+                sUserInfo = null;
+                return "3";
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// 验证账套、用户、密码与当前会话：1 登录信息错误，2 已在别处重新登录，0 通过（手持终端的检查）
+        /// </summary>
+        public static string AuthenticateUser(LoginRequestEntity loginInfo, out SUserInfo sUserInfo)
+        {
             sUserInfo = null;
             DataRow user = FindUser(loginInfo);
             if (user == null)
                 return "1";
             if (!(user["SessionKey"] + "").Equals(loginInfo.SessionKey))
                 return "2";
-            if (!LicenseServer.IsLicensed(loginInfo.AccountCode))
-                return "3";
             sUserInfo = ToUserInfo(user);
             return "0";
         }

@@ -3,7 +3,7 @@ namespace Brisalin.IBOSS.PRD.Service.PDAModuleLogic
     /// <summary>
     /// 手持终端逻辑
     /// </summary>
-    public static class PDAModuleLogic
+    public static partial class PDAModuleLogic
     {
     }
 }
