@@ -1647,3 +1647,5 @@ CREATE TABLE IF NOT EXISTS TP_PM_QASpotCheck (
 -- ===== SAP data exchange =====
 
 -- ===== Handheld scanner (PDA) =====
+
+-- ===== Handheld scanner: actions (DoAction, DoActionGet) =====
