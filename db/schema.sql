@@ -1641,6 +1641,17 @@ CREATE TABLE IF NOT EXISTS TP_PM_QASpotCheck (
 -- ===== Reports: production =====
 
 -- ===== Reports: body and drying kiln =====
+-- 坯体表录入 (R04011201)：每日每产品的录入数量，R040112 与产量并列
+CREATE TABLE IF NOT EXISTS TP_RPT_04011201 (
+  AccountID INT NOT NULL,
+  RptDate DATE NOT NULL,
+  GoodsID INT NOT NULL,
+  InputNum INT NOT NULL DEFAULT 0,
+  Remarks VARCHAR(200) NULL,
+  UpdateUserID INT NOT NULL,
+  UpdateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  PRIMARY KEY (AccountID, RptDate, GoodsID)
+);
 
 -- ===== Reports: finished products, kilns, look-ups =====
 

@@ -1,6 +1,6 @@
 namespace Brisalin.IBOSS.PRD.WCF.DataModels.ReportModule
 {
-    public class RPT040103_SE
+    public class RPT040103_SE : RPTBodySearchEntity
     {
     }
 }
