@@ -1639,6 +1639,17 @@ CREATE TABLE IF NOT EXISTS TP_PM_QASpotCheck (
 -- ===== Reports =====
 
 -- ===== Reports: production =====
+-- 数码报表 01040501 画面的录入值：每日每项一个值
+CREATE TABLE IF NOT EXISTS TP_RPT_01040501 (
+  AccountID INT NOT NULL,
+  RptDate DATE NOT NULL,
+  ItemCode VARCHAR(50) NOT NULL,
+  ItemValue DECIMAL(14,2) NULL,
+  Remarks VARCHAR(200) NULL,
+  UpdateUserID INT NULL,
+  UpdateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP ON UPDATE CURRENT_TIMESTAMP,
+  PRIMARY KEY (AccountID, RptDate, ItemCode)
+);
 
 -- ===== Reports: body and drying kiln =====
 

@@ -1,6 +1,6 @@
 namespace Brisalin.IBOSS.PRD.WCF.DataModels.ReportModule
 {
-    public class RPT080102_SE
+    public class RPT080102_SE : RPTProdSearchEntity
     {
     }
 }
