@@ -1645,5 +1645,42 @@ CREATE TABLE IF NOT EXISTS TP_PM_QASpotCheck (
 -- ===== Reports: finished products, kilns, look-ups =====
 
 -- ===== SAP data exchange =====
+-- 工作数据的数据代码 (10-60) 取哪些工序的生产数据
+CREATE TABLE IF NOT EXISTS TP_SAP_DataProcedure (
+  AccountID INT NOT NULL,
+  DataCode VARCHAR(10) NOT NULL,
+  ProcedureID INT NOT NULL,
+  PRIMARY KEY (AccountID, DataCode, ProcedureID)
+);
+
+-- 传送日志：每次传送一行；ERP 按 LogID 读取下面两表
+CREATE TABLE IF NOT EXISTS TP_SAP_DataLog (
+  LogID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  DataCode VARCHAR(10) NOT NULL,
+  DataDate DATE NOT NULL,
+  UserID INT NOT NULL,
+  CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  KEY (DataCode, DataDate)
+);
+
+-- 工作数据 (10-60)：当日各 SAP 物料的数量
+CREATE TABLE IF NOT EXISTS TP_SAP_WorkData (
+  WorkDataID INT AUTO_INCREMENT PRIMARY KEY,
+  LogID INT NOT NULL,
+  MaterialCode VARCHAR(50) NOT NULL,
+  Quantity DECIMAL(18,3) NOT NULL,
+  KEY (LogID)
+);
+
+-- 成品数据：FP6001 当日入库，FP6002 当日交接到订单 (OrderNo)
+CREATE TABLE IF NOT EXISTS TP_SAP_FinishedProduct (
+  SAPFinishedProductID INT AUTO_INCREMENT PRIMARY KEY,
+  LogID INT NOT NULL,
+  MaterialCode VARCHAR(50) NOT NULL,
+  OrderNo VARCHAR(50) NULL,
+  Quantity INT NOT NULL,
+  KEY (LogID)
+);
 
 -- ===== Handheld scanner (PDA) =====
