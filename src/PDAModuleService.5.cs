@@ -122,9 +122,9 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                             result.Status = 0;
                             result.Result = JsonHelper.ToJson(srEntity.Data);
                         }
-                        else if (srEntity.Status==Constant.ServiceResultStatus.Unexist)
+                        else if (srEntity.Status==Constant.ServiceResultStatus.NoResult)
                         {
-                            // "Unexist" is not an error here. The scanner gets Status 0 with
+                            // "NoResult" is not an error here. The scanner gets Status 0 with
                             // Result left empty, meaning no data for that date.
                             result.Status = 0;
                         }
@@ -1867,7 +1867,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                             result.Status = 0;
                             result.Result = JsonHelper.ToJson(serviceResultEntity.Data.Tables[0]);
                         }
-                        else if (serviceResultEntity.Status == Constant.ServiceResultStatus.Unexist)
+                        else if (serviceResultEntity.Status == Constant.ServiceResultStatus.NoResult)
                         {
                             result.Status = 0;
                         }
