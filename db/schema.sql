@@ -1283,7 +1283,10 @@ CREATE TABLE IF NOT EXISTS TP_PM_ProductionDefect (
   DutyProcedureID INT NULL,
   DutyUserID INT NULL,
   DutyJobsID INT NULL,
-  CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP
+  CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  SpecialDefect VARCHAR(20) NULL,
+  MissedUserID INT NULL,
+  DefectRemarks VARCHAR(200) NULL
 );
 
 -- Finished products (成品) and their handover to an order (成品交接)
@@ -1647,5 +1650,24 @@ CREATE TABLE IF NOT EXISTS TP_PM_QASpotCheck (
 -- ===== SAP data exchange =====
 
 -- ===== Handheld scanner (PDA) =====
+-- 检验缺陷的责任人：员工，用户所在职位 UJobsID、员工职位 SJobsID；MissedFlag 1 为漏检责任人
+CREATE TABLE IF NOT EXISTS TP_PM_DefectResponsible (
+  DefectResponsibleID INT AUTO_INCREMENT PRIMARY KEY,
+  ProductionDefectID INT NOT NULL,
+  StaffID INT NOT NULL,
+  UJobsID INT NULL,
+  SJobsID INT NULL,
+  MissedFlag TINYINT NOT NULL DEFAULT 0,
+  KEY (ProductionDefectID)
+);
+
+-- 检验缺陷的图片（文件路径）
+CREATE TABLE IF NOT EXISTS TP_PM_DefectImage (
+  DefectImageID INT AUTO_INCREMENT PRIMARY KEY,
+  ProductionDefectID INT NOT NULL,
+  Thumbnailpath VARCHAR(500) NULL,
+  Imagepath VARCHAR(500) NOT NULL,
+  KEY (ProductionDefectID)
+);
 
 -- ===== Handheld scanner: actions (DoAction, DoActionGet) =====

@@ -92,7 +92,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                                 pdr.CheckTime = Convert.ToDateTime(ds.Tables[0].Rows[i]["CheckTime"].ToString());
                             }
                             DataView dv = ds.Tables[1].DefaultView;
-                            dv.RowFilter = "BarCode=" + ds.Tables[0].Rows[i]["BarCode"].ToString();
+                            dv.RowFilter = "BarCode='" + ds.Tables[0].Rows[i]["BarCode"].ToString() + "'";
                             DataTable dtDefect = dv.ToTable();
                             for (int j = 0; j < dtDefect.Rows.Count; j++)
                             {

@@ -366,6 +366,12 @@ namespace Brisalin.IBOSS.PRD.Service.PCModuleService
                 sUserInfo.UserID, Id(cre, "CheckedID"), sUserInfo.AccountID, P(cre, "Barcode")), null, "模具【" + P(cre, "Barcode") + "】不在可用的盘点单中");
         }
 
+        /// <summary>手持终端：盘点单 checkedID 及其模具数、已盘数</summary>
+        public static DataSet GetUpdateMouldCheckedInfo(int checkedID, SUserInfo sUserInfo)
+        {
+            return DbHelper.GetDataSet(CheckedSql + " and c.CheckedID = ?", sUserInfo.AccountID, checkedID);
+        }
+
         public static ServiceResultEntity GetMouldCheckedInfoForUpdate(SUserInfo sUserInfo, ClientRequestEntity cre)
         {
             return Data(CheckedSql + " and c.CheckedID = ?", sUserInfo.AccountID, Id(cre, "CheckedID"));
