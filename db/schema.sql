@@ -21,6 +21,7 @@ CREATE TABLE IF NOT EXISTS TP_MST_User (
   ValueFlag TINYINT NOT NULL DEFAULT 1,
   Remarks VARCHAR(200) NULL,
   WorkCode VARCHAR(20) NULL,
+  PLCID INT NULL,
   UNIQUE KEY (AccountID, UserCode),
   UNIQUE KEY (AccountID, WorkCode)
 );
@@ -88,7 +89,8 @@ CREATE TABLE IF NOT EXISTS TP_MST_Goods (
   MaterialCode VARCHAR(50) NULL,
   ValueFlag TINYINT NOT NULL DEFAULT 1,
   Remarks VARCHAR(200) NULL,
-  PlatelitNum INT NULL
+  PlatelitNum INT NULL,
+  SeatCoverCode VARCHAR(50) NULL
 );
 
 CREATE TABLE IF NOT EXISTS TP_MST_Procedure (
@@ -1649,3 +1651,50 @@ CREATE TABLE IF NOT EXISTS TP_PM_QASpotCheck (
 -- ===== Handheld scanner (PDA) =====
 
 -- ===== Handheld scanner: actions (DoAction, DoActionGet) =====
+-- TP_MST_User.PLCID: 用户的 PLC (TP_MST_PLC)，扫描件的盖板标识码 (TP_MST_Goods.SeatCoverCode) 或条码经 TCP 发往其 IP:Port
+-- 成型线模位状态权限: TP_MST_UserPurview 的 PurviewType 9, PurviewID 为用户可设的模位状态 (DetailStatus)
+INSERT IGNORE INTO TP_SYS_ListItem (ListType, ItemValue, ItemName) VALUES ('GMouldStatus', 1, '投产'), ('GMouldStatus', 2, '停产'),
+  ('GMouldStatus', 3, '告修'), ('GMouldStatus', 4, '变更中'), ('GMouldStatus', 5, '卸模');
+
+-- 半检返修: 在产品回到返修工序 ReworkProcedureID; ValueFlag 0 为已撤销
+CREATE TABLE IF NOT EXISTS TP_PM_SemiRework (
+  SemiReworkID INT AUTO_INCREMENT PRIMARY KEY,
+  AccountID INT NOT NULL,
+  BarCode VARCHAR(50) NOT NULL,
+  GoodsID INT NOT NULL,
+  ProcedureID INT NULL,
+  ReworkProcedureID INT NOT NULL,
+  Remarks VARCHAR(200) NULL,
+  ValueFlag TINYINT NOT NULL DEFAULT 1,
+  CreateUserID INT NOT NULL,
+  CreateTime DATETIME NOT NULL DEFAULT CURRENT_TIMESTAMP,
+  UpdateUserID INT NULL,
+  UpdateTime DATETIME NULL,
+  KEY (BarCode)
+);
+
+-- 返修的缺陷: 责任工序的生产数据 DefectProductionDataID、工序、工号; ScrapResponFlag 是否计报废责任
+CREATE TABLE IF NOT EXISTS TP_PM_SemiReworkDefect (
+  SemiReworkDefectID INT AUTO_INCREMENT PRIMARY KEY,
+  SemiReworkID INT NOT NULL,
+  DefectID INT NOT NULL,
+  DefectPositionID INT NOT NULL,
+  ScrapResponFlag VARCHAR(1) NOT NULL DEFAULT '0',
+  DefectProductionDataID INT NULL,
+  DefectProcedureID INT NULL,
+  DefectUserID INT NOT NULL,
+  Remarks VARCHAR(200) NULL,
+  ValueFlag TINYINT NOT NULL DEFAULT 1,
+  KEY (SemiReworkID)
+);
+
+-- 缺陷的责任员工 (用户 UserID 的职务 UJobsID 下布署的员工, 其职务 SJobsID)
+CREATE TABLE IF NOT EXISTS TP_PM_SemiReworkRPS (
+  SemiReworkDefectID INT NOT NULL,
+  SemiReworkID INT NOT NULL,
+  StaffID INT NOT NULL,
+  UserID INT NOT NULL,
+  UJobsID INT NOT NULL DEFAULT 0,
+  SJobsID INT NOT NULL DEFAULT 0,
+  PRIMARY KEY (SemiReworkDefectID, StaffID)
+);

@@ -364,6 +364,30 @@ namespace Brisalin.IBOSS.PRD.Service.PCModuleLogic
 
         public static int UnloadGroutingLineDetail(DataTable dt, SUserInfo user) => N(Act(dt, 6, false, user));
 
+        #region 扫描端：加模位、装模
+        /// <summary>
+        /// 加模：GroutingLineDetailID 不大于 0 的行先加为线上的新模位（模位编码已有时 OtherStatus -2），再按各行装上模具与品名（同换模结束）
+        /// </summary>
+        public static ServiceResultEntity UpdateGroutingLine_AddMould(int groutingLineID, string groutingLineCode, DateTime lineOPTimeStamp, DataTable details, SUserInfo user)
+        {
+            return Run(() =>
+            {
+                foreach (DataRow r in details.Select("GroutingLineDetailID is null or GroutingLineDetailID <= 0"))
+                {
+                    object code = V(r, "GroutingMouldCode");
+                    if (DbHelper.ExecuteScalar("select 1 from TP_PC_GroutingLineDetail where GroutingLineID = ? and GroutingMouldCode = ?", groutingLineID, code) != null)
+                        throw new Refused(-2, "成型线【" + groutingLineCode + "】已有模位【" + code + "】");
+                    r["GroutingLineDetailID"] = Convert.ToInt32(DbHelper.ExecuteScalar("insert into TP_PC_GroutingLineDetail (GroutingLineID, GroutingMouldCode) " +
+                        "values (?, ?); select last_insert_id()", groutingLineID, code));
+                }
+                ServiceResultEntity mounted = Act(details, 0, true, user, groutingLineID, lineOPTimeStamp);
+                if (mounted.Status != Constant.ServiceResultStatus.Success)
+                    throw new Refused(mounted.OtherStatus, mounted.Message);
+                return Convert.ToInt32(mounted.Result);
+            });
+        }
+        #endregion
+
 
         /// <summary>
         /// 保存班次设定与其人员（dt: UserID, JobsID, Remarks）；返回 ID

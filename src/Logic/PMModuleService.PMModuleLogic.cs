@@ -479,5 +479,121 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleService
                 P(properties, "CheckFlag") ?? 1, P(properties, "CheckTime") ?? DateTime.Now, sUserInfo.UserID, P(properties, "Remarks"), sUserInfo.AccountID, P(properties, "BarCode"));
             return id == null ? Fail(-1, "条码【" + P(properties, "BarCode") + "】不是在产品") : new ServiceResultEntity { Result = Convert.ToInt32(id) };
         }
+
+        #region 扫描端（DoAction、DoActionGet）：QA 抽检、半检返修
+        /// <summary>扫描端 QA 抽检记录：条件同 GetAllQASpotCheckForPC（checktimeStart/End 等）；没有记录时 NoResult</summary>
+        public static ServiceResultEntity GetAllQASpotCheck(SUserInfo sUserInfo, ClientRequestEntity cre)
+            => Found(GetAllQASpotCheckForPC(sUserInfo, cre), "没有抽检记录");
+
+        /// <summary>扫码即记一次合格的 QA 抽检（现在，remarks）。Data 为该条码的抽检记录（新的在前），Result 为 QASpotCheckID；不是在产品时 -1</summary>
+        public static ServiceResultEntity AutoSaveQASpotCheck(SUserInfo sUserInfo, string barcode, string remarks)
+        {
+            ServiceResultEntity saved = SaveQASpotCheck(sUserInfo, new Dictionary<string, object> { { "BarCode", barcode }, { "Remarks", remarks } });
+            if (saved.Status != Constant.ServiceResultStatus.Success)
+                return saved;
+            ServiceResultEntity result = GetAllQASpotCheckForPC(sUserInfo, new ClientRequestEntity { Properties = { { "BarCode", barcode } } });
+            result.Result = saved.Result;
+            return result;
+        }
+
+        // 半检返修的参数：p1 为含 BarCode（AccountID）的 JSON 对象或条码本身
+        private static Dictionary<string, object> SemiArgs(string p1)
+            => (p1 ?? "").TrimStart().StartsWith("{") ? JsonHelper.FromJson<Dictionary<string, object>>(p1) : new Dictionary<string, object> { { "BarCode", p1 } };
+
+        // 用户（where 为 UserID 的值或子查询）职务下布署的员工
+        private static ServiceResultEntity SemiStaff(string where, object value)
+            => Data("select x.UserID, u.UserCode, x.UJobsID, x.StaffID, s.StaffCode, s.StaffName, coalesce(x.SJobsID, s.JobsID, 0) SJobsID from TP_MST_UserDeployStaff x " +
+                "join TP_MST_User u on u.UserID = x.UserID join TP_HR_Staff s on s.StaffID = x.StaffID where x.UserID = " + where + " order by x.UJobsID, s.StaffCode", value);
+
+        /// <summary>返修前查条码（p1 见 SemiArgs）：Result 为其完成的工序 ID；不是在产品 -1，该工序没有返修工序 -2</summary>
+        public static ServiceResultEntity CheckSemiReworkBarcode(string p1)
+        {
+            Dictionary<string, object> args = SemiArgs(p1);
+            object account = P(args, "AccountID");
+            DataTable wip = DbHelper.GetDataSet("select i.ProcedureID, (select count(*) from TP_PM_ReworkProcedure r where r.ProcedureID = i.ProcedureID) ReworkCount " +
+                "from TP_PM_InProduction i where i.BarCode = ? and (? is null or i.AccountID = ?)", P(args, "BarCode"), account, account).Tables[0];
+            int code = wip.Rows.Count == 0 ? -1 : Convert.ToInt32(wip.Rows[0]["ReworkCount"]) == 0 ? -2 : Convert.ToInt32(wip.Rows[0]["ProcedureID"]);
+            if (code > 0)
+                return new ServiceResultEntity { Result = code };
+            ServiceResultEntity result = Fail(code, "条码【" + P(args, "BarCode") + (code == -1 ? "】不是在产品" : "】所在的工序不能返修"));
+            result.Result = code;
+            return result;
+        }
+
+        /// <summary>条码（p1 见 SemiArgs）完成的工序可回到的返修工序</summary>
+        public static ServiceResultEntity GetSemiReworkProcedure(string p1, SUserInfo sUserInfo)
+            => Data("select p.ProcedureID, p.ProcedureCode, p.ProcedureName from TP_PM_InProduction i join TP_PM_ReworkProcedure r on r.ProcedureID = i.ProcedureID " +
+                "join TP_MST_Procedure p on p.ProcedureID = r.ReworkProcedureID where i.AccountID = ? and i.BarCode = ? and p.ValueFlag = 1 order by p.DisplayNo, p.ProcedureCode",
+                sUserInfo.AccountID, P(SemiArgs(p1), "BarCode"));
+
+        /// <summary>条码（p1 见 SemiArgs）经过的工序（生产数据及其工号），即缺陷可选的责任工序</summary>
+        public static ServiceResultEntity GetSemiReworkPassProcedure(string p1)
+        {
+            Dictionary<string, object> args = SemiArgs(p1);
+            object account = P(args, "AccountID");
+            return Data("select d.ProductionDataID, d.ProcedureID, p.ProcedureCode, p.ProcedureName, d.UserID, u.UserCode, u.UserName, d.CreateTime from TP_PM_ProductionData d " +
+                "join TP_MST_Procedure p on p.ProcedureID = d.ProcedureID left join TP_MST_User u on u.UserID = d.UserID where d.BarCode = ? and d.ValueFlag = 1 " +
+                "and (? is null or d.AccountID = ?) order by d.ProductionDataID", P(args, "BarCode"), account, account);
+        }
+
+        /// <summary>生产数据 productionDataID 的工号布署的员工（缺陷的责任员工）</summary>
+        public static ServiceResultEntity GetSemiReworkDefectStaffByProductionDataID(int productionDataID)
+            => SemiStaff("(select UserID from TP_PM_ProductionData where ProductionDataID = ?)", productionDataID);
+
+        /// <summary>用户 userID 布署的员工</summary>
+        public static ServiceResultEntity GetSemiReworkDefectStaffByUserID(int userID) => SemiStaff("?", userID);
+
+        // 保存返修头（add：在产品且 ReworkProcedureID 为其工序可回到的；否则改有效的），换掉缺陷与责任员工。Result 为 SemiReworkID，不成时 -1
+        private static ServiceResultEntity SemiSave(SemiReworkEntity e, SUserInfo user, bool add)
+        {
+            return DbHelper.InTransaction(() =>
+            {
+                int id = add ? Convert.ToInt32(DbHelper.ExecuteScalar("insert into TP_PM_SemiRework (AccountID, BarCode, GoodsID, ProcedureID, ReworkProcedureID, Remarks, " +
+                    "CreateUserID) select i.AccountID, i.BarCode, i.GoodsID, i.ProcedureID, r.ReworkProcedureID, ?, ? from TP_PM_InProduction i join TP_PM_ReworkProcedure r " +
+                    "on r.ProcedureID = i.ProcedureID where i.AccountID = ? and i.BarCode = ? and r.ReworkProcedureID = ?; select if(row_count() > 0, last_insert_id(), 0)",
+                    e.Remarks, user.UserID, user.AccountID, e.BarCode, e.ReworkProcedureID))
+                    : DbHelper.ExecuteNonQuery("update TP_PM_SemiRework set ReworkProcedureID = ?, Remarks = ?, UpdateUserID = ?, UpdateTime = now() where SemiReworkID = ? " +
+                    "and AccountID = ? and ValueFlag = 1", e.ReworkProcedureID, e.Remarks, user.UserID, e.SemiReworkID, user.AccountID) > 0 ? e.SemiReworkID : 0;
+                if (id == 0)
+                    return Fail(-1, add ? "条码【" + e.BarCode + "】不是在产品或不能返修到此工序" : "半检返修信息不存在或已撤销");
+                DbHelper.ExecuteNonQuery("delete from TP_PM_SemiReworkRPS where SemiReworkID = ?; delete from TP_PM_SemiReworkDefect where SemiReworkID = ?", id, id);
+                foreach (SemiReworkDefectEntity d in e.SemiReworkDefects ?? new List<SemiReworkDefectEntity>())
+                {
+                    object defect = DbHelper.ExecuteScalar("insert into TP_PM_SemiReworkDefect (SemiReworkID, DefectID, DefectPositionID, ScrapResponFlag, DefectProductionDataID, " +
+                        "DefectProcedureID, DefectUserID, Remarks) values (?, ?, ?, ?, ?, ?, ?, ?); select last_insert_id()", id, d.DefectID, d.DefectPositionID,
+                        d.ScrapResponFlag ?? "0", d.DefectProductionDataID, d.DefectProcedureID, d.DefectUserID, d.Remarks);
+                    foreach (SemiReworkRPSEntity r in d.DefectResponsibles ?? new List<SemiReworkRPSEntity>())
+                        DbHelper.ExecuteNonQuery("insert ignore into TP_PM_SemiReworkRPS (SemiReworkDefectID, SemiReworkID, StaffID, UserID, UJobsID, SJobsID) values (?, ?, ?, ?, ?, ?)",
+                            defect, id, r.StaffID, r.UserID, r.UJobsID, r.SJobsID);
+                }
+                return new ServiceResultEntity { Result = id };
+            });
+        }
+
+        /// <summary>录入半检返修：BarCode 须为在产品，ReworkProcedureID 须为其完成工序可回到的；含缺陷与责任员工。Result 为 SemiReworkID（不成时 -1 及原因）</summary>
+        public static ServiceResultEntity AddSemiRework(SemiReworkEntity entity, SUserInfo sUserInfo) => SemiSave(entity, sUserInfo, true);
+
+        /// <summary>修改有效的半检返修 SemiReworkID：返修工序、备注，缺陷与责任员工全换</summary>
+        public static ServiceResultEntity EditSemiRework(SemiReworkEntity entity, SUserInfo sUserInfo) => SemiSave(entity, sUserInfo, false);
+
+        /// <summary>撤销半检返修 SemiReworkID（及其缺陷）。Result 为 SemiReworkID</summary>
+        public static ServiceResultEntity CancelSemiRework(SemiReworkEntity entity, SUserInfo sUserInfo)
+            => DbHelper.ExecuteNonQuery("update TP_PM_SemiRework s left join TP_PM_SemiReworkDefect r on r.SemiReworkID = s.SemiReworkID set s.ValueFlag = 0, r.ValueFlag = 0, " +
+                "s.UpdateUserID = ?, s.UpdateTime = now() where s.SemiReworkID = ? and s.AccountID = ? and s.ValueFlag = 1", sUserInfo.UserID, entity.SemiReworkID, sUserInfo.AccountID) > 0
+                ? new ServiceResultEntity { Result = entity.SemiReworkID } : Fail(-1, "半检返修信息不存在或已撤销");
+
+        /// <summary>工号 userCode 录入的半检返修 semiReworkID：表头（表0）、缺陷（表1）、责任员工（表2）</summary>
+        public static ServiceResultEntity GetSemiReworkByID(int semiReworkID, string userCode)
+            => Data("select s.SemiReworkID, s.BarCode, s.GoodsID, g.GoodsCode, g.GoodsName, s.ProcedureID, s.ReworkProcedureID, p.ProcedureName ReworkProcedureName, s.Remarks, " +
+                "s.ValueFlag, s.CreateTime from TP_PM_SemiRework s join TP_MST_User c on c.UserID = s.CreateUserID and c.AccountID = s.AccountID left join TP_MST_Goods g " +
+                "on g.GoodsID = s.GoodsID left join TP_MST_Procedure p on p.ProcedureID = s.ReworkProcedureID where s.SemiReworkID = ? and c.UserCode = ?; " +
+                "select r.SemiReworkDefectID, r.SemiReworkID, r.DefectID, x.DefectCode, x.DefectName, r.DefectPositionID, dp.DefectPositionCode, dp.DefectPositionName, " +
+                "r.ScrapResponFlag, r.DefectProductionDataID, r.DefectProcedureID, p.ProcedureCode DefectProcedureCode, p.ProcedureName DefectProcedureName, r.Remarks, " +
+                "r.DefectUserID, u.UserCode DefectUserCode, u.UserName DefectUserName, r.ValueFlag from TP_PM_SemiReworkDefect r left join TP_MST_Defect x on x.DefectID = r.DefectID " +
+                "left join TP_MST_DefectPosition dp on dp.DefectPositionID = r.DefectPositionID left join TP_MST_Procedure p on p.ProcedureID = r.DefectProcedureID " +
+                "left join TP_MST_User u on u.UserID = r.DefectUserID where r.SemiReworkID = ? order by r.SemiReworkDefectID; " +
+                "select x.SemiReworkDefectID, x.SemiReworkID, x.StaffID, s.StaffCode, s.StaffName, x.UserID, u.UserCode, x.UJobsID, x.SJobsID from TP_PM_SemiReworkRPS x " +
+                "left join TP_HR_Staff s on s.StaffID = x.StaffID left join TP_MST_User u on u.UserID = x.UserID where x.SemiReworkID = ?", semiReworkID, userCode, semiReworkID, semiReworkID);
+        #endregion
     }
 }
