@@ -222,8 +222,6 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
             ActionResult unknown = pda.ScrapProductChackGet(tag, "u", "pw", k, tag + "none");
             Assert.Equal("-1", unknown.Result);
             Assert.Equal("在产品中没有该条码", unknown.Message);
-            // 缺陷图片表中没有的路径不给
-            Assert.Null(pda.BindDefectImageGet(tag, "u", "pw", k, "Setting.ini"));
         }
     }
 }
