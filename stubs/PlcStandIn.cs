@@ -5,6 +5,7 @@ using System.Collections.Concurrent;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 
 namespace Brisalin.IBOSS.PRD.Basics.Library
 {
@@ -16,7 +17,7 @@ namespace Brisalin.IBOSS.PRD.Basics.Library
         public PlcStandIn()
         {
             listener.Start();
-            Accept();
+            new Thread(Accept) { IsBackground = true }.Start();
         }
 
         public int Port => ((IPEndPoint)listener.LocalEndpoint).Port;
@@ -30,14 +31,14 @@ namespace Brisalin.IBOSS.PRD.Basics.Library
             return received.TryTake(out text, timeout) ? text : null;
         }
 
-        private async void Accept()
+        private void Accept()
         {
             try
             {
                 while (true)
-                    using (TcpClient client = await listener.AcceptTcpClientAsync())
+                    using (TcpClient client = listener.AcceptTcpClient())
                     using (StreamReader reader = new StreamReader(client.GetStream()))
-                        received.Add(await reader.ReadToEndAsync());
+                        received.Add(reader.ReadToEnd());
             }
             catch (Exception)
             {

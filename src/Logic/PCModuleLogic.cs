@@ -143,7 +143,8 @@ namespace Brisalin.IBOSS.PRD.Service.PCModuleLogic
         /// 工序的生产数据（检验）不多于 1 条时允许删除
         /// </summary>
         public static bool GetAllowDelete(int procedureID)
-            => Convert.ToInt32(DbHelper.ExecuteScalar("select count(*) from TP_PM_ProductionData where ProcedureID = ?", procedureID)) <= 1;
+            => Convert.ToInt32(DbHelper.ExecuteScalar("select count(*) from TP_PM_ProductionData d join TP_MST_Procedure p on p.ProcedureID = d.ProcedureID " +
+                "and p.AccountID = d.AccountID where d.ProcedureID = ?", procedureID)) <= 1;
 
         #endregion
 

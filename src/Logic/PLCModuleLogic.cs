@@ -44,10 +44,8 @@ namespace Brisalin.IBOSS.PRD.Service.SmartDeviceService
                 return 5;
             try
             {
-                using (TcpClient client = new TcpClient())
+                using (TcpClient client = new TcpClient(plc.Rows[0]["IP"].ToString(), Convert.ToInt32(plc.Rows[0]["Port"])))
                 {
-                    if (!client.ConnectAsync(plc.Rows[0]["IP"].ToString(), Convert.ToInt32(plc.Rows[0]["Port"])).Wait(3000))
-                        return seatCover ? 6 : 3;
                     byte[] bytes = Encoding.UTF8.GetBytes(text);
                     client.GetStream().Write(bytes, 0, bytes.Length);
                 }
