@@ -47,7 +47,7 @@ namespace Brisalin.IBOSS.PRD.DataAccess
         }
 
         /// <summary>
-        /// 在一个事务中执行 work：其中的 DbHelper 调用全部成功才提交，否则回滚
+        /// 在一个事务（读已提交，只锁命中的行）中执行 work：其中的 DbHelper 调用全部成功才提交，否则回滚
         /// </summary>
         public static T InTransaction<T>(Func<T> work)
         {
@@ -57,7 +57,7 @@ namespace Brisalin.IBOSS.PRD.DataAccess
             {
                 try
                 {
-                    current = connection.BeginTransaction();
+                    current = connection.BeginTransaction(IsolationLevel.ReadCommitted);
                     T result = work();
                     current.Commit();
                     return result;
