@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using Brisalin.IBOSS.PRD.Basics.Library;
 using MySqlConnector;
 
@@ -98,6 +100,28 @@ namespace Brisalin.IBOSS.PRD.DataAccess
                 object value = Command(connection, sql, values).ExecuteScalar();
                 return value == DBNull.Value ? null : value;
             }
+        }
+
+        /// <summary>
+        /// 保存 table 的一行（columns 取 values）：id 为 null 时新增，返回新主键；否则按主键 key 修改，返回命中的行数。
+        /// accountID 不为 null 时新增的行记入该账套（AccountID 列），修改只及该账套的行
+        /// </summary>
+        public static int SaveRow(string table, string key, object id, int? accountID, string[] columns, IEnumerable<object> values)
+        {
+            List<object> v = values.ToList();
+            if (id == null)
+            {
+                string[] insert = accountID == null ? columns : columns.Concat(new[] { "AccountID" }).ToArray();
+                if (accountID != null)
+                    v.Add(accountID);
+                return Convert.ToInt32(ExecuteScalar("insert into " + table + " (" + string.Join(", ", insert) + ") values (" +
+                    string.Join(", ", insert.Select(c => "?")) + "); select last_insert_id()", v.ToArray()));
+            }
+            v.Add(id);
+            if (accountID != null)
+                v.Add(accountID);
+            return ExecuteNonQuery("update " + table + " set " + string.Join(", ", columns.Select(c => c + " = ?")) + " where " + key + " = ?" +
+                (accountID == null ? "" : " and AccountID = ?"), v.ToArray());
         }
     }
 }

@@ -29,25 +29,12 @@ namespace Brisalin.IBOSS.PRD.Service.PAMModuleService
             return DbHelper.GetDataSet(sql + tail, values.ToArray());
         }
 
-        // 改 id 行（本账套）的列，返回行数；id 为 null 时新增，返回新 ID
-        internal static int Save(string table, string key, object id, SUserInfo user, string[] cols, IEnumerable<object> vals)
-        {
-            List<object> values = vals.ToList();
-            if (id == null)
-                return Convert.ToInt32(DbHelper.ExecuteScalar("insert into " + table + " (AccountID, " + string.Join(", ", cols) +
-                    ") values (?" + string.Concat(cols.Select(c => ", ?")) + "); select last_insert_id()", values.Prepend(user.AccountID).ToArray()));
-            values.Add(id);
-            values.Add(user.AccountID);
-            return DbHelper.ExecuteNonQuery("update " + table + " set " + string.Join(", ", cols.Select(c => c + " = ?")) +
-                " where " + key + " = ? and AccountID = ?", values.ToArray());
-        }
-
         // 表中各行：isEdit 为 null 时按主键有无值决定改或增；返回保存的行数
         private static int SaveRows(DataTable dt, string table, string key, bool? isEdit, SUserInfo user, params string[] cols)
         {
             cols = cols.Where(dt.Columns.Contains).ToArray();
             return DbHelper.InTransaction(() => dt.Rows.Cast<DataRow>().Count(r =>
-                Save(table, key, isEdit ?? r[key] + "" != "" ? r[key] : null, user, cols, cols.Select(c => r[c])) > 0));
+                DbHelper.SaveRow(table, key, isEdit ?? r[key] + "" != "" ? r[key] : null, user.AccountID, cols, cols.Select(c => r[c])) > 0));
         }
 
         public static int SavePayPlanSetting(DataTable dataPayPlanSetting, SUserInfo user)
@@ -96,14 +83,14 @@ namespace Brisalin.IBOSS.PRD.Service.PAMModuleService
         /// </summary>
         public static int SavePiecework(PieceworkEntity p, SUserInfo user)
         {
-            return Save("TP_PAM_PieceTactics", "PieceTacticsID", p.PieceTacticsID == 0 ? null : (object)p.PieceTacticsID, user,
+            return DbHelper.SaveRow("TP_PAM_PieceTactics", "PieceTacticsID", p.PieceTacticsID == 0 ? null : (object)p.PieceTacticsID, user.AccountID,
                 new[] { "PieceTacticsName", "PayPlanID", "ProcedureID", "ValueFlag", "Remarks" },
                 new object[] { p.PieceTacticsName, p.PayPlanID, p.ProcedureID, p.ValueFlag, p.Remarks });
         }
 
         public static int SaveQualityASS(QualityASS q, SUserInfo user)
         {
-            return Save("TP_PAM_QualityASSTactics", "QualityASSTacticsID", q.QualityASSTacticsID > 0 ? q.QualityASSTacticsID : null, user,
+            return DbHelper.SaveRow("TP_PAM_QualityASSTactics", "QualityASSTacticsID", q.QualityASSTacticsID > 0 ? q.QualityASSTacticsID : null, user.AccountID,
                 new[] { "QualityTacticsName", "PayPlanID", "QualityBaseProcedureID", "UnitAmount", "ValueFlag", "Remarks" },
                 new object[] { q.QualityTacticsName, q.PayPlanID, q.QualityBaseProcedureID, q.UnitAmount, q.ValueFlag, q.Remarks });
         }

@@ -185,7 +185,7 @@ namespace Brisalin.IBOSS.PRD.Service.PAMModuleService
         /// </summary>
         public static ServiceResultEntity AddAdminEXA(AdminEXAEntity e, SUserInfo user)
         {
-            return new ServiceResultEntity { Result = Save("TP_PAM_AdminEXA", null, null, user, new[] { "StaffID", "EXADate", "Amount", "Remarks", "CreateUserID" },
+            return new ServiceResultEntity { Result = DbHelper.SaveRow("TP_PAM_AdminEXA", null, null, user.AccountID, new[] { "StaffID", "EXADate", "Amount", "Remarks", "CreateUserID" },
                 new object[] { e.StaffID, e.EXADate, e.Amount, e.Remarks, user.UserID }) };
         }
 

@@ -171,11 +171,9 @@ namespace Brisalin.IBOSS.PRD.Service.PCModuleLogic
         // 表头：id&gt;0 改本账套的行（无此行为 0），否则加上；返回 ID
         private static int Save(string table, string key, int id, string[] cols, SUserInfo user, params object[] vals)
         {
-            object[] v = vals.Concat(new object[] { user.AccountID, id }).ToArray();
             if (id > 0)
-                return DbHelper.ExecuteNonQuery("update " + table + " set " + string.Join(", ", cols.Select(c => c + " = ?")) + " where AccountID = ? and " + key + " = ?", v) > 0 ? id : 0;
-            return Convert.ToInt32(DbHelper.ExecuteScalar("insert into " + table + " (" + string.Join(", ", cols) + ", AccountID) values (" +
-                string.Concat(cols.Select(c => "?, ")) + "?); select last_insert_id()", v.Take(vals.Length + 1).ToArray()));
+                return DbHelper.SaveRow(table, key, id, user.AccountID, cols, vals) > 0 ? id : 0;
+            return DbHelper.SaveRow(table, key, null, user.AccountID, cols, vals);
         }
 
         // 换掉 id 的子表行

@@ -236,30 +236,18 @@ namespace Brisalin.IBOSS.PRD.Service.SystemModuleLogic
         internal static int SaveRows(DataTable data, string table, string idColumn, SUserInfo sUserInfo, Action<object> added, params string[] columns)
         {
             string[] cols = columns.Where(data.Columns.Contains).ToArray();
-            string[] insertCols = sUserInfo == null ? cols : cols.Concat(new[] { "AccountID" }).ToArray();
-            string where = (sUserInfo == null ? "" : "AccountID = ? and ") + idColumn + " = ?";
+            int? account = sUserInfo == null ? (int?)null : sUserInfo.AccountID;
             return DbHelper.InTransaction(() =>
             {
                 int count = 0;
                 foreach (DataRow row in data.Select())
                 {
-                    List<object> values = cols.Select(c => row[c]).ToList();
-                    if (sUserInfo != null)
-                        values.Add(sUserInfo.AccountID);
                     string id = data.Columns.Contains(idColumn) ? row[idColumn] + "" : "";
-                    if (id == "" || Convert.ToInt32(id) <= 0)
-                    {
-                        object newID = DbHelper.ExecuteScalar("insert into " + table + " (" + string.Join(", ", insertCols) + ") values (" +
-                            string.Join(", ", insertCols.Select(c => "?")) + "); select last_insert_id()", values.ToArray());
-                        if (added != null)
-                            added(newID);
-                        count++;
-                    }
-                    else
-                    {
-                        values.Add(id);
-                        count += DbHelper.ExecuteNonQuery("update " + table + " set " + string.Join(", ", cols.Select(c => c + " = ?")) + " where " + where, values.ToArray());
-                    }
+                    bool add = id == "" || Convert.ToInt32(id) <= 0;
+                    int saved = DbHelper.SaveRow(table, idColumn, add ? null : id, account, cols, cols.Select(c => row[c]));
+                    if (add && added != null)
+                        added(saved);
+                    count += add ? 1 : saved;
                 }
                 return count;
             });
