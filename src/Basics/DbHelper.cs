@@ -123,5 +123,31 @@ namespace Brisalin.IBOSS.PRD.DataAccess
             return ExecuteNonQuery("update " + table + " set " + string.Join(", ", columns.Select(c => c + " = ?")) + " where " + key + " = ?" +
                 (accountID == null ? "" : " and AccountID = ?"), v.ToArray());
         }
+
+        /// <summary>
+        /// 可选条件：条件与值成对，值为 null 或空串的不用，其余各以 " and 条件" 接起；条件中每个 ? 取该值，加入 args
+        /// </summary>
+        public static string Where(List<object> args, params object[] pairs)
+        {
+            string where = "";
+            for (int i = 0; i < pairs.Length; i += 2)
+                if (pairs[i + 1] + "" != "")
+                {
+                    string condition = (string)pairs[i];
+                    where += " and " + condition;
+                    args.AddRange(Enumerable.Repeat(pairs[i + 1], condition.Count(c => c == '?')));
+                }
+            return where;
+        }
+
+        /// <summary>
+        /// sql（以可接 " and 条件" 的 where 结尾）接上 Where 的可选条件和 tail 后查询
+        /// </summary>
+        public static DataSet Find(string sql, string tail, params object[] pairs)
+        {
+            List<object> args = new List<object>();
+            string where = Where(args, pairs);
+            return GetDataSet(sql + where + " " + tail, args.ToArray());
+        }
     }
 }

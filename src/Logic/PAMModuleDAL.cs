@@ -14,20 +14,8 @@ namespace Brisalin.IBOSS.PRD.Service.PAMModuleService
     /// </summary>
     public class PAMModuleDAL
     {
-        // 查询 sql where ...：conds 为条件与值交替，值为 null 或 "" 的条件不用（条件中每个 ? 取该值）
-        internal static DataSet Find(string sql, string tail, params object[] conds)
-        {
-            List<object> values = new List<object>();
-            sql += " where 1 = 1";
-            for (int i = 0; i < conds.Length; i += 2)
-                if (conds[i + 1] + "" != "")
-                {
-                    string cond = (string)conds[i];
-                    sql += " and " + cond;
-                    values.AddRange(Enumerable.Repeat(conds[i + 1], cond.Count(c => c == '?')));
-                }
-            return DbHelper.GetDataSet(sql + tail, values.ToArray());
-        }
+        // 查询 sql where ...：conds 为条件与值交替（见 DbHelper.Where）
+        internal static DataSet Find(string sql, string tail, params object[] conds) => DbHelper.Find(sql + " where 1 = 1", tail, conds);
 
         // 表中各行：isEdit 为 null 时按主键有无值决定改或增；返回保存的行数
         private static int SaveRows(DataTable dt, string table, string key, bool? isEdit, SUserInfo user, params string[] cols)

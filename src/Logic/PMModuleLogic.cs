@@ -787,31 +787,6 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
                 sUserInfo.AccountID, barcode) ?? 0);
         }
 
-        /// <summary>
-        /// 条件与值成对：值为 null 或空串的不用，其余各以 " and 条件" 接起，值加入 args
-        /// </summary>
-        internal static string QueryWhere(List<object> args, params object[] pairs)
-        {
-            string where = "";
-            for (int i = 0; i < pairs.Length; i += 2)
-                if (pairs[i + 1] + "" != "")
-                {
-                    where += " and " + pairs[i];
-                    args.Add(pairs[i + 1]);
-                }
-            return where;
-        }
-
-        /// <summary>
-        /// sql（以 where 结尾的条件）接上 QueryWhere 的条件和 tail 后查询
-        /// </summary>
-        internal static DataSet QueryRows(string sql, string tail, params object[] pairs)
-        {
-            List<object> args = new List<object>();
-            string where = QueryWhere(args, pairs);
-            return DbHelper.GetDataSet(sql + where + " " + tail, args.ToArray());
-        }
-
         private const string QueryProductionSql = "select pd.ProductionDataID, pd.BarCode, pd.GoodsID, g.GoodsCode, g.GoodsName, pd.ProcedureID, " +
             "p.ProcedureCode, p.ProcedureName, pd.UserID, u.UserCode, u.UserName, pd.GoodsLevelID, pd.KilnCarID, pd.LogoID, pd.ProductionType, " +
             "pd.ValueFlag, pd.Remarks, pd.CreateTime from TP_PM_ProductionData pd join TP_MST_Goods g on g.GoodsID = pd.GoodsID " +
@@ -822,7 +797,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         /// </summary>
         private static DataTable QueryProduction(string join, SearchProductionDataEntity e, object accountID, object userID)
         {
-            return QueryRows(QueryProductionSql + join + "where pd.ValueFlag = 1", "order by pd.CreateTime, pd.ProductionDataID",
+            return DbHelper.Find(QueryProductionSql + join + "where pd.ValueFlag = 1", "order by pd.CreateTime, pd.ProductionDataID",
                 "pd.AccountID = ?", accountID, "pd.UserID = ?", userID ?? e.UserID, "pd.BarCode = ?", e.BarCode, "pd.ProcedureID = ?", e.ProcedureID,
                 "g.GoodsCode = ?", e.GoodsCode, "date(pd.CreateTime) >= ?", e.BeginDate, "date(pd.CreateTime) <= ?", e.EndDate).Tables[0];
         }
@@ -857,7 +832,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         public static DataSet GetInProductionData(SearchInProductionEntity searchInProductionEntity, SUserInfo sUserInfo)
         {
             SearchInProductionEntity e = searchInProductionEntity;
-            return QueryRows("select i.InProductionID, i.BarCode, i.GoodsID, g.GoodsCode, g.GoodsName, i.ProcedureID, p.ProcedureCode, p.ProcedureName, " +
+            return DbHelper.Find("select i.InProductionID, i.BarCode, i.GoodsID, g.GoodsCode, g.GoodsName, i.ProcedureID, p.ProcedureCode, p.ProcedureName, " +
                 "i.ProductionDataID, i.GroutingDailyDetailID, i.GoodsLevelID, i.KilnCarID, k.KilnCarCode, i.LogoID, l.LogoCode, l.LogoName, " +
                 "i.SpecialRepairFlag, i.RecyclingFlag, i.CreateTime from TP_PM_InProduction i join TP_MST_Goods g on g.GoodsID = i.GoodsID " +
                 "left join TP_MST_Procedure p on p.ProcedureID = i.ProcedureID left join TP_MST_KilnCar k on k.KilnCarID = i.KilnCarID " +
@@ -872,7 +847,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         public static DataSet GetFinishedProductionData(SearchFinishedProductEntity searchFinishedProductionEntity, SUserInfo sUserInfo)
         {
             SearchFinishedProductEntity e = searchFinishedProductionEntity;
-            return QueryRows("select f.FinishedProductID, f.BarCode, f.GoodsID, g.GoodsCode, g.GoodsName, f.GoodsLevelID, f.ProductionDataID, " +
+            return DbHelper.Find("select f.FinishedProductID, f.BarCode, f.GoodsID, g.GoodsCode, g.GoodsName, f.GoodsLevelID, f.ProductionDataID, " +
                 "f.LogoID, l.LogoCode, l.LogoName, f.OrderID, f.HandoverFlag, f.HandoverUserID, u.UserName HandoverUserName, f.HandoverTime, f.CreateTime " +
                 "from TP_PM_FinishedProduct f join TP_MST_Goods g on g.GoodsID = f.GoodsID left join TP_MST_Logo l on l.LogoID = f.LogoID " +
                 "left join TP_MST_User u on u.UserID = f.HandoverUserID where 1 = 1", "order by f.CreateTime, f.BarCode",
@@ -897,7 +872,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         public static DataSet GetSearchSemiTestListModule(SemiTestDetailEntity semiTestDetailEntity, SUserInfo sUserInfo)
         {
             SemiTestDetailEntity e = semiTestDetailEntity;
-            return QueryRows(QuerySemiDetailSql, "order by s.SemiTestDate, t.SemiTestDetailID", "s.AccountID = ?", sUserInfo.AccountID,
+            return DbHelper.Find(QuerySemiDetailSql, "order by s.SemiTestDate, t.SemiTestDetailID", "s.AccountID = ?", sUserInfo.AccountID,
                 "t.BarCode = ?", e.BarCode, "t.DefectID = ?", e.DefectID, "s.SemiTestDate >= ?", e.BeginDate, "s.SemiTestDate <= ?", e.EndDate);
         }
 
@@ -932,7 +907,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         public static DataSet SearcStaffAdminRAPInfo(SearchProgressRAPEntity searchProgressRAPEntity, SUserInfo sUserInfo)
         {
             SearchProgressRAPEntity e = searchProgressRAPEntity;
-            return QueryRows("select r.RAPID, r.RAPDate, r.UserID, u.UserCode, u.UserName, r.ProcedureID, p.ProcedureCode, p.ProcedureName, r.BeginDate, " +
+            return DbHelper.Find("select r.RAPID, r.RAPDate, r.UserID, u.UserCode, u.UserName, r.ProcedureID, p.ProcedureCode, p.ProcedureName, r.BeginDate, " +
                 "r.EndDate, r.ProductionNum, r.DefectNum, r.DefectRate, r.RAPAmount, r.Remarks, r.ApprovalState, r.ApprovalUserID, a.UserName ApprovalUserName, " +
                 "r.ValueFlag, r.OPTimeStamp from TP_PM_ProgressRAP r join TP_MST_User u on u.UserID = r.UserID " +
                 "join TP_MST_Procedure p on p.ProcedureID = r.ProcedureID left join TP_MST_User a on a.UserID = r.ApprovalUserID where 1 = 1",
@@ -954,7 +929,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         public static DataSet SearchSemiTestList(SemiTestEntity semiTestEntity, SUserInfo sUserInfo)
         {
             SemiTestEntity e = semiTestEntity;
-            return QueryRows(QuerySemiTestSql, "order by s.SemiTestDate, s.SemiTestID", "s.AccountID = ?", sUserInfo.AccountID,
+            return DbHelper.Find(QuerySemiTestSql, "order by s.SemiTestDate, s.SemiTestID", "s.AccountID = ?", sUserInfo.AccountID,
                 "s.ProcedureID = ?", e.ProcedureID, "s.AuditStatus = ?", e.AuditStatus, "s.SemiTestDate >= ?", e.BeginDate, "s.SemiTestDate <= ?", e.EndDate);
         }
 

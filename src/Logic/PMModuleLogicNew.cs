@@ -15,7 +15,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         public static DataSet GetFPM0101SData(FPM0101_SE se, SUserInfo sUserInfo)
         {
             List<object> args = new List<object>();
-            string where = " where pd.ValueFlag = 1" + PMModuleLogic.QueryWhere(args, "pd.AccountID = ?", sUserInfo.AccountID, "pd.ProcedureID = ?", se.ProcedureID,
+            string where = " where pd.ValueFlag = 1" + DbHelper.Where(args, "pd.AccountID = ?", sUserInfo.AccountID, "pd.ProcedureID = ?", se.ProcedureID,
                 "date(pd.CreateTime) >= ?", se.BeginDate, "date(pd.CreateTime) <= ?", se.EndDate);
             return DbHelper.GetDataSet("select pd.ProcedureID, p.ProcedureCode, p.ProcedureName, pd.GoodsID, g.GoodsCode, g.GoodsName, " +
                 "count(distinct pd.ProductionDataID) OutputNum, count(distinct df.ProductionDataID) DefectNum from TP_PM_ProductionData pd " +

@@ -698,7 +698,7 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         /// </summary>
         private static ServiceResultEntity FinQuery(string sql, string tail, params object[] pairs)
         {
-            return new ServiceResultEntity { Data = PM.QueryRows(sql, tail, pairs) };
+            return new ServiceResultEntity { Data = DbHelper.Find(sql, tail, pairs) };
         }
 
         /// <summary>
