@@ -48,7 +48,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
             return id;
         }
 
-        private T Se<T>() where T : RPTBodySearchEntity, new()
+        private T Se<T>() where T : RPTSearchEntity, new()
         {
             return new T { BeginDate = Day.Date, EndDate = Day.Date, RptProcedureID = rpt };
         }

@@ -21,53 +21,57 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
     {
         // 生产报表的分组列
         private const string ProdDay = "date(p.CreateTime) as ProductionDate";
-        private const string ProdGoods = "g.GoodsCode, g.GoodsName";
-        private const string ProdUser = "u.UserCode, u.UserName";
-        private const string ProdProc = "pr.ProcedureCode, pr.ProcedureName";
-        private const string ProdDetail = "p.ProductionDataID, p.BarCode, " + ProdDay + ", p.CreateTime, " + ProdProc + ", " + ProdGoods + ", " + ProdUser;
+        private const string RptGoods = "g.GoodsCode, g.GoodsName";
+        private const string RptUser = "u.UserCode, u.UserName";
+        private const string RptProc = "pr.ProcedureCode, pr.ProcedureName";
+        private const string ProdDetail = "p.ProductionDataID, p.BarCode, " + ProdDay + ", p.CreateTime, " + RptProc + ", " + RptGoods + ", " + RptUser;
         // 在产品：活条码最后一次的生产数据
         private const string ProdWip = "TP_PM_InProduction i join TP_PM_ProductionData p on p.ProductionDataID = i.ProductionDataID";
 
+        // 报表工序的来源工序（两个参数都取 RptProcedureID）
+        private const string RptInSources = "(? is null or p.ProcedureID in (select ProcedureID from TP_MST_RptSourceProcedure where RptProcedureID = ?))";
+
         /// <summary>
-        /// 生产报表查询：本账套有效的生产数据（或 from 给出的行，别名 p），按日期区间、报表工序的来源工序、工序ID（逗号分隔）、
-        /// 产品编码前缀、工号筛选。groupCols&gt;0 时按 cols 的前 groupCols 列分组并计件数 ProductionNum，否则列出明细
+        /// 报表查询：本账套有效的生产数据（或 from 给出的行，别名 p），按日期区间、产品编码前缀、工号、工序ID（逗号分隔）和
+        /// filter（其两个 ? 取 RptProcedureID，默认为报表工序的来源工序）筛选。groupCols&gt;0 时按 cols 的前 groupCols 列分组并
+        /// 计件数 ProductionNum，否则按时间与 itemOrder 列出明细
         /// </summary>
-        private static ServiceResultEntity ProdReport(SUserInfo user, RPTProdSearchEntity se, string cols, int groupCols,
-            string from = "TP_PM_ProductionData p", string procedureIDs = null)
+        private static ServiceResultEntity RptQuery(SUserInfo user, RPTSearchEntity se, string cols, int groupCols,
+            string from = "TP_PM_ProductionData p", string procedureIDs = null, string filter = RptInSources, string itemOrder = "p.ProductionDataID")
         {
             string group = string.Join(", ", Enumerable.Range(1, groupCols));
             string sql = "select " + cols + (groupCols > 0 ? ", count(*) as ProductionNum" : "") + " from " + from +
-                " join TP_MST_Goods g on g.GoodsID = p.GoodsID join TP_MST_Procedure pr on pr.ProcedureID = p.ProcedureID left join TP_MST_User u on u.UserID = p.UserID" +
+                " join TP_MST_Goods g on g.GoodsID = p.GoodsID left join TP_MST_Procedure pr on pr.ProcedureID = p.ProcedureID" +
+                " left join TP_MST_User u on u.UserID = p.UserID left join TP_MST_Kiln k on k.KilnID = p.KilnID" +
                 " where p.AccountID = ? and p.ValueFlag = 1 and (? is null or p.CreateTime >= ?) and (? is null or p.CreateTime < ?)" +
-                " and (? is null or p.ProcedureID in (select ProcedureID from TP_MST_RptSourceProcedure where RptProcedureID = ?))" +
                 " and (? is null or find_in_set(p.ProcedureID, ?)) and (? is null or g.GoodsCode like concat(?, '%')) and (? is null or u.UserCode = ?)" +
-                (groupCols > 0 ? " group by " + group + " order by " + group : " order by p.CreateTime, p.ProductionDataID");
+                " and " + filter + (groupCols > 0 ? " group by " + group + " order by " + group : " order by p.CreateTime, " + itemOrder);
             DateTime? begin = se.BeginDate?.Date, end = se.EndDate?.Date.AddDays(1);
             return new ServiceResultEntity
             {
-                Data = DbHelper.GetDataSet(sql, user.AccountID, begin, begin, end, end, se.RptProcedureID, se.RptProcedureID,
-                    procedureIDs, procedureIDs, se.GoodsCode, se.GoodsCode, se.UserCode, se.UserCode)
+                Data = DbHelper.GetDataSet(sql, user.AccountID, begin, begin, end, end, procedureIDs, procedureIDs,
+                    se.GoodsCode, se.GoodsCode, se.UserCode, se.UserCode, se.RptProcedureID, se.RptProcedureID)
             };
         }
 
         // 请求中不为空的参数值
-        private static object ProdProp(ClientRequestEntity cre, string key)
+        private static object RptProp(ClientRequestEntity cre, string key)
         {
             object v = null;
             return cre.Properties != null && cre.Properties.TryGetValue(key, out v) && !string.IsNullOrEmpty(v?.ToString()) ? v : null;
         }
 
-        // 请求参数 BeginDate、EndDate、RptProcedureID、GoodsCode、UserCode 作查询条件
-        private static RPTProdSearchEntity ProdFilter(ClientRequestEntity cre)
+        // 请求参数 BeginDate、EndDate、RptProcedureID、GoodsCode、UserCode 作查询条件（缺或空为不限）
+        private static RPTSearchEntity RptFilter(ClientRequestEntity cre)
         {
-            object b = ProdProp(cre, "BeginDate"), e = ProdProp(cre, "EndDate"), r = ProdProp(cre, "RptProcedureID");
-            return new RPTProdSearchEntity
+            object b = RptProp(cre, "BeginDate"), e = RptProp(cre, "EndDate"), r = RptProp(cre, "RptProcedureID");
+            return new RPTSearchEntity
             {
                 BeginDate = b == null ? (DateTime?)null : Convert.ToDateTime(b),
                 EndDate = e == null ? (DateTime?)null : Convert.ToDateTime(e),
                 RptProcedureID = r == null ? (int?)null : Convert.ToInt32(r),
-                GoodsCode = ProdProp(cre, "GoodsCode")?.ToString(),
-                UserCode = ProdProp(cre, "UserCode")?.ToString()
+                GoodsCode = RptProp(cre, "GoodsCode")?.ToString(),
+                UserCode = RptProp(cre, "UserCode")?.ToString()
             };
         }
 
@@ -75,75 +79,75 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         /// 生产接收日报：按日、工序、产品计接收件数
         /// </summary>
         public static ServiceResultEntity GetRPT020101SData(SUserInfo sUserInfo, RPT020101_SE se)
-            => ProdReport(sUserInfo, se, ProdDay + ", " + ProdProc + ", " + ProdGoods, 5);
+            => RptQuery(sUserInfo, se, ProdDay + ", " + RptProc + ", " + RptGoods, 5);
 
         /// <summary>
         /// 压机明细生产日报：按日、工号、产品计件数
         /// </summary>
         public static ServiceResultEntity GetRPT010101SData(SUserInfo sUserInfo, RPT010101_SE se)
-            => ProdReport(sUserInfo, se, ProdDay + ", " + ProdUser + ", " + ProdGoods, 5);
+            => RptQuery(sUserInfo, se, ProdDay + ", " + RptUser + ", " + RptGoods, 5);
 
         /// <summary>
         /// 压机开机时间月报：每日每台压机（工序）首件、末件时间与其间分钟数 RunMinutes
         /// </summary>
         public static ServiceResultEntity GetRPT010102SData(SUserInfo sUserInfo, RPT010102_SE se)
-            => ProdReport(sUserInfo, se, ProdDay + ", " + ProdProc + ", min(p.CreateTime) as BeginTime, max(p.CreateTime) as EndTime, " +
+            => RptQuery(sUserInfo, se, ProdDay + ", " + RptProc + ", min(p.CreateTime) as BeginTime, max(p.CreateTime) as EndTime, " +
                 "timestampdiff(minute, min(p.CreateTime), max(p.CreateTime)) as RunMinutes", 3);
 
         /// <summary>
         /// 半成品存放明细日报：停在报表工序上的在产品条码
         /// </summary>
         public static ServiceResultEntity GetRPT010103SData(SUserInfo sUserInfo, RPT010103_SE se)
-            => ProdReport(sUserInfo, se, ProdDetail, 0, ProdWip);
+            => RptQuery(sUserInfo, se, ProdDetail, 0, ProdWip);
 
         /// <summary>
         /// 压机生产产量日报：按日、产品计件数
         /// </summary>
         public static ServiceResultEntity GetRPT010105SData(SUserInfo sUserInfo, RPT010105_SE se)
-            => ProdReport(sUserInfo, se, ProdDay + ", " + ProdGoods, 3);
+            => RptQuery(sUserInfo, se, ProdDay + ", " + RptGoods, 3);
 
         /// <summary>
         /// 压机报表（无说明）：同压机生产产量日报，按日、产品计件数
         /// </summary>
         public static ServiceResultEntity GetRPT010106SData(SUserInfo sUserInfo, RPT010106_SE se)
-            => ProdReport(sUserInfo, se, ProdDay + ", " + ProdGoods, 3);
+            => RptQuery(sUserInfo, se, ProdDay + ", " + RptGoods, 3);
 
         /// <summary>
         /// 成型明细生产日报：按日、工号、产品计件数
         /// </summary>
         public static ServiceResultEntity GetRPT010201SData(SUserInfo sUserInfo, RPT010201_SE se)
-            => ProdReport(sUserInfo, se, ProdDay + ", " + ProdUser + ", " + ProdGoods, 5);
+            => RptQuery(sUserInfo, se, ProdDay + ", " + RptUser + ", " + RptGoods, 5);
 
         /// <summary>
         /// 施釉工序明细生产日报：按日、工号、产品计件数
         /// </summary>
         public static ServiceResultEntity GetRPT010301SData(SUserInfo sUserInfo, RPT010301_SE se)
-            => ProdReport(sUserInfo, se, ProdDay + ", " + ProdUser + ", " + ProdGoods, 5);
+            => RptQuery(sUserInfo, se, ProdDay + ", " + RptUser + ", " + RptGoods, 5);
 
         /// <summary>
         /// 数码工序日报：在 se.ProcedureIDs 工序上按日、产品计件数
         /// </summary>
         public static ServiceResultEntity GetRPT010401SData(SUserInfo sUserInfo, RPT010401_SE se)
-            => ProdReport(sUserInfo, new RPTProdSearchEntity { BeginDate = se.BeginDate, EndDate = se.EndDate, GoodsCode = se.GoodsCode },
-                ProdDay + ", " + ProdGoods, 3, procedureIDs: se.ProcedureIDs);
+            => RptQuery(sUserInfo, new RPTSearchEntity { BeginDate = se.BeginDate, EndDate = se.EndDate, GoodsCode = se.GoodsCode },
+                ProdDay + ", " + RptGoods, 3, procedureIDs: se.ProcedureIDs);
 
         /// <summary>
         /// 数码打印工序月报：按月（yyyy-MM）、产品计件数
         /// </summary>
         public static ServiceResultEntity GetRPT010402SData(SUserInfo sUserInfo, RPT010402_SE se)
-            => ProdReport(sUserInfo, se, "date_format(p.CreateTime, '%Y-%m') as ProductionMonth, " + ProdGoods, 3);
+            => RptQuery(sUserInfo, se, "date_format(p.CreateTime, '%Y-%m') as ProductionMonth, " + RptGoods, 3);
 
         /// <summary>
         /// 彩带明细日报：报表工序上的生产数据明细
         /// </summary>
         public static ServiceResultEntity GetRPT010403SData(SUserInfo sUserInfo, RPT010403_SE se)
-            => ProdReport(sUserInfo, se, ProdDetail, 0);
+            => RptQuery(sUserInfo, se, ProdDetail, 0);
 
         /// <summary>
         /// 数码工序半成品日报：停在报表工序上的在产品，按最后完成日、产品计件数
         /// </summary>
         public static ServiceResultEntity GetRPT010302SData(SUserInfo sUserInfo, RPT010302_SE se)
-            => ProdReport(sUserInfo, se, ProdDay + ", " + ProdGoods, 3, ProdWip);
+            => RptQuery(sUserInfo, se, ProdDay + ", " + RptGoods, 3, ProdWip);
 
         /// <summary>
         /// 成型线注浆次数：每条线的模位数、模位注浆次数与标准次数之和、日报中已注浆件数 GroutingNum。
@@ -169,13 +173,13 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         /// 成型报表（无说明，取成型日报的条件）：同压机生产汇总表，按工序、产品计件数
         /// </summary>
         public static ServiceResultEntity GetRPT080101SData(SUserInfo sUserInfo, RPT010201_SE se)
-            => ProdReport(sUserInfo, se, ProdProc + ", " + ProdGoods, 4);
+            => RptQuery(sUserInfo, se, RptProc + ", " + RptGoods, 4);
 
         /// <summary>
         /// 压机生产汇总表：按工序（压机）、产品计件数
         /// </summary>
         public static ServiceResultEntity GetRPT080102SData(SUserInfo sUserInfo, RPT080102_SE se)
-            => ProdReport(sUserInfo, se, ProdProc + ", " + ProdGoods, 4);
+            => RptQuery(sUserInfo, se, RptProc + ", " + RptGoods, 4);
 
         /// <summary>
         /// 模具追踪，Properties["MouldBarcode"]：Tables[0] 模具，[1] 配模历史（成型线、模位、品名、期间），[2] 用它注浆的日报明细。
@@ -184,7 +188,7 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         public static ServiceResultEntity GetRPT020105Data(ClientRequestEntity cre, SUserInfo sUserInfo)
         {
             const string of = " where m.AccountID = ? and m.MouldBarcode = ?";
-            object code = ProdProp(cre, "MouldBarcode");
+            object code = RptProp(cre, "MouldBarcode");
             DataSet ds = DbHelper.GetDataSet("select m.MouldID, m.MouldCode, m.MouldBarcode, g.GoodsCode, g.GoodsName, t.GMouldTypeName, m.MouldStatus, " +
                 "s.ItemName as MouldStatusName, m.ProductionDate, m.GroutingCount, m.Remarks from TP_PC_Mould m left join TP_MST_Goods g on g.GoodsID = m.GoodsID " +
                 "left join TP_MST_GMouldType t on t.GMouldTypeID = m.GMouldTypeID left join TP_SYS_ListItem s on s.ListType = 'MouldStatus' and s.ItemValue = m.MouldStatus" + of + ";" +
@@ -207,7 +211,7 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         /// Properties：BeginDate、EndDate、RptProcedureID、GoodsCode、UserCode（空为不限）
         /// </summary>
         public static ServiceResultEntity GetRPT010404Data(ClientRequestEntity cre, SUserInfo sUserInfo)
-            => ProdReport(sUserInfo, ProdFilter(cre), ProdDetail, 0);
+            => RptQuery(sUserInfo, RptFilter(cre), ProdDetail, 0);
 
         /// <summary>
         /// 数码报表 010405：Tables[0] 按日、产品计件数，Tables[1] 同期 01040501 的录入值。
@@ -215,7 +219,7 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         /// </summary>
         public static ServiceResultEntity GetRPT010405Data(ClientRequestEntity cre, SUserInfo sUserInfo)
         {
-            ServiceResultEntity result = ProdReport(sUserInfo, ProdFilter(cre), ProdDay + ", " + ProdGoods, 3);
+            ServiceResultEntity result = RptQuery(sUserInfo, RptFilter(cre), ProdDay + ", " + RptGoods, 3);
             DataTable values = GetRPT01040501Data(cre, sUserInfo).Data.Tables[0].Copy();
             values.TableName = "Table1";
             result.Data.Tables.Add(values);
@@ -227,7 +231,7 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         /// </summary>
         public static ServiceResultEntity GetRPT01040501Data(ClientRequestEntity cre, SUserInfo sUserInfo)
         {
-            RPTProdSearchEntity f = ProdFilter(cre);
+            RPTSearchEntity f = RptFilter(cre);
             DateTime? begin = f.BeginDate?.Date, end = f.EndDate?.Date;
             return new ServiceResultEntity
             {
@@ -256,58 +260,20 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         // 分组列（不含逗号的表达式各占一列）
         private const string BodyDay = "date(p.CreateTime) as RptDate";
         private const string BodyMonth = "extract(year_month from p.CreateTime) as RptMonth";
-        private const string BodyGoods = "g.GoodsCode, g.GoodsName";
-        private const string BodyProc = "pr.ProcedureCode, pr.ProcedureName";
-        private const string BodyUser = "u.UserCode, u.UserName";
         private const string BodyKiln = "k.KilnCode, k.KilnName";
         // 明细：一行一条生产数据（在产品）
         private const string BodyItems = "p.BarCode, g.GoodsCode, g.GoodsName, pr.ProcedureCode, pr.ProcedureName, u.UserCode, u.UserName, k.KilnCode, p.CreateTime";
         // 在产品，停在最后完成的工序；时间、工号、窑取自其最后的生产数据
         private const string BodyWip = "(select w.AccountID, w.BarCode, w.GoodsID, w.ProcedureID, d.UserID, d.KilnID, ifnull(d.CreateTime, w.CreateTime) CreateTime, " +
             "0 ProductionType, 1 ValueFlag from TP_PM_InProduction w left join TP_PM_ProductionData d on d.ProductionDataID = w.ProductionDataID)";
-        private const string BodySources = "(select ProcedureID from TP_MST_RptSourceProcedure where RptProcedureID = ?)";
-        // 工序条件（两个参数都取 RptProcedureID）
-        private const string BodyInSources = "(? is null or p.ProcedureID in " + BodySources + ")";
 
         /// <summary>
-        /// 报表查询：source 中本账套有效行，按日期区间（含结束日）、产品编码前缀、filter 过滤，
-        /// 按 cols 分组计数 ProductionNum；cols 为 BodyItems 时给明细
+        /// 坯体、干燥窑报表：source 中的行按 cols 全部列分组计数；cols 为 BodyItems 时给明细（按时间、条码）
         /// </summary>
-        private static ServiceResultEntity BodyQuery(SUserInfo user, RPTBodySearchEntity se, string cols,
-            string source = "TP_PM_ProductionData", string filter = BodyInSources)
+        private static ServiceResultEntity BodyQuery(SUserInfo user, RPTSearchEntity se, string cols,
+            string source = "TP_PM_ProductionData", string filter = RptInSources)
         {
-            bool items = cols == BodyItems;
-            string keys = string.Join(", ", Enumerable.Range(1, cols.Split(',').Length));
-            string sql = "select " + cols + (items ? "" : ", count(*) as ProductionNum") + " from " + source + " p " +
-                "join TP_MST_Goods g on g.GoodsID = p.GoodsID left join TP_MST_Procedure pr on pr.ProcedureID = p.ProcedureID " +
-                "left join TP_MST_User u on u.UserID = p.UserID left join TP_MST_Kiln k on k.KilnID = p.KilnID " +
-                "where p.AccountID = ? and p.ValueFlag = 1 and p.CreateTime >= ifnull(?, p.CreateTime) and p.CreateTime < ifnull(?, p.CreateTime + interval 1 day) " +
-                "and g.GoodsCode like concat(ifnull(?, ''), '%') and " + filter +
-                (items ? " order by p.CreateTime, p.BarCode" : " group by " + keys + " order by " + keys);
-            return new ServiceResultEntity
-            {
-                Data = DbHelper.GetDataSet(sql, user.AccountID, se.BeginDate?.Date, se.EndDate?.Date.AddDays(1), se.GoodsCode,
-                    se.RptProcedureID, se.RptProcedureID)
-            };
-        }
-
-        /// <summary>
-        /// DoRequest 的查询条件：Properties 的 BeginDate、EndDate、RptProcedureID、GoodsCode（缺或空为不限）
-        /// </summary>
-        private static RPTBodySearchEntity BodyFilter(ClientRequestEntity cre)
-        {
-            Func<string, object> get = key =>
-            {
-                object v;
-                return cre.Properties.TryGetValue(key, out v) && v + "" != "" ? v : null;
-            };
-            return new RPTBodySearchEntity
-            {
-                BeginDate = get("BeginDate") == null ? (DateTime?)null : Convert.ToDateTime(get("BeginDate")),
-                EndDate = get("EndDate") == null ? (DateTime?)null : Convert.ToDateTime(get("EndDate")),
-                RptProcedureID = get("RptProcedureID") == null ? (int?)null : Convert.ToInt32(get("RptProcedureID")),
-                GoodsCode = get("GoodsCode") as string
-            };
+            return RptQuery(user, se, cols, cols == BodyItems ? 0 : cols.Split(',').Length, source + " p", filter: filter, itemOrder: "p.BarCode");
         }
 
         #region 前处理 RPT0401
@@ -317,7 +283,7 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         /// </summary>
         public static ServiceResultEntity GetRPT040101SData(SUserInfo sUserInfo, RPT040101_SE se)
         {
-            return BodyQuery(sUserInfo, se, BodyDay + ", " + BodyProc + ", " + BodyUser);
+            return BodyQuery(sUserInfo, se, BodyDay + ", " + RptProc + ", " + RptUser);
         }
 
         /// <summary>
@@ -325,7 +291,7 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         /// </summary>
         public static ServiceResultEntity GetRPT040102SData(SUserInfo sUserInfo, RPT040102_SE se)
         {
-            return BodyQuery(sUserInfo, se, BodyGoods + ", " + BodyProc);
+            return BodyQuery(sUserInfo, se, RptGoods + ", " + RptProc);
         }
 
         /// <summary>
@@ -333,7 +299,7 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         /// </summary>
         public static ServiceResultEntity GetRPT040103SData(SUserInfo sUserInfo, RPT040103_SE se)
         {
-            return BodyQuery(sUserInfo, se, BodyMonth + ", " + BodyGoods);
+            return BodyQuery(sUserInfo, se, BodyMonth + ", " + RptGoods);
         }
 
         /// <summary>
@@ -341,7 +307,7 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         /// </summary>
         public static ServiceResultEntity GetRPT040104SData(SUserInfo sUserInfo, RPT040104_SE se)
         {
-            return BodyQuery(sUserInfo, se, BodyMonth + ", " + BodyGoods + ", " + BodyUser);
+            return BodyQuery(sUserInfo, se, BodyMonth + ", " + RptGoods + ", " + RptUser);
         }
 
         /// <summary>
@@ -349,7 +315,7 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         /// </summary>
         public static ServiceResultEntity GetRPT040105SData(SUserInfo sUserInfo, RPT040105_SE se)
         {
-            return BodyQuery(sUserInfo, se, BodyDay + ", " + BodyGoods + ", " + BodyUser);
+            return BodyQuery(sUserInfo, se, BodyDay + ", " + RptGoods + ", " + RptUser);
         }
 
         /// <summary>
@@ -357,8 +323,9 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         /// </summary>
         public static ServiceResultEntity GetRPT040106SData(SUserInfo sUserInfo, RPT040106_SE se)
         {
-            return BodyQuery(sUserInfo, se, BodyDay + ", " + BodyGoods, BodyWip, "not exists (select 1 from TP_PM_ProductionData d " +
-                "where d.AccountID = p.AccountID and d.BarCode = p.BarCode and d.ValueFlag = 1 and (? is null or d.ProcedureID in " + BodySources + "))");
+            return BodyQuery(sUserInfo, se, BodyDay + ", " + RptGoods, BodyWip, "not exists (select 1 from TP_PM_ProductionData d " +
+                "where d.AccountID = p.AccountID and d.BarCode = p.BarCode and d.ValueFlag = 1 and (? is null or d.ProcedureID in " +
+                "(select ProcedureID from TP_MST_RptSourceProcedure where RptProcedureID = ?)))");
         }
 
         /// <summary>
@@ -366,7 +333,7 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         /// </summary>
         public static ServiceResultEntity GetRPT040107SData(SUserInfo sUserInfo, RPT040107_SE se)
         {
-            return BodyQuery(sUserInfo, se, BodyDay + ", " + BodyGoods);
+            return BodyQuery(sUserInfo, se, BodyDay + ", " + RptGoods);
         }
 
         /// <summary>
@@ -374,7 +341,7 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         /// </summary>
         public static ServiceResultEntity GetRPT040108SData(SUserInfo sUserInfo, RPT040108_SE se)
         {
-            return BodyQuery(sUserInfo, se, BodyDay + ", " + BodyGoods);
+            return BodyQuery(sUserInfo, se, BodyDay + ", " + RptGoods);
         }
 
         /// <summary>
@@ -382,7 +349,7 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         /// </summary>
         public static ServiceResultEntity GetRPT040109SData(SUserInfo sUserInfo, RPT040109_SE se)
         {
-            return BodyQuery(sUserInfo, se, BodyDay + ", " + BodyKiln + ", " + BodyGoods);
+            return BodyQuery(sUserInfo, se, BodyDay + ", " + BodyKiln + ", " + RptGoods);
         }
 
         /// <summary>
@@ -390,7 +357,7 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         /// </summary>
         public static ServiceResultEntity GetRPT040110SData(SUserInfo sUserInfo, RPT040110_SE se)
         {
-            return BodyQuery(sUserInfo, se, BodyDay + ", " + BodyGoods, filter: BodyInSources + " and p.ProductionType = 4");
+            return BodyQuery(sUserInfo, se, BodyDay + ", " + RptGoods, filter: RptInSources + " and p.ProductionType = 4");
         }
 
         #endregion
@@ -402,7 +369,7 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         /// </summary>
         public static ServiceResultEntity GetRPT030101SData(SUserInfo sUserInfo, RPT030101_SE se)
         {
-            return BodyQuery(sUserInfo, se, BodyDay + ", " + BodyGoods);
+            return BodyQuery(sUserInfo, se, BodyDay + ", " + RptGoods);
         }
 
         /// <summary>
@@ -418,7 +385,7 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         /// </summary>
         public static ServiceResultEntity GetRPT030102SData(SUserInfo sUserInfo, RPT030102_SE se)
         {
-            return BodyQuery(sUserInfo, se, BodyDay + ", " + BodyGoods);
+            return BodyQuery(sUserInfo, se, BodyDay + ", " + RptGoods);
         }
 
         /// <summary>
@@ -434,7 +401,7 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         /// </summary>
         public static ServiceResultEntity GetRPT030103SData(SUserInfo sUserInfo, RPT030103_SE se)
         {
-            return BodyQuery(sUserInfo, se, BodyDay + ", " + BodyGoods);
+            return BodyQuery(sUserInfo, se, BodyDay + ", " + RptGoods);
         }
 
         /// <summary>
@@ -450,7 +417,7 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         /// </summary>
         public static ServiceResultEntity GetRPT030104SData(SUserInfo sUserInfo, RPT030104_SE se)
         {
-            return BodyQuery(sUserInfo, se, BodyDay + ", " + BodyGoods);
+            return BodyQuery(sUserInfo, se, BodyDay + ", " + RptGoods);
         }
 
         /// <summary>
@@ -466,7 +433,7 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         /// </summary>
         public static ServiceResultEntity GetRPT030104UData(SUserInfo sUserInfo, RPT030104_SE se)
         {
-            return BodyQuery(sUserInfo, se, BodyDay + ", " + BodyUser);
+            return BodyQuery(sUserInfo, se, BodyDay + ", " + RptUser);
         }
 
         /// <summary>
@@ -474,7 +441,7 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         /// </summary>
         public static ServiceResultEntity GetRPT030107SData(SUserInfo sUserInfo, RPT030107_SE se)
         {
-            return BodyQuery(sUserInfo, se, BodyProc + ", " + BodyGoods, BodyWip);
+            return BodyQuery(sUserInfo, se, RptProc + ", " + RptGoods, BodyWip);
         }
 
         /// <summary>
@@ -490,7 +457,7 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         /// </summary>
         public static ServiceResultEntity GetRPT030108SData(SUserInfo sUserInfo, RPT030108_SE se)
         {
-            return BodyQuery(sUserInfo, se, BodyDay + ", " + BodyKiln + ", " + BodyGoods);
+            return BodyQuery(sUserInfo, se, BodyDay + ", " + BodyKiln + ", " + RptGoods);
         }
 
         /// <summary>
@@ -498,7 +465,7 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         /// </summary>
         public static ServiceResultEntity GetRPT030109SData(SUserInfo sUserInfo, RPT030109_SE se)
         {
-            return BodyQuery(sUserInfo, se, BodyDay + ", " + BodyGoods);
+            return BodyQuery(sUserInfo, se, BodyDay + ", " + RptGoods);
         }
 
         /// <summary>
@@ -514,7 +481,7 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         /// </summary>
         public static ServiceResultEntity GetRPT030111SData(SUserInfo sUserInfo, RPT030111_SE se)
         {
-            return BodyQuery(sUserInfo, se, BodyDay + ", " + BodyProc + ", " + BodyUser);
+            return BodyQuery(sUserInfo, se, BodyDay + ", " + RptProc + ", " + RptUser);
         }
 
         /// <summary>
@@ -522,7 +489,7 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         /// </summary>
         public static ServiceResultEntity GetRPT030111IData(SUserInfo sUserInfo)
         {
-            return BodyQuery(sUserInfo, new RPTBodySearchEntity { BeginDate = DateTime.Today, EndDate = DateTime.Today }, BodyItems);
+            return BodyQuery(sUserInfo, new RPTSearchEntity { BeginDate = DateTime.Today, EndDate = DateTime.Today }, BodyItems);
         }
 
         /// <summary>
@@ -530,7 +497,7 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         /// </summary>
         public static ServiceResultEntity GetRPT030105Data(SUserInfo sUserInfo, RPT030105_SE se)
         {
-            return BodyQuery(sUserInfo, se, BodyDay + ", " + BodyGoods);
+            return BodyQuery(sUserInfo, se, BodyDay + ", " + RptGoods);
         }
 
         /// <summary>
@@ -546,7 +513,7 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         /// </summary>
         public static ServiceResultEntity GetRPT030106Data(SUserInfo sUserInfo, RPT030106_SE se)
         {
-            return BodyQuery(sUserInfo, se, BodyGoods);
+            return BodyQuery(sUserInfo, se, RptGoods);
         }
 
         /// <summary>
@@ -562,7 +529,7 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         /// </summary>
         public static ServiceResultEntity GetRPT030106DData(SUserInfo sUserInfo, RPT030106_SE se)
         {
-            return BodyQuery(sUserInfo, se, BodyDay + ", " + BodyGoods);
+            return BodyQuery(sUserInfo, se, BodyDay + ", " + RptGoods);
         }
 
         /// <summary>
@@ -570,19 +537,19 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         /// </summary>
         public static ServiceResultEntity GetRPT030106ProData(SUserInfo sUserInfo, RPT030106_SE se)
         {
-            return BodyQuery(sUserInfo, se, BodyProc + ", " + BodyGoods);
+            return BodyQuery(sUserInfo, se, RptProc + ", " + RptGoods);
         }
 
         #endregion
 
-        #region 坯体表 R04（Properties 见 BodyFilter）
+        #region 坯体表 R04（Properties 见 RptFilter）
 
         /// <summary>
         /// 坯体日报：按日、产品计数
         /// </summary>
         public static ServiceResultEntity GetRPT040111Data(ClientRequestEntity cre, SUserInfo sUserInfo)
         {
-            return BodyQuery(sUserInfo, BodyFilter(cre), BodyDay + ", " + BodyGoods);
+            return BodyQuery(sUserInfo, RptFilter(cre), BodyDay + ", " + RptGoods);
         }
 
         /// <summary>
@@ -590,8 +557,8 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         /// </summary>
         public static ServiceResultEntity GetRPT040112Data(ClientRequestEntity cre, SUserInfo sUserInfo)
         {
-            RPTBodySearchEntity se = BodyFilter(cre);
-            ServiceResultEntity result = BodyQuery(sUserInfo, se, BodyGoods);
+            RPTSearchEntity se = RptFilter(cre);
+            ServiceResultEntity result = BodyQuery(sUserInfo, se, RptGoods);
             DataTable input = DbHelper.GetDataSet("select g.GoodsCode, g.GoodsName, sum(i.InputNum) as InputNum from TP_RPT_04011201 i " +
                 "join TP_MST_Goods g on g.GoodsID = i.GoodsID where i.AccountID = ? and i.RptDate >= ifnull(?, i.RptDate) and i.RptDate <= ifnull(?, i.RptDate) " +
                 "and g.GoodsCode like concat(ifnull(?, ''), '%') group by 1, 2 order by 1", sUserInfo.AccountID, se.BeginDate?.Date, se.EndDate?.Date, se.GoodsCode).Tables[0];
@@ -638,7 +605,7 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         /// </summary>
         public static ServiceResultEntity GetRPT040113Data(ClientRequestEntity cre, SUserInfo sUserInfo)
         {
-            return BodyQuery(sUserInfo, BodyFilter(cre), BodyProc + ", " + BodyGoods);
+            return BodyQuery(sUserInfo, RptFilter(cre), RptProc + ", " + RptGoods);
         }
 
         /// <summary>
@@ -646,7 +613,7 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         /// </summary>
         public static ServiceResultEntity GetRPT040113DData(ClientRequestEntity cre, SUserInfo sUserInfo)
         {
-            return BodyQuery(sUserInfo, BodyFilter(cre), BodyItems);
+            return BodyQuery(sUserInfo, RptFilter(cre), BodyItems);
         }
 
         /// <summary>
@@ -654,7 +621,7 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         /// </summary>
         public static ServiceResultEntity GetRPT040114_1Data(ClientRequestEntity cre, SUserInfo sUserInfo)
         {
-            return BodyQuery(sUserInfo, BodyFilter(cre), BodyUser);
+            return BodyQuery(sUserInfo, RptFilter(cre), RptUser);
         }
 
         /// <summary>
@@ -662,7 +629,7 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         /// </summary>
         public static ServiceResultEntity GetRPT040114_2Data(ClientRequestEntity cre, SUserInfo sUserInfo)
         {
-            return BodyQuery(sUserInfo, BodyFilter(cre), BodyDay + ", " + BodyUser);
+            return BodyQuery(sUserInfo, RptFilter(cre), BodyDay + ", " + RptUser);
         }
 
         #endregion

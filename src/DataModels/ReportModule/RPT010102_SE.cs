@@ -1,6 +1,6 @@
 namespace Brisalin.IBOSS.PRD.WCF.DataModels.ReportModule
 {
-    public class RPT010102_SE : RPTProdSearchEntity
+    public class RPT010102_SE : RPTSearchEntity
     {
     }
 }

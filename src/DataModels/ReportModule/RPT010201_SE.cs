@@ -1,6 +1,6 @@
 namespace Brisalin.IBOSS.PRD.WCF.DataModels.ReportModule
 {
-    public class RPT010201_SE : RPTProdSearchEntity
+    public class RPT010201_SE : RPTSearchEntity
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Brisalin.IBOSS.PRD.WCF.DataModels.ReportModule
 {
-    public class RPT020101_SE : RPTProdSearchEntity
+    public class RPT020101_SE : RPTSearchEntity
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Brisalin.IBOSS.PRD.WCF.DataModels.ReportModule
 {
-    public class RPT030101_SE : RPTBodySearchEntity
+    public class RPT030101_SE : RPTSearchEntity
     {
     }
 }

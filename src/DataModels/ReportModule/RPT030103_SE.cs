@@ -1,6 +1,6 @@
 namespace Brisalin.IBOSS.PRD.WCF.DataModels.ReportModule
 {
-    public class RPT030103_SE : RPTBodySearchEntity
+    public class RPT030103_SE : RPTSearchEntity
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Brisalin.IBOSS.PRD.WCF.DataModels.ReportModule
 {
-    public class RPT030109_SE : RPTBodySearchEntity
+    public class RPT030109_SE : RPTSearchEntity
     {
     }
 }

@@ -1,6 +1,6 @@
 namespace Brisalin.IBOSS.PRD.WCF.DataModels.ReportModule
 {
-    public class RPT040104_SE : RPTBodySearchEntity
+    public class RPT040104_SE : RPTSearchEntity
     {
     }
 }

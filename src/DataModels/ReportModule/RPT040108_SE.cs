@@ -1,6 +1,6 @@
 namespace Brisalin.IBOSS.PRD.WCF.DataModels.ReportModule
 {
-    public class RPT040108_SE : RPTBodySearchEntity
+    public class RPT040108_SE : RPTSearchEntity
     {
     }
 }
