@@ -8,6 +8,7 @@ using Brisalin.IBOSS.PRD.WCF.Contracts;
 using Brisalin.IBOSS.PRD.WCF.DataModels.PAMModule;
 using Xunit;
 using static Brisalin.IBOSS.PRD.Basics.BaseResources.Constant;
+using static Brisalin.IBOSS.PRD.WCF.Services.Tests.PassedCheck;
 
 namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
 {
@@ -32,11 +33,6 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
             procA = Id("insert into TP_MST_Procedure (AccountID, ProcedureCode, ProcedureName) values (?, 'A', 'Casting')", account);
             procQ = Id("insert into TP_MST_Procedure (AccountID, ProcedureCode, ProcedureName) values (?, 'Q', 'Check')", account);
             goods = Id("insert into TP_MST_Goods (AccountID, GoodsCode, GoodsName) values (?, 'G1', 'Basin')", account);
-        }
-
-        private static int Id(string insert, params object[] values)
-        {
-            return Convert.ToInt32(DbHelper.ExecuteScalar(insert + "; select last_insert_id()", values));
         }
 
         private static DataTable Table(string columns, params object[][] rows)

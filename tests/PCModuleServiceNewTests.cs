@@ -5,6 +5,7 @@ using Brisalin.IBOSS.PRD.DataAccess;
 using Brisalin.IBOSS.PRD.Service.DataModels;
 using Brisalin.IBOSS.PRD.WCF.DataModels;
 using Xunit;
+using static Brisalin.IBOSS.PRD.WCF.Services.Tests.PassedCheck;
 
 namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
 {
@@ -18,11 +19,6 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
         {
             account = Id("insert into TP_MST_Account (AccountCode, AccountName) values (?, 'PC')", code);
             service = PassedCheck.As(new PCModuleServiceNew(), new SUserInfo { AccountID = account, UserID = 1, UserCode = "admin" });
-        }
-
-        private static int Id(string insert, params object[] values)
-        {
-            return Convert.ToInt32(DbHelper.ExecuteScalar(insert + "; select last_insert_id()", values));
         }
 
         private int Staff(string staffCode, int? jobs = null, int? post = null)

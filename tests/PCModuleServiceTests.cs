@@ -9,6 +9,7 @@ using Brisalin.IBOSS.PRD.WCF.DataModels;
 using Brisalin.IBOSS.PRD.WCF.DataModels.ConfigModule;
 using Brisalin.IBOSS.PRD.WCF.DataModels.PCModule;
 using Xunit;
+using static Brisalin.IBOSS.PRD.WCF.Services.Tests.PassedCheck;
 
 namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
 {
@@ -24,11 +25,6 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
             user = new SUserInfo { AccountID = account, AccountCode = code, UserCode = "w1",
                 UserID = Id("insert into TP_MST_User (AccountID, UserCode, UserName, Password) values (?, 'w1', 'Worker', 'x')", account) };
             service = PassedCheck.As(new PCModuleService(), user);
-        }
-
-        private static int Id(string insert, params object[] values)
-        {
-            return Convert.ToInt32(DbHelper.ExecuteScalar(insert + "; select last_insert_id()", values));
         }
 
         private static DataRow[] Rows(string sql, params object[] values)

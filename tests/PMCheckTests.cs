@@ -6,6 +6,7 @@ using Brisalin.IBOSS.PRD.Service.DataModels;
 using Brisalin.IBOSS.PRD.WCF.DataModels;
 using Brisalin.IBOSS.PRD.WCF.DataModels.PMModule;
 using Xunit;
+using static Brisalin.IBOSS.PRD.WCF.Services.Tests.PassedCheck;
 
 namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
 {
@@ -25,8 +26,6 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
             goods = Id("insert into TP_MST_Goods (AccountID, GoodsCode, GoodsName) values (?, ?, 'Bowl')", account, code);
             proc = Id("insert into TP_MST_Procedure (AccountID, ProcedureCode, ProcedureName) values (?, 'P1', 'Fettle')", account);
         }
-
-        private static int Id(string insert, params object[] values) => Convert.ToInt32(DbHelper.ExecuteScalar(insert + "; select last_insert_id()", values));
 
         private static int Int(object v) => Convert.ToInt32(v);
 

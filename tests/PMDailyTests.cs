@@ -8,6 +8,7 @@ using Brisalin.IBOSS.PRD.WCF.DataModels;
 using Brisalin.IBOSS.PRD.WCF.DataModels.PMModule;
 using Xunit;
 using Detail = Brisalin.IBOSS.PRD.WCF.DataModels.GroutingDailyDetailEntity;
+using static Brisalin.IBOSS.PRD.WCF.Services.Tests.PassedCheck;
 
 namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
 {
@@ -30,9 +31,6 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
             pos1 = Id("insert into TP_PC_GroutingLineDetail (GroutingLineID, GroutingMouldCode, GoodsID, MouldOutputNo) values (?, 'P1', ?, 2)", line, goods);
             pos2 = Id("insert into TP_PC_GroutingLineDetail (GroutingLineID, GroutingMouldCode, GoodsID, MouldCode) values (?, 'P2', ?, ?)", line, goods, code);
         }
-
-        private static int Id(string insert, params object[] values)
-            => Convert.ToInt32(DbHelper.ExecuteScalar(insert + "; select last_insert_id()", values));
 
         private static DataRow[] Rows(DataSet ds) => ds.Tables[0].Select();
         private int AddDaily(int groutingNum = 1)

@@ -5,6 +5,7 @@ using Brisalin.IBOSS.PRD.DataAccess;
 using Brisalin.IBOSS.PRD.Service.DataModels;
 using Brisalin.IBOSS.PRD.WCF.DataModels;
 using Xunit;
+using static Brisalin.IBOSS.PRD.WCF.Services.Tests.PassedCheck;
 
 namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
 {
@@ -21,11 +22,6 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
             goods = Id("insert into TP_MST_Goods (AccountID, GoodsCode, GoodsName, PlatelitNum) values (?, ?, 'Basin', 8)", account, code);
             line = Id("insert into TP_PC_GroutingLine (AccountID, GroutingLineCode, GroutingLineName) values (?, 'L1', 'Line')", account);
             position = Id("insert into TP_PC_GroutingLineDetail (GroutingLineID, GroutingMouldCode, GoodsID) values (?, 'M1', ?)", line, goods);
-        }
-
-        private static int Id(string insert, params object[] values)
-        {
-            return Convert.ToInt32(DbHelper.ExecuteScalar(insert + "; select last_insert_id()", values));
         }
 
         private int Piece(string barcode, string grouted = "1")

@@ -6,6 +6,7 @@ using Brisalin.IBOSS.PRD.Service.DataModels;
 using Brisalin.IBOSS.PRD.WCF.DataModels;
 using Brisalin.IBOSS.PRD.WCF.DataModels.PMModule;
 using Xunit;
+using static Brisalin.IBOSS.PRD.WCF.Services.Tests.PassedCheck;
 
 namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
 {
@@ -28,11 +29,6 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
             p1 = Id("insert into TP_MST_Procedure (AccountID, ProcedureCode, ProcedureName) values (?, 'P1', 'F')", account);
             p2 = Id("insert into TP_MST_Procedure (AccountID, ProcedureCode, ProcedureName) values (?, 'P2', 'G')", account);
             service = PassedCheck.As(new PMModuleService(), user);
-        }
-
-        private static int Id(string insert, params object[] values)
-        {
-            return Convert.ToInt32(DbHelper.ExecuteScalar(insert + "; select last_insert_id()", values));
         }
 
         // 条码过一道工序：生产数据一行，在产品停在这里

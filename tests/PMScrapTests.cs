@@ -6,6 +6,7 @@ using Brisalin.IBOSS.PRD.Service.DataModels;
 using Brisalin.IBOSS.PRD.WCF.DataModels;
 using Brisalin.IBOSS.PRD.WCF.DataModels.PMModule;
 using Xunit;
+using static Brisalin.IBOSS.PRD.WCF.Services.Tests.PassedCheck;
 
 namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
 {
@@ -26,11 +27,6 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
             p2 = Id("insert into TP_MST_Procedure (AccountID, ProcedureCode, ProcedureName) values (?, 'P2', 'Load')", account);
             s1 = Id("insert into TP_HR_Staff (AccountID, StaffCode, StaffName) values (?, 'S1', 'Ann')", account);
             s2 = Id("insert into TP_HR_Staff (AccountID, StaffCode, StaffName) values (?, 'S2', 'Bo')", account);
-        }
-
-        private static int Id(string insert, params object[] values)
-        {
-            return Convert.ToInt32(DbHelper.ExecuteScalar(insert + "; select last_insert_id()", values));
         }
 
         // 条码完成一步（可带窑车），在产品随之更新

@@ -5,6 +5,7 @@ using Brisalin.IBOSS.PRD.Service.DataModels;
 using Brisalin.IBOSS.PRD.WCF.Contracts;
 using Brisalin.IBOSS.PRD.WCF.DataModels;
 using Xunit;
+using static Brisalin.IBOSS.PRD.WCF.Services.Tests.PassedCheck;
 
 namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
 {
@@ -39,11 +40,6 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
             daily = Id("insert into TP_PM_GroutingDaily (AccountID, GroutingLineID, GroutingDate) values (?, 1, '2026-03-01')", account);
             car = Id("insert into TP_MST_KilnCar (AccountID, KilnID, KilnCarCode, KilnCarName) values (?, ?, 'C1', 'Car 1')", account,
                 Id("insert into TP_MST_Kiln (AccountID, KilnCode, KilnName) values (?, 'K1', 'Kiln')", account));
-        }
-
-        private static int Id(string insert, params object[] values)
-        {
-            return Convert.ToInt32(DbHelper.ExecuteScalar(insert + "; select last_insert_id()", values));
         }
 
         /// <summary>

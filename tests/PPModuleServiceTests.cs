@@ -6,6 +6,7 @@ using Brisalin.IBOSS.PRD.Basics.BaseResources;
 using Brisalin.IBOSS.PRD.DataAccess;
 using Brisalin.IBOSS.PRD.WCF.DataModels;
 using Xunit;
+using static Brisalin.IBOSS.PRD.WCF.Services.Tests.PassedCheck;
 
 namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
 {
@@ -18,11 +19,6 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
         public PPModuleServiceTests()
         {
             account = Id("insert into TP_MST_Account (AccountCode, AccountName) values (?, 'PP')", code);
-        }
-
-        private static int Id(string insert, params object[] values)
-        {
-            return Convert.ToInt32(DbHelper.ExecuteScalar(insert + "; select last_insert_id()", values));
         }
 
         private int PlanType(int valueFlag = 1)

@@ -1,3 +1,5 @@
+using System;
+using Brisalin.IBOSS.PRD.DataAccess;
 using Brisalin.IBOSS.PRD.Service.DataModels;
 
 namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
@@ -20,6 +22,14 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
         {
             typeof(ServicesBase).GetProperty("SUserInfo").SetValue(service, user);
             return service;
+        }
+
+        /// <summary>
+        /// Runs an insert and gives the new row's key.
+        /// </summary>
+        public static int Id(string insert, params object[] values)
+        {
+            return Convert.ToInt32(DbHelper.ExecuteScalar(insert + "; select last_insert_id()", values));
         }
     }
 }

@@ -6,6 +6,7 @@ using Brisalin.IBOSS.PRD.Service.DataModels;
 using Brisalin.IBOSS.PRD.WCF.DataModels;
 using Brisalin.IBOSS.PRD.WCF.DataModels.ReportModule;
 using Xunit;
+using static Brisalin.IBOSS.PRD.WCF.Services.Tests.PassedCheck;
 
 namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
 {
@@ -30,11 +31,6 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
             rpt = Id("insert into TP_MST_RptProcedure (AccountID, RptProcedureCode, RptProcedureName) values (?, 'R', 'Dry')", account);
             DbHelper.ExecuteNonQuery("insert into TP_MST_RptSourceProcedure (RptProcedureID, ProcedureID) values (?, ?)", rpt, p1);
             service = PassedCheck.As(new ReportModuleService(), user);
-        }
-
-        private static int Id(string insert, params object[] values)
-        {
-            return Convert.ToInt32(DbHelper.ExecuteScalar(insert + "; select last_insert_id()", values));
         }
 
         // 条码过工序：生产数据一行，在产品停在这里

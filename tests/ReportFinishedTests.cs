@@ -9,6 +9,7 @@ using Brisalin.IBOSS.PRD.WCF.DataModels;
 using Brisalin.IBOSS.PRD.WCF.DataModels.PMModule;
 using Brisalin.IBOSS.PRD.WCF.DataModels.ReportModule;
 using Xunit;
+using static Brisalin.IBOSS.PRD.WCF.Services.Tests.PassedCheck;
 
 namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
 {
@@ -29,11 +30,6 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
             p1 = Id("insert into TP_MST_Procedure (AccountID, ProcedureCode, ProcedureName) values (?, 'P1', 'F')", account);
             p2 = Id("insert into TP_MST_Procedure (AccountID, ProcedureCode, ProcedureName) values (?, 'P2', 'G')", account);
             service = PassedCheck.As(new ReportModuleService(), user);
-        }
-
-        private static int Id(string insert, params object[] values)
-        {
-            return Convert.ToInt32(DbHelper.ExecuteScalar(insert + "; select last_insert_id()", values));
         }
 
         private void Semi(string barcode, int value, DateTime time, params int[] defects)

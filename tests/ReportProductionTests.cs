@@ -8,6 +8,7 @@ using Brisalin.IBOSS.PRD.WCF.DataModels;
 using Brisalin.IBOSS.PRD.WCF.DataModels.PMModule;
 using Brisalin.IBOSS.PRD.WCF.DataModels.ReportModule;
 using Xunit;
+using static Brisalin.IBOSS.PRD.WCF.Services.Tests.PassedCheck;
 
 namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
 {
@@ -40,9 +41,6 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
             Pass("B4", p1, user.UserID, D.AddDays(-5));
             service = PassedCheck.As(new ReportModuleService(), user);
         }
-
-        private static int Id(string insert, params object[] values)
-            => Convert.ToInt32(DbHelper.ExecuteScalar(insert + "; select last_insert_id()", values));
 
         private void Pass(string barcode, int procedure, int userID, DateTime time)
         {

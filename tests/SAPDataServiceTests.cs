@@ -5,6 +5,7 @@ using Brisalin.IBOSS.PRD.DataAccess;
 using Brisalin.IBOSS.PRD.Service.DataModels;
 using Brisalin.IBOSS.PRD.WCF.DataModels;
 using Xunit;
+using static Brisalin.IBOSS.PRD.WCF.Services.Tests.PassedCheck;
 
 namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
 {
@@ -23,11 +24,6 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
             goods = Id("insert into TP_MST_SAPMaterial values (?, 'M1', 'M'); insert into TP_MST_Goods (AccountID, GoodsCode, GoodsName, MaterialCode) values (?, 'G1', 'G', 'M1')", account, account);
             procedure = Id("insert into TP_MST_Procedure (AccountID, ProcedureCode, ProcedureName) values (?, 'P', 'P')", account);
             Id("insert into TP_SAP_DataProcedure values (?, ?, ?), (?, '60', ?)", account, code, procedure, account, procedure);
-        }
-
-        private static int Id(string insert, params object[] values)
-        {
-            return Convert.ToInt32(DbHelper.ExecuteScalar(insert + "; select last_insert_id()", values));
         }
 
         private ServiceResultEntity Do(string name, object request, DataSet data = null)

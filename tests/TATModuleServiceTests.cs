@@ -6,6 +6,7 @@ using Brisalin.IBOSS.PRD.Service.DataModels;
 using Brisalin.IBOSS.PRD.WCF.DataModels;
 using Xunit;
 using static Brisalin.IBOSS.PRD.Basics.BaseResources.Constant;
+using static Brisalin.IBOSS.PRD.WCF.Services.Tests.PassedCheck;
 
 namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
 {
@@ -20,11 +21,6 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
         {
             account = Id("insert into TP_MST_Account (AccountCode, AccountName) values (?, 'TAT')", code);
             service = PassedCheck.As(new TATModuleService(), new SUserInfo { AccountID = account, UserID = 1, UserCode = "admin" });
-        }
-
-        private static int Id(string insert, params object[] values)
-        {
-            return Convert.ToInt32(DbHelper.ExecuteScalar(insert + "; select last_insert_id()", values));
         }
 
         // 主数据（员工、工种、商品、工序、缺陷）一行，名称为 name
