@@ -149,5 +149,16 @@ namespace Brisalin.IBOSS.PRD.DataAccess
             string where = Where(args, pairs);
             return GetDataSet(sql + where + " " + tail, args.ToArray());
         }
+
+        /// <summary>
+        /// 换掉 table 中 keys = ids 的行：先删，再插入 rows（每行为 columns 的值，keys 取 ids）；返回插入的行数
+        /// </summary>
+        public static int ReplaceRows(string table, string[] keys, object[] ids, string[] columns, IEnumerable<object[]> rows)
+        {
+            ExecuteNonQuery("delete from " + table + " where " + string.Join(" and ", keys.Select(k => k + " = ?")), ids);
+            string[] all = keys.Concat(columns).ToArray();
+            string insert = "insert into " + table + " (" + string.Join(", ", all) + ") values (" + string.Join(", ", all.Select(c => "?")) + ")";
+            return rows.Sum(row => ExecuteNonQuery(insert, ids.Concat(row).ToArray()));
+        }
     }
 }

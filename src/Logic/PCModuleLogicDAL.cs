@@ -176,15 +176,6 @@ namespace Brisalin.IBOSS.PRD.Service.PCModuleLogic
             return DbHelper.SaveRow(table, key, null, user.AccountID, cols, vals);
         }
 
-        // 换掉 id 的子表行
-        private static void Replace(string table, string key, int id, string[] cols, IEnumerable<object[]> rows)
-        {
-            DbHelper.ExecuteNonQuery("delete from " + table + " where " + key + " = ?", id);
-            foreach (object[] r in rows)
-                DbHelper.ExecuteNonQuery("insert into " + table + " (" + key + ", " + string.Join(", ", cols) + ") values (?" + string.Concat(cols.Select(c => ", ?")) + ")",
-                    new object[] { id }.Concat(r).ToArray());
-        }
-
         private static bool Repeat(string code, int id, SUserInfo user)
             => DbHelper.ExecuteScalar("select 1 from TP_PC_GroutingLine where AccountID = ? and GroutingLineCode = ? and GroutingLineID <> ? limit 1", user.AccountID, code, id) != null;
 
@@ -210,7 +201,7 @@ namespace Brisalin.IBOSS.PRD.Service.PCModuleLogic
                 if (details != null)
                     DbHelper.ExecuteNonQuery("delete from TP_PC_GroutingLineDetail where GroutingLineID = ? and not find_in_set(GroutingLineDetailID, ?)", id, string.Join(",", ids));
                 if (users != null)
-                    Replace("TP_PC_GroutingLineUser", "GroutingLineID", id, new[] { "UserID" }, Rows(users, "GroutingUserID"));
+                    DbHelper.ReplaceRows("TP_PC_GroutingLineUser", new[] { "GroutingLineID" }, new object[] { id }, new[] { "UserID" }, Rows(users, "GroutingUserID"));
                 return id;
             });
         }
@@ -397,7 +388,7 @@ namespace Brisalin.IBOSS.PRD.Service.PCModuleLogic
                 int id = Save("TP_PC_ClassesSetting", "ClassesSettingID", e.ClassesSettingID, new[] { "ClassesSettingCode", "ClassesSettingName", "ValueFlag", "Remarks" },
                     user, e.ClassesSettingCode, e.ClassesSettingName, e.ValueFlag ?? 1, e.Remarks);
                 if (id > 0 && dt != null)
-                    Replace("TP_PC_ClassesDetail", "ClassesSettingID", id, new[] { "UserID", "JobsID", "Remarks" }, Rows(dt, "UserID", "JobsID", "Remarks"));
+                    DbHelper.ReplaceRows("TP_PC_ClassesDetail", new[] { "ClassesSettingID" }, new object[] { id }, new[] { "UserID", "JobsID", "Remarks" }, Rows(dt, "UserID", "JobsID", "Remarks"));
                 return id;
             });
         }
@@ -414,8 +405,8 @@ namespace Brisalin.IBOSS.PRD.Service.PCModuleLogic
                     user, p.ProcedureCode, p.ProcedureName, p.DisplayNo, p.ProductionLineID, p.ValueFlag ?? 1, p.Remarks);
                 if (id > 0)
                 {
-                    Replace("TP_MST_GoodsProcedure", "ProcedureID", id, new[] { "GoodsID" }, (p.GoodsIDs ?? new List<int>()).Select(g => new object[] { g }));
-                    Replace("TP_PC_ProcedureUser", "ProcedureID", id, new[] { "UserID" }, (p.UserIDs ?? new List<int>()).Select(u => new object[] { u }));
+                    DbHelper.ReplaceRows("TP_MST_GoodsProcedure", new[] { "ProcedureID" }, new object[] { id }, new[] { "GoodsID" }, (p.GoodsIDs ?? new List<int>()).Select(g => new object[] { g }));
+                    DbHelper.ReplaceRows("TP_PC_ProcedureUser", new[] { "ProcedureID" }, new object[] { id }, new[] { "UserID" }, (p.UserIDs ?? new List<int>()).Select(u => new object[] { u }));
                 }
                 return id;
             });

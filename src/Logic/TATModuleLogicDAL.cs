@@ -76,13 +76,9 @@ namespace Brisalin.IBOSS.PRD.Service.TATModuleLogic
         // 删去明细表 TP_TAT_{detail} 中上级键 keys = ids 的行，再插入 rows 中现有的行（keys 之外只写 rows 中有的列）；返回插入行数
         private static int Replace(string detail, DataTable rows, string[] keys, params object[] ids)
         {
-            string table = "TP_TAT_" + detail;
-            DbHelper.ExecuteNonQuery("delete from " + table + " where " + string.Join(" and ", keys.Select(k => k + " = ?")), ids);
-            if (rows == null)
-                return 0;
-            string[] cols = keys.Concat(TATModuleLogic.Columns[detail].Except(keys).Where(c => rows.Columns.Contains(c))).ToArray();
-            string sql = "insert into " + table + " (" + string.Join(", ", cols) + ") values (" + string.Join(", ", cols.Select(c => "?")) + ")";
-            return rows.Select().Sum(row => DbHelper.ExecuteNonQuery(sql, ids.Concat(cols.Skip(keys.Length).Select(c => row[c])).ToArray()));
+            string[] cols = rows == null ? new string[0] : TATModuleLogic.Columns[detail].Except(keys).Where(c => rows.Columns.Contains(c)).ToArray();
+            return DbHelper.ReplaceRows("TP_TAT_" + detail, keys, ids, cols,
+                rows == null ? new object[0][] : rows.Select().Select(row => cols.Select(c => row[c]).ToArray()));
         }
 
         // 新建单据的一级明细
