@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using Brisalin.IBOSS.PRD.Basics.BaseResources;
 using Brisalin.IBOSS.PRD.DataAccess;
 using Brisalin.IBOSS.PRD.Service.DataModels;
@@ -73,21 +74,15 @@ namespace Brisalin.IBOSS.PRD.Service.HRModuleLogic
             {
                 if (DbHelper.ExecuteScalar("select 1 from TP_HR_Staff where AccountID = ? and StaffCode = ? and StaffID <> ?", u.AccountID, e.StaffCode, add ? 0 : e.StaffID) != null)
                     return Done(0, "员工编码已存在");
-                object[] values = { e.StaffCode, e.StaffName, e.OrganizationID, e.JobsID, e.PostID, e.SuperiorID, e.BasicSalary, e.Remarks, u.AccountID };
-                int id = e.StaffID;
-                if (add)
-                    id = Convert.ToInt32(DbHelper.ExecuteScalar("insert into TP_HR_Staff (StaffCode, StaffName, OrganizationID, JobsID, PostID, SuperiorID, BasicSalary, Remarks, AccountID) " +
-                        "values (?, ?, ?, ?, ?, ?, ?, ?, ?); select last_insert_id()", values));
-                else if (DbHelper.ExecuteNonQuery("update TP_HR_Staff set StaffCode = ?, StaffName = ?, OrganizationID = ?, JobsID = ?, PostID = ?, SuperiorID = ?, " +
-                        "BasicSalary = ?, Remarks = ? where AccountID = ? and StaffID = ?", HRModuleLogic.Args(values, id)) == 0)
+                int saved = DbHelper.SaveRow("TP_HR_Staff", "StaffID", add ? null : (object)e.StaffID, u.AccountID,
+                    new[] { "StaffCode", "StaffName", "OrganizationID", "JobsID", "PostID", "SuperiorID", "BasicSalary", "Remarks" },
+                    new object[] { e.StaffCode, e.StaffName, e.OrganizationID, e.JobsID, e.PostID, e.SuperiorID, e.BasicSalary, e.Remarks });
+                if (!add && saved == 0)
                     return Done(0, "员工不存在");
+                int id = add ? saved : e.StaffID;
                 // 传来照片时替换原有照片
                 if (staffPhoto != null)
-                {
-                    DbHelper.ExecuteNonQuery("delete from TP_HR_StaffPhoto where StaffID = ?", id);
-                    foreach (StaffPhotoEntity photo in staffPhoto)
-                        DbHelper.ExecuteNonQuery("insert into TP_HR_StaffPhoto (StaffID, Photo) values (?, ?)", id, photo.Photo);
-                }
+                    DbHelper.ReplaceRows("TP_HR_StaffPhoto", new[] { "StaffID" }, new object[] { id }, new[] { "Photo" }, staffPhoto.Select(photo => new object[] { photo.Photo }));
                 return Done(1, null, id);
             });
         }

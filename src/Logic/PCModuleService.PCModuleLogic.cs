@@ -160,17 +160,16 @@ namespace Brisalin.IBOSS.PRD.Service.PCModuleService
             int id = editStatus == 1 ? 0 : se.TeamID;
             if (Taken("TP_PC_Team", "TeamCode", se.TeamCode, "TeamID", id, sUserInfo))
                 return Fail(-1, "班组编码【" + se.TeamCode + "】已存在");
-            object[] values = { se.TeamCode, se.TeamName, se.ValueFlag, se.Remarks, sUserInfo.AccountID, id };
             return DbHelper.InTransaction(() =>
             {
-                if (id == 0)
-                    id = Convert.ToInt32(DbHelper.ExecuteScalar("insert into TP_PC_Team (TeamCode, TeamName, ValueFlag, Remarks, AccountID) values (?, ?, ?, ?, ?); " +
-                        "select last_insert_id()", values.Take(5).ToArray()));
-                else if (DbHelper.ExecuteNonQuery("update TP_PC_Team set TeamCode = ?, TeamName = ?, ValueFlag = ?, Remarks = ? where AccountID = ? and TeamID = ?", values) == 0)
+                int saved = DbHelper.SaveRow("TP_PC_Team", "TeamID", id == 0 ? null : (object)id, sUserInfo.AccountID,
+                    new[] { "TeamCode", "TeamName", "ValueFlag", "Remarks" }, new object[] { se.TeamCode, se.TeamName, se.ValueFlag, se.Remarks });
+                if (id > 0 && saved == 0)
                     return Fail(-2, "班组不存在");
-                DbHelper.ExecuteNonQuery("delete from TP_PC_TeamDetail where TeamID = ?", id);
-                foreach (DataRow row in dtClassesSettingDetail.Select())
-                    DbHelper.ExecuteNonQuery("insert into TP_PC_TeamDetail (TeamID, StaffID, JobsID) values (?, ?, ?)", id, row["StaffID"], row["JobsID"]);
+                if (id == 0)
+                    id = saved;
+                DbHelper.ReplaceRows("TP_PC_TeamDetail", new[] { "TeamID" }, new object[] { id }, new[] { "StaffID", "JobsID" },
+                    dtClassesSettingDetail.Select().Select(row => new[] { row["StaffID"], row["JobsID"] }));
                 return new ServiceResultEntity { Result = id };
             });
         }
@@ -280,15 +279,14 @@ namespace Brisalin.IBOSS.PRD.Service.PCModuleService
             object barcode = P(cre, "MouldBarcode");
             if (Taken("TP_PC_Mould", "MouldBarcode", barcode, "MouldID", id, sUserInfo))
                 return Fail(-1, "模具条码【" + barcode + "】已存在");
+            string[] columns = { "MouldCode", "MouldBarcode", "GoodsID", "GMouldTypeID", "ProductionDate", "MouldOutputNo", "UserID", "Remarks" };
             object[] values = { P(cre, "MouldCode") ?? barcode, barcode, P(cre, "GoodsID"), P(cre, "GMouldTypeID"), P(cre, "ProductionDate"),
-                P(cre, "MouldOutputNo") ?? 1, P(cre, "UserID"), P(cre, "Remarks"), sUserInfo.AccountID, id };
+                P(cre, "MouldOutputNo") ?? 1, P(cre, "UserID"), P(cre, "Remarks") };
             if (id > 0)
-                return Done(DbHelper.ExecuteNonQuery("update TP_PC_Mould set MouldCode = ?, MouldBarcode = ?, GoodsID = ?, GMouldTypeID = ?, ProductionDate = ?, " +
-                    "MouldOutputNo = ?, UserID = ?, Remarks = ? where AccountID = ? and MouldID = ?", values), id, "模具不存在");
+                return Done(DbHelper.SaveRow("TP_PC_Mould", "MouldID", id, sUserInfo.AccountID, columns, values), id, "模具不存在");
             return DbHelper.InTransaction(() =>
             {
-                id = Convert.ToInt32(DbHelper.ExecuteScalar("insert into TP_PC_Mould (MouldCode, MouldBarcode, GoodsID, GMouldTypeID, ProductionDate, MouldOutputNo, UserID, " +
-                    "Remarks, AccountID) values (?, ?, ?, ?, ?, ?, ?, ?, ?); select last_insert_id()", values.Take(9).ToArray()));
+                id = DbHelper.SaveRow("TP_PC_Mould", "MouldID", null, sUserInfo.AccountID, columns, values);
                 MouldLog(sUserInfo, 1, null, null, cre, "MouldID = ?", id);
                 return new ServiceResultEntity { Result = id };
             });
@@ -482,12 +480,9 @@ namespace Brisalin.IBOSS.PRD.Service.PCModuleService
             object code = P(cre, "PluginCode");
             if (Taken("TP_PC_Plugin", "PluginCode", code, "PluginID", id, sUserInfo))
                 return Fail(-1, "插件编码【" + code + "】已存在");
-            object[] values = { code, P(cre, "PluginName"), P(cre, "GoodsID"), P(cre, "ValueFlag") ?? 1, P(cre, "Remarks"), sUserInfo.AccountID, id };
-            if (id > 0)
-                return Done(DbHelper.ExecuteNonQuery("update TP_PC_Plugin set PluginCode = ?, PluginName = ?, GoodsID = ?, ValueFlag = ?, Remarks = ? where AccountID = ? and PluginID = ?",
-                    values), id, "插件不存在");
-            return new ServiceResultEntity { Result = Convert.ToInt32(DbHelper.ExecuteScalar("insert into TP_PC_Plugin (PluginCode, PluginName, GoodsID, ValueFlag, Remarks, AccountID) " +
-                "values (?, ?, ?, ?, ?, ?); select last_insert_id()", values.Take(6).ToArray())) };
+            int saved = DbHelper.SaveRow("TP_PC_Plugin", "PluginID", id > 0 ? (object)id : null, sUserInfo.AccountID, new[] { "PluginCode", "PluginName", "GoodsID", "ValueFlag", "Remarks" },
+                new object[] { code, P(cre, "PluginName"), P(cre, "GoodsID"), P(cre, "ValueFlag") ?? 1, P(cre, "Remarks") });
+            return id > 0 ? Done(saved, id, "插件不存在") : new ServiceResultEntity { Result = saved };
         }
 
         /// <summary>插件 PluginID 的维护记录（Remarks）</summary>

@@ -629,14 +629,13 @@ namespace Brisalin.IBOSS.PRD.Service.SystemModuleLogic
                 if (DbHelper.ExecuteScalar("select 1 from TP_MST_Goods where AccountID = ? and GoodsCode = ? and GoodsID <> ?",
                     user.AccountID, goods.GoodsCode, id) != null)
                     return -1;
-                object[] values = { goods.GoodsCode, goods.GoodsName, goods.GoodsTypeID, goods.GoodsSpecification, goods.MaterialCode,
-                    goods.ValueFlag, goods.Remarks, user.AccountID, id };
-                if (add)
-                    id = Convert.ToInt32(DbHelper.ExecuteScalar("insert into TP_MST_Goods (GoodsCode, GoodsName, GoodsTypeID, GoodsSpecification, " +
-                        "MaterialCode, ValueFlag, Remarks, AccountID) values (?, ?, ?, ?, ?, ?, ?, ?); select last_insert_id()", values.Take(8).ToArray()));
-                else if (DbHelper.ExecuteNonQuery("update TP_MST_Goods set GoodsCode = ?, GoodsName = ?, GoodsTypeID = ?, GoodsSpecification = ?, " +
-                    "MaterialCode = ?, ValueFlag = ?, Remarks = ? where AccountID = ? and GoodsID = ?", values) == 0)
+                int saved = DbHelper.SaveRow("TP_MST_Goods", "GoodsID", add ? null : (object)id, user.AccountID,
+                    new[] { "GoodsCode", "GoodsName", "GoodsTypeID", "GoodsSpecification", "MaterialCode", "ValueFlag", "Remarks" },
+                    new object[] { goods.GoodsCode, goods.GoodsName, goods.GoodsTypeID, goods.GoodsSpecification, goods.MaterialCode, goods.ValueFlag, goods.Remarks });
+                if (!add && saved == 0)
                     return 0;
+                if (add)
+                    id = saved;
                 SaveFiles("TP_MST_GoodsImage", id, imgList?.Select(i => new[] { i.FileName, i.FilePath }), !add);
                 SaveFiles("TP_MST_GoodsAttachment", id, attList?.Select(a => new[] { a.FileName, a.FilePath }), !add);
                 return id;
