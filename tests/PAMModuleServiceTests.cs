@@ -184,9 +184,12 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
         public void PayrollIsGeneratedFromThePieceworkRowsOfThePeriodAndRecalculated()
         {
             PieceworkSetup();
+            Produce("B5", procA, "2024-03-12");
+            Produce("B3", procQ, "2024-03-12");
+            DbHelper.ExecuteNonQuery("update TP_PM_ProductionData set ValueFlag = 0 where AccountID = ? and CreateTime = '2024-03-12'", user.AccountID);
             Assert.Equal(1, service.SavePayPiecework2(3, 2024, new DateTime(2024, 2, 26), new DateTime(2024, 3, 25)));
             DataRow row = Payroll();
-            // 4 件 × (2.5 + 0.5)；B1、B2 到达 Check；只计审核通过的行政稽核
+            // 4 件 × (2.5 + 0.5)；B1、B2 到达 Check；已撤销的行不计；只计审核通过的行政稽核
             Assert.Equal(new object[] { 12m, 2m, 10m, 24m }, new[] { "PieceWages", "QualityWages", "AdminAmount", "TotalWages" }.Select(c => row[c]));
 
             Produce("B4", procA, "2024-03-25 17:00");

@@ -110,6 +110,10 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
             Assert.Equal(P[4], service.GetCompleteProcedureID(a));
             Assert.Equal(4, service.GetCompleteProcedureIDPDA(a).Tables[0].Rows.Count);
             Assert.Contains("已是成品", Check(P[4], a));
+
+            Assert.Equal(1, service.AddChancelFinishedproduct(a).Result);
+            Assert.Empty(service.GetKilnCarGoodsByKilnCarID(car).Tables[0].Rows);
+            Assert.NotNull(Scalar("select 1 from TP_PM_InProduction i join TP_PM_GroutingDailyDetail d using (GroutingDailyDetailID) where i.BarCode = ?", a));
         }
 
         [Fact]
@@ -161,6 +165,8 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
             Assert.Equal("", service.CheckBarcodeDeliverMud(P[0], a).Tables[0].Rows[0]["out_errMsg"]);
             Book(P[3], b);
             Assert.Contains("已交坯", service.CheckBarcodeDeliverMud(P[0], b).Tables[0].Rows[0]["out_errMsg"] + "");
+            Assert.Equal(1, service.AddChancelDeliverMudBarCode(b).Result);
+            Assert.Equal("", service.CheckBarcodeDeliverMud(P[0], b).Tables[0].Rows[0]["out_errMsg"]);
             Assert.Equal("", service.CheckDryRepairBarcode(P[0], b).Tables[0].Rows[0]["out_errMsg"]);
             Assert.Contains("不是回收品", service.CheckRecydingFlagBarcode(P[0], b).Tables[0].Rows[0]["out_errMsg"] + "");
             DbHelper.ExecuteNonQuery("update TP_PM_InProduction set RecyclingFlag = 1 where BarCode = ?", b);

@@ -137,6 +137,8 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
                 new object[] { procedure, "2024-06-01" }, new object[] { other, "2024-05-02" } })
                 DbHelper.ExecuteNonQuery("insert into TP_PM_ProductionData (AccountID, BarCode, GoodsID, ProcedureID, UserID, CreateTime) values (?, ?, ?, ?, ?, ?)",
                     account, code, goods, p[0], user, p[1]);
+            DbHelper.ExecuteNonQuery("insert into TP_PM_ProductionData (AccountID, BarCode, GoodsID, ProcedureID, UserID, CreateTime, ValueFlag) values (?, ?, ?, ?, ?, '2024-05-15', 0)",
+                account, code, goods, procedure, user);
 
             int id = (int)service.AddWages(Doc<WagesEntity>(), Set(new[] { "JobsID", "ProcedureID" }, new object[] { jobs, procedure })).Result;
             Assert.Equal("Glaze", Single(service.GetWagesDetailById(id), 1)["ProcedureName"]);

@@ -89,11 +89,11 @@ namespace Brisalin.IBOSS.PRD.Service.PAMModuleService
             return SavePayPiecework2(Month, Year, start, start.AddMonths(1).AddDays(-1), user);
         }
 
-        // 期间 ?..? 内计件工序的生产行 pc（员工经用户、工种、方案），及其按工资类型的单价 pw；参数：账套、起、止（不含）
+        // 期间 ?..? 内计件工序的有效生产行 pc（员工经用户、工种、方案），及其按工资类型的单价 pw；参数：账套、起、止（不含）
         private const string Pieces = "with pc as (select us.StaffID, jp.PayPlanID, p.BarCode, p.GoodsID, p.ProcedureID from TP_PM_ProductionData p " +
             "join TP_MST_UserStaff us on us.UserID = p.UserID join TP_HR_Staff s on s.StaffID = us.StaffID " +
             "join TP_PAM_JobsPayPlan jp on jp.JobsID = s.JobsID join TP_PAM_PieceTactics t on t.PayPlanID = jp.PayPlanID " +
-            "and t.ProcedureID = p.ProcedureID and t.ValueFlag = 1 where p.AccountID = ? and p.CreateTime >= ? and p.CreateTime < ?), " +
+            "and t.ProcedureID = p.ProcedureID and t.ValueFlag = 1 where p.ValueFlag = 1 and p.AccountID = ? and p.CreateTime >= ? and p.CreateTime < ?), " +
             "pw as (select pc.*, g.WagesTypeID, g.UnitPrice from pc join TP_PAM_JobsWagesType w on w.PayPlanID = pc.PayPlanID " +
             "join TP_PAM_GoodsWagesType g on g.WagesTypeID = w.WagesTypeID and g.GoodsID = pc.GoodsID and g.ProcedureID = pc.ProcedureID) ";
 
@@ -114,7 +114,7 @@ namespace Brisalin.IBOSS.PRD.Service.PAMModuleService
                     "coalesce((select sum(UnitPrice) from pw where pw.StaffID = s.StaffID), 0), " +
                     "coalesce((select sum(q.UnitAmount) from pc join TP_PAM_QualityASSTactics q on q.PayPlanID = pc.PayPlanID and q.ValueFlag = 1 " +
                     "where pc.StaffID = s.StaffID and exists (select 1 from TP_PM_ProductionData b where b.AccountID = s.AccountID " +
-                    "and b.BarCode = pc.BarCode and b.ProcedureID = q.QualityBaseProcedureID)), 0), " +
+                    "and b.BarCode = pc.BarCode and b.ProcedureID = q.QualityBaseProcedureID and b.ValueFlag = 1)), 0), " +
                     "coalesce((select sum(a.Amount) from TP_PAM_AdminEXA a where a.StaffID = s.StaffID and a.ValueFlag = 1 and a.AuditStatus = ? " +
                     "and a.EXADate between ? and ?), 0) from TP_HR_Staff s where s.AccountID = ? and s.ValueFlag = 1 " +
                     "on duplicate key update StartDate = values(StartDate), EndDate = values(EndDate), PieceWages = values(PieceWages), " +

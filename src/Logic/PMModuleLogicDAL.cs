@@ -252,17 +252,20 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
             });
         }
 
-        // 作废条码最后一条有效生产数据，在产品回到前一条的工序、生产数据和窑车；没有生产数据时返回原因
+        // 作废条码最后一条有效生产数据，在产品回到前一条的工序、生产数据和窑车（卸窑车后不在车上）；
+        // 不再有有效生产数据时注浆明细记回未交坯。没有生产数据时返回原因
         private static string ScrapUndoStep(string barcode, int accountID)
         {
-            DataTable t = DbHelper.GetDataSet("select ProductionDataID, ProcedureID, KilnCarID from TP_PM_ProductionData where AccountID = ? and BarCode = ? and ValueFlag = 1 " +
+            DataTable t = DbHelper.GetDataSet("select ProductionDataID, ProcedureID, if(ProcedureID in (select ProcedureID from TP_MST_Procedure where ModelType = 2), null, KilnCarID), " +
+                "GroutingDailyDetailID from TP_PM_ProductionData where AccountID = ? and BarCode = ? and ValueFlag = 1 " +
                 "order by ProductionDataID desc limit 2", accountID, barcode).Tables[0];
             if (t.Rows.Count == 0)
                 return "该条码没有可撤销的生产数据";
-            object[] previous = t.Rows.Count > 1 ? t.Rows[1].ItemArray : new object[3];
+            object[] previous = t.Rows.Count > 1 ? t.Rows[1].ItemArray : new object[4];
             DbHelper.ExecuteNonQuery("update TP_PM_ProductionData set ValueFlag = 0 where ProductionDataID = ?; " +
-                "update TP_PM_InProduction set ProductionDataID = ?, ProcedureID = ?, KilnCarID = ? where AccountID = ? and BarCode = ?",
-                t.Rows[0][0], previous[0], previous[1], previous[2], accountID, barcode);
+                "update TP_PM_InProduction set ProductionDataID = ?, ProcedureID = ?, KilnCarID = ? where AccountID = ? and BarCode = ?; " +
+                "update TP_PM_GroutingDailyDetail set DeliverFlag = '0' where GroutingDailyDetailID = ? and ? is null",
+                t.Rows[0][0], previous[0], previous[1], previous[2], accountID, barcode, t.Rows[0][3], previous[0]);
             return null;
         }
 
@@ -292,8 +295,8 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         {
             return DbHelper.InTransaction(() =>
             {
-                int rows = DbHelper.ExecuteNonQuery("insert into TP_PM_InProduction (AccountID, BarCode, GoodsID, GoodsLevelID, ProcedureID, ProductionDataID, LogoID) " +
-                    "select f.AccountID, f.BarCode, f.GoodsID, f.GoodsLevelID, d.ProcedureID, f.ProductionDataID, f.LogoID from TP_PM_FinishedProduct f " +
+                int rows = DbHelper.ExecuteNonQuery("insert into TP_PM_InProduction (AccountID, BarCode, GoodsID, GroutingDailyDetailID, GoodsLevelID, ProcedureID, ProductionDataID, LogoID) " +
+                    "select f.AccountID, f.BarCode, f.GoodsID, d.GroutingDailyDetailID, f.GoodsLevelID, d.ProcedureID, f.ProductionDataID, f.LogoID from TP_PM_FinishedProduct f " +
                     "left join TP_PM_ProductionData d on d.ProductionDataID = f.ProductionDataID where f.AccountID = ? and f.BarCode = ? and f.HandoverFlag = 0 and f.OrderID is null", sUserInfo.AccountID, barcode);
                 if (rows == 0)
                     return ScrapFail(-1, "不是未交接的成品，不能撤销");

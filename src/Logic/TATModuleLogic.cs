@@ -39,9 +39,9 @@ namespace Brisalin.IBOSS.PRD.Service.TATModuleLogic
         private const string Fine = ", (select d.AbsentDays * r.AbsentFine + d.LateTimes * r.LateFine from TP_TAT_AttFinesRules r " +
             "where r.AttendanceID = d.AttendanceID and r.JobsID = d.JobsID) FineAmount";
 
-        // 计件数量：单据月份内本账套该类别工序、该商品的生产数据
+        // 计件数量：单据月份内本账套该类别工序、该商品的有效生产数据
         private const string Produced = ", (select count(*) from TP_PM_ProductionData p join TP_TAT_WagesDetail w on w.ProcedureID = p.ProcedureID " +
-            "where w.WagesID = d.WagesID and w.JobsID = d.JobsID and p.GoodsID = d.GoodsID and p.AccountID = h.AccountID " +
+            "where w.WagesID = d.WagesID and w.JobsID = d.JobsID and p.GoodsID = d.GoodsID and p.AccountID = h.AccountID and p.ValueFlag = 1 " +
             "and p.CreateTime >= date_format(h.DocumentDate, '%Y-%m-01') and p.CreateTime < date_format(h.DocumentDate, '%Y-%m-01') + interval 1 month) ProductionNum";
 
         private static ServiceResultEntity Query(string sql, params object[] values)
