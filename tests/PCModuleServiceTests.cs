@@ -126,9 +126,18 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
             Assert.Equal("w1", service.GetGroutingLineUserDetailByMainId(id).Tables[0].Rows[0]["GroutingUserCode"]);
             Assert.Single(Rows("select * from TP_PC_GMouldHistory where GroutingLineDetailID = ? and EndTime is null", details[0]["GroutingLineDetailID"]));
 
-            // 改：留 P1，加 P3，P2 删去，操作人清空；戳已过期的不能改
+            // 数据权限类 8 有此线，类 7 没有；不带模位、操作人（null）的保存不改它们
+            DbHelper.ExecuteNonQuery("insert into TP_MST_UserPurview (UserID, PurviewType, PurviewID) values (?, 8, ?)", user.UserID, id);
+            Assert.Equal(2, service.GetGroutingLineDetailByMainId(id, null, 8).Tables[0].Rows.Count);
+            Assert.Empty(service.GetGroutingLineDetailByMainId(id, null, 7).Tables[0].Rows);
             g.GroutingLineID = id;
-            g.OPTimeStamp = (DateTime)line["LineOPTimeStamp"];
+            Assert.Equal(0, service.UpdateGroutingLine_New(g, null, null, null));
+            Assert.Equal(0, service.UpdateGroutingLine(g, null));
+            Assert.Equal(2, service.GetGroutingLineDetailByMainId(id, null, 0).Tables[0].Rows.Count);
+            Assert.Single(service.GetGroutingLineUserDetailByMainId(id).Tables[0].Rows);
+
+            // 改：留 P1，加 P3，P2 删去，操作人清空；戳已过期的不能改
+            g.OPTimeStamp = (DateTime)service.GetGroutingLine(new GroutingLineEntity { GroutingLineCode = code }).Tables[0].Rows[0]["LineOPTimeStamp"];
             DataTable keep = Table("GroutingLineDetailID,GroutingMouldCode,MouldID", new[] { details[0]["GroutingLineDetailID"], "P1", mould }, new object[] { 0, "P3", null });
             Assert.Equal(Constant.ServiceResultStatus.Success, service.UpdateGroutingLine_NewLine(g, keep, Table("GroutingUserID"), null).Status);
             Assert.Equal(new[] { "P1", "P3" }, service.GetGroutingLineDetailByMainId(0, id + "", 0).Tables[0].Select().Select(d => d["GroutingMouldCode"]));
@@ -300,6 +309,8 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
             Assert.Equal(new[] { "1", "1" }, rows.Select(r => r["GroutingFlag"]));
             Assert.Equal("w1", rows[0]["GroutingUserCode"]);
             Assert.Equal(-100, service.SetFPM2105Data(line, null, pieces[0] + "", DateTime.Today, "nobody", null).OtherStatus);
+            Assert.Equal(0, service.SetFPM2105Data(line, null, pieces[0] + "", new DateTime(2030, 1, 3), "w1", null).Result);
+            Assert.Empty(Rows("select * from TP_PM_GroutingDaily where GroutingLineID = ? and GroutingDate = '2030-01-03'", line));
 
             DbHelper.ExecuteNonQuery("update TP_PM_GroutingDailyDetail set DeliverFlag = '1' where GroutingDailyDetailID = ?", pieces[1]);
             Assert.Equal(1, service.SetFPM2105CancelBarCodeData(code + "A," + code + "B").Result);

@@ -109,6 +109,10 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
             row = Rows(Do(level, "Search", "AccountID", account, periodColumn, period)).Cast<DataRow>().Single();
             Assert.Equal("revised", row["Remarks"]);
             Assert.Equal("Plan", row["PlanTypeName"]);
+            Assert.Equal(1, Do(level, "Update", "PlanID", plan, "Remarks", "", "PlanCode", null).Result);
+            row = Rows(Do(level, "Search", "AccountID", account, periodColumn, period)).Cast<DataRow>().Single();
+            Assert.Equal(new object[] { "", DBNull.Value }, new[] { row["Remarks"], row["PlanCode"] });
+            Assert.Equal(Constant.ServiceResultStatus.Unexist, Do(level, "Update", "PlanID", plan).Status);
 
             Assert.Equal(1, Do(level, "GoodsDelete", "PlanGoodsID", line).Result);
             Do(level, "GoodsInsert", "PlanID", plan, "GoodsID", goods, "PlanNum", 5);

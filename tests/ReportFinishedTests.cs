@@ -91,6 +91,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
             Assert.Equal(3L, Row(Request("R03", "R030116User", "GoodsCode", code))["FinishedNum"]);
             var total = service.DoRequest(new ClientRequestEntity { NameSpace = "F_RPT_030117", Name = "GetSearchTotalData", Request = "{\"GoodsCode\":\"" + code + "o\"}" });
             Assert.Equal(1L, Row(total)["FinishedNum"]);
+            Assert.Equal(4, service.DoRequest(new ClientRequestEntity { NameSpace = "F_RPT_030117", Name = "GetSearchDetailData" }).Data.Tables[0].Rows.Count);
         }
 
         [Fact]

@@ -63,15 +63,17 @@ namespace Brisalin.IBOSS.PRD.Service.PCModuleLogic
                 "l.GroutingLineName", ginfo.GroutingLineName, "l.GMouldTypeID", ginfo.GMouldTypeID, "l.ValueFlag", ginfo.ValueFlag);
 
         /// <summary>
-        /// 线 gid 或 gids（逗号分隔）中各线的模位；DetailStatus 1 投产 2 停产 3 告修 4 变更中 5 卸模
+        /// 线 gid 或 gids（逗号分隔）中各线的模位；DetailStatus 1 投产 2 停产 3 告修 4 变更中 5 卸模。
+        /// PurviewTypeId 非 0 时只取用户有该类数据权限（PurviewID 为线）的线
         /// </summary>
         public static DataSet GetGroutingLineDetailByMainId(int gid, string gids, int PurviewTypeId, SUserInfo user)
             => DbHelper.GetDataSet("select d.GroutingLineDetailID, d.GroutingLineID, l.GroutingLineCode, l.GroutingLineName, l.GMouldTypeID, l.OPTimeStamp LineOPTimeStamp, " +
                 "d.GroutingMouldCode, d.MouldID, d.MouldCode, if(d.MouldID is null, '0', '1') MouldSource, d.GoodsID, g.GoodsCode, g.GoodsName, d.MouldOutputNo, " +
                 "d.StandardGroutingCount, d.GroutingCount, d.DetailStatus, d.OPTimeStamp, d.Remarks from TP_PC_GroutingLineDetail d " +
                 "join TP_PC_GroutingLine l on l.GroutingLineID = d.GroutingLineID left join TP_MST_Goods g on g.GoodsID = d.GoodsID " +
-                "where l.AccountID = ? and (d.GroutingLineID = ? or find_in_set(d.GroutingLineID, ?)) order by l.GroutingLineCode, d.GroutingMouldCode",
-                user.AccountID, gid, gids ?? "");
+                "where l.AccountID = ? and (d.GroutingLineID = ? or find_in_set(d.GroutingLineID, ?)) and (? = 0 or d.GroutingLineID in " +
+                "(select PurviewID from TP_MST_UserPurview where UserID = ? and PurviewType = ?)) order by l.GroutingLineCode, d.GroutingMouldCode",
+                user.AccountID, gid, gids ?? "", PurviewTypeId, user.UserID, PurviewTypeId);
 
         public static DataSet GetGroutingLineUserDetailByMainId(int GroutingLineID)
             => DbHelper.GetDataSet("select x.GroutingLineID, u.UserID GroutingUserID, u.UserCode GroutingUserCode, u.UserName GroutingUserName " +

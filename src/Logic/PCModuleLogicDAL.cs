@@ -240,14 +240,14 @@ namespace Brisalin.IBOSS.PRD.Service.PCModuleLogic
 
         public static int AddGroutingLine(GroutingLineEntity g, List<GroutingLineDetailEntity> details, SUserInfo user) => Z(SaveLine(g, Table(details), null, null, user));
 
-        public static int UpdateGroutingLine(GroutingLineEntity g, List<GroutingLineDetailEntity> details, SUserInfo user) => Z(SaveLine(g, Table(details), null, null, user));
+        public static int UpdateGroutingLine(GroutingLineEntity g, List<GroutingLineDetailEntity> details, SUserInfo user) => Z(SaveLine(g, details == null ? null : Table(details), null, null, user));
 
         public static int AddGroutingLine_New(GroutingLineEntity g, List<GroutingLineDetailEntity> details, List<GroutingLineUserEntity> users, SUserInfo user) => Z(SaveLine(g, Table(details), Table(users), null, user));
 
         public static int UpdateGroutingLine_New(GroutingLineEntity g, List<GroutingLineDetailEntity> details, List<GroutingLineUserEntity> users,
             List<GroutingLineDetailEntity> changed, SUserInfo user)
         {
-            return Z(SaveLine(g, Table(details), Table(users), Table(changed), user));
+            return Z(SaveLine(g, details == null ? null : Table(details), users == null ? null : Table(users), Table(changed), user));
         }
 
         public static ServiceResultEntity AddGroutingLine_NewLine(GroutingLineEntity g, DataTable details, DataTable users, SUserInfo user) => SaveLine(g, details, users, null, user);
@@ -425,14 +425,17 @@ namespace Brisalin.IBOSS.PRD.Service.PCModuleLogic
                 object userId = DbHelper.ExecuteScalar("select UserID from TP_MST_User where AccountID = ? and UserCode = ?", user.AccountID, groutingUserCode);
                 if (userId == null)
                     throw new Refused(-100, "工号【" + groutingUserCode + "】不存在");
-                object daily = groutingDailyID ?? DbHelper.ExecuteScalar("select GroutingDailyID from TP_PM_GroutingDaily where AccountID = ? and GroutingLineID = ? " +
-                    "and GroutingDate = ? and GroutingUserID = ?", user.AccountID, groutingLineID, groutingDate.Date, userId) ??
-                    DbHelper.ExecuteScalar("insert into TP_PM_GroutingDaily (AccountID, GroutingLineID, GroutingDate, GroutingUserID, GroutingUserCode) values (?, ?, ?, ?, ?); " +
+                object found = groutingDailyID ?? DbHelper.ExecuteScalar("select GroutingDailyID from TP_PM_GroutingDaily where AccountID = ? and GroutingLineID = ? " +
+                    "and GroutingDate = ? and GroutingUserID = ?", user.AccountID, groutingLineID, groutingDate.Date, userId);
+                object daily = found ?? DbHelper.ExecuteScalar("insert into TP_PM_GroutingDaily (AccountID, GroutingLineID, GroutingDate, GroutingUserID, GroutingUserCode) values (?, ?, ?, ?, ?); " +
                     "select last_insert_id()", user.AccountID, groutingLineID, groutingDate.Date, userId, groutingUserCode);
-                return DbHelper.ExecuteNonQuery("update TP_PM_GroutingDailyDetail d join TP_PM_GroutingDaily h on h.GroutingDailyID = d.GroutingDailyID " +
+                int n = DbHelper.ExecuteNonQuery("update TP_PM_GroutingDailyDetail d join TP_PM_GroutingDaily h on h.GroutingDailyID = d.GroutingDailyID " +
                     "set d.GroutingDailyID = ?, d.GroutingFlag = '1', d.GroutingUserID = ?, d.GroutingUserCode = ?, d.GoodsID = coalesce(?, d.GoodsID) " +
                     "where h.AccountID = ? and find_in_set(d.GroutingDailyDetailID, ?) and d.GroutingFlag = '0'",
                     daily, userId, groutingUserCode, goodsID, user.AccountID, groutingDailyDetailIDs);
+                if (n == 0 && found == null) // 没有报道的件时不留新加的日报
+                    DbHelper.ExecuteNonQuery("delete from TP_PM_GroutingDaily where GroutingDailyID = ?", daily);
+                return n;
             });
         }
 

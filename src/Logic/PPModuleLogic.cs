@@ -28,13 +28,13 @@ namespace Brisalin.IBOSS.PRD.Service.PPModuleService
             return new[] { "PlanTypeID", "PlanVer", Period(level), "PlanCode", "Remarks" };
         }
 
-        // cre.Properties 中有值的列（键为列名去掉表别名），其值依次加入 values
-        private static List<string> Given(ClientRequestEntity cre, List<object> values, IEnumerable<string> columns)
+        // cre.Properties 中有值（all 时含空值）的列（键为列名去掉表别名），其值依次加入 values
+        private static List<string> Given(ClientRequestEntity cre, List<object> values, IEnumerable<string> columns, bool all = false)
         {
             List<string> given = new List<string>();
             object value;
             foreach (string column in columns)
-                if (cre != null && cre.Properties.TryGetValue(column.Substring(column.IndexOf('.') + 1), out value) && value + "" != "")
+                if (cre != null && cre.Properties.TryGetValue(column.Substring(column.IndexOf('.') + 1), out value) && (all || value + "" != ""))
                 {
                     given.Add(column);
                     values.Add(value);
@@ -72,11 +72,13 @@ namespace Brisalin.IBOSS.PRD.Service.PPModuleService
             return new ServiceResultEntity { Result = Convert.ToInt32(id) };
         }
 
-        // 改 key 行中给出的列
+        // 改 key 行中给出的列（空值也存）；没有可改的列时同改不到行
         private static ServiceResultEntity Update(string table, string key, ClientRequestEntity cre, string[] columns)
         {
             List<object> values = new List<object>();
-            string set = string.Join(", ", Given(cre, values, columns).Select(c => c + " = ?"));
+            string set = string.Join(", ", Given(cre, values, columns, true).Select(c => c + " = ?"));
+            if (set == "")
+                return Affected(0);
             values.Add(cre.Properties[key]);
             return Affected(DbHelper.ExecuteNonQuery("update " + table + " set " + set + " where " + key + " = ?", values.ToArray()));
         }

@@ -696,6 +696,7 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         /// </summary>
         private static ServiceResultEntity FinDone(SUserInfo u, SearchFinishedProductEntity e, bool handover, string cols, string keys)
         {
+            e = e ?? new SearchFinishedProductEntity();
             string day = handover ? "date(f.HandoverTime)" : "date(f.CreateTime)";
             string nums = "count(*) FinishedNum, ifnull(sum(f.HandoverFlag), 0) HandoverNum";
             string sql = keys == null ? FinDoneCols : keys == "" ? nums : cols + ", " + nums;
