@@ -187,6 +187,9 @@ CREATE TABLE IF NOT EXISTS TP_MST_SystemSetting (
   SettingValue VARCHAR(200) NULL,
   PRIMARY KEY (AccountID, SettingCode)
 );
+-- 代码所读的参数，各账套一行（新账套由 SaveAccountData 建）；值未设时按代码的缺省
+INSERT IGNORE INTO TP_MST_SystemSetting (AccountID, SettingCode, SettingType, SettingName) VALUES (1, 'S_MST_SettlementDay', 'MST', '每月结算日'),
+  (1, 'S_PM_011', 'PM', '成品装车设置1'), (1, 'S_PM_012', 'PM', '成品装车设置2'), (1, 'S_PM_013', 'PM', '成品装车设置3'), (1, 'S_PM_SemiCheck', 'PM', '半成品检验功能状态');
 
 -- Production lines and the grouting lines (灌浆线) with their mould positions
 CREATE TABLE IF NOT EXISTS TP_PC_ProductionLine (
@@ -348,6 +351,9 @@ CREATE TABLE IF NOT EXISTS TP_SYS_ListItem (
   DisplayNo INT NOT NULL DEFAULT 0,
   PRIMARY KEY (ListType, ItemValue)
 );
+INSERT IGNORE INTO TP_SYS_ListItem (ListType, ItemValue, ItemName) VALUES ('AuditStatus', 0, '待审核'), ('AuditStatus', 1, '审核通过'),
+  ('AuditStatus', 2, '审核不通过'), ('ProcessModelType', 0, '普通'), ('ProcessModelType', 1, '装窑车'), ('ProcessModelType', 2, '卸窑车'),
+  ('ProcessModelType', 3, '成品');
 
 -- ===== System module: settings and report definitions =====
 
@@ -451,6 +457,7 @@ CREATE TABLE IF NOT EXISTS TP_SYS_SemiCheckType (
   SemiCheckTypeName VARCHAR(50) NOT NULL,
   DisplayNo INT NOT NULL DEFAULT 0
 );
+INSERT IGNORE INTO TP_SYS_SemiCheckType (SemiCheckTypeID, SemiCheckTypeName) VALUES (1, '检验'), (2, '复检');
 
 CREATE TABLE IF NOT EXISTS TP_MST_SemiCheckDefect (
   SemiCheckDefectID INT AUTO_INCREMENT PRIMARY KEY,

@@ -37,6 +37,10 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
             Assert.Equal("3", Authenticate(request));
             LANVIVEXLogic.DoLogin(request, "0");
             Assert.Equal("2", Authenticate(request));
+            // 锁定的用户不能登录，也过不了每次调用的检查
+            DbHelper.ExecuteNonQuery("update TP_MST_User set IsLocked = 1 where AccountID = 1 and UserCode = ?", request.UserCode);
+            Assert.Equal("1", Authenticate(request));
+            Assert.Equal("LoginInfoError", Assert.Throws<Exception>(() => LANVIVEXLogic.DoLogin(request, "0")).Message);
         }
 
         [Fact]
@@ -56,6 +60,8 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
             Assert.Equal("2", Authenticate(request));
             Assert.Equal("031", DbHelper.GetDataSet("select group_concat(LoginType order by LoginLogID separator '') from TP_SYS_LoginLog where UserID = ?",
                 login.CurrentUserEntity.UserID).Tables[0].Rows[0][0]);
+            DbHelper.ExecuteNonQuery("update TP_MST_User set ValueFlag = 0 where UserID = ?", login.CurrentUserEntity.UserID);
+            Assert.Equal("LoginInfoError", Assert.Throws<Exception>(() => LANVIVEXLogic.DoLoginRefresh(request, "3")).Message);
         }
 
         [Fact]

@@ -62,6 +62,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
             string type = NewCode();
             object typeID = DbHelper.ExecuteScalar("insert into TP_SYS_SemiCheckType (SemiCheckTypeName) values (?); select last_insert_id()", type);
             Assert.Single(service.GetSemiCheckType().Tables[0].Select("SemiCheckTypeName = '" + type + "'"));
+            Assert.Equal("复检", Assert.Single(service.GetSemiCheckType().Tables[0].Select("SemiCheckTypeID = 2"))["SemiCheckTypeName"]);
 
             Assert.Equal(1, service.SaveSemicheckDefect(Add(service.GetAllSemicheckDefect(), "SemiCheckTypeID", typeID, "DefectCode", "S1", "DefectName", "变形")));
             Assert.Equal(type, Only(service.GetAllSemicheckDefect())["SemiCheckTypeName"]);

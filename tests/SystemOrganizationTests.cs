@@ -119,6 +119,8 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
             DbHelper.ExecuteNonQuery("insert into TP_SYS_ListItem (ListType, ItemValue, ItemName) values ('ProcessModelType', ?, 'Flow'), ('AuditStatus', ?, 'Audited')", item, item);
             Assert.Contains(item + "", Column(service.GetSYSProcessModelType(), "ProcessModelType"));
             Assert.Contains("Audited", Column(service.GetAuditStatus().Tables[0], "AuditStatusName"));
+            Assert.Equal("装窑车", service.GetSYSProcessModelType().Select("ProcessModelType = 1").Single()["ProcessModelTypeName"]);
+            Assert.Equal("审核不通过", service.GetAuditStatus().Tables[0].Select("AuditStatus = 2").Single()["AuditStatusName"]);
 
             int line = Insert("insert into TP_PC_ProductionLine (AccountID, ProductionLineCode, ProductionLineName) values (?, 'L1', 'Line one')", account);
             Insert("insert into TP_PC_ProductionLine (AccountID, ProductionLineCode, ProductionLineName) values (?, 'L2', 'Line two')", account);

@@ -94,10 +94,15 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
             Assert.Equal(new long[] { 2, 1 }, Rows(logged).Cast<DataRow>().OrderBy(r => r["BarCode"] as string == b1 ? 0 : 1)
                 .Select(r => Convert.ToInt64(r["PrintCount"])));
 
-            // 模具标签按产品编码记自己的次数
-            DataRow mould = Rows(Call(user, "MouldLableLayout", "SetMouldLablePrintLog", "BarCodes", goods))[0];
-            Assert.Equal("Basin", mould["GoodsName"]);
-            Assert.Equal(1L, Convert.ToInt64(mould["PrintCount"]));
+            // 模具标签为模具台账中的模具条码（同一产品的两个模具各一张），各记自己的次数
+            string m1 = Code(), m2 = Code();
+            DbHelper.ExecuteNonQuery("insert into TP_PC_Mould (AccountID, MouldCode, MouldBarcode, GoodsID) values (?, ?, ?, ?), (?, ?, ?, ?)",
+                user.AccountID, m1, m1, goodsID, user.AccountID, m2, m2, goodsID);
+            Call(user, "MouldLableLayout", "SetMouldLablePrintLog", "BarCodes", m1);
+            DataRow[] moulds = Rows(Call(user, "MouldLableLayout", "SetMouldLablePrintLog", "BarCodes", m1 + "," + m2 + "," + goods)).Cast<DataRow>().ToArray();
+            Assert.Equal(2, moulds.Length);
+            Assert.All(moulds, r => Assert.Equal("Basin", r["GoodsName"]));
+            Assert.Equal(new long[] { 2, 1 }, moulds.OrderBy(r => r["BarCode"] as string == m1 ? 0 : 1).Select(r => Convert.ToInt64(r["PrintCount"])));
         }
 
         [Fact]

@@ -120,10 +120,17 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
             Assert.Equal(code, login.CurrentUserEntity.AccountCode);
             int id = login.CurrentUserEntity.AccountID;
             Assert.Single(service.GetAccountInfo(true).Tables[0].Select("AccountID = " + id));
+            // 新账套有代码所读的参数行，可在设置画面保存
+            SystemModuleService own = Service(login.CurrentUserEntity);
+            Assert.Equal(new object[] { "S_MST_SettlementDay", "S_PM_011", "S_PM_012", "S_PM_013", "S_PM_SemiCheck" },
+                own.GetSystemData().Tables[0].Rows.Cast<DataRow>().Select(r => r["SettingCode"]));
+            Assert.Equal(1, own.SaveSystemData(Rows(new object[] { "SettingCode", "SettingValue" }, new object[] { "S_PM_SemiCheck", "1" })));
+            Assert.Single(service.GetSystemData().Tables[0].Select("SettingCode = 'S_PM_SemiCheck'"));
 
             Assert.Equal(1, service.SaveAccountData(Rows(new object[] { "AccountID", "AccountCode", "AccountName", "ValueFlag" }, new object[] { id, code, "Stopped", 0 }), "x"));
             Assert.Equal("Stopped", service.GetAccountInfo(false).Tables[0].Select("AccountID = " + id).Single()["AccountName"]);
             Assert.Empty(service.GetAccountInfo(true).Tables[0].Select("AccountID = " + id));
+            Assert.Throws<Exception>(() => LANVIVEXLogic.DoLogin(new LoginRequestEntity { AccountCode = code, UserCode = "admin", Password = "init" }, "0"));
             Assert.Single(service.GetAllAccountInfo().Tables[0].Select("AccountID = " + id));
         }
 

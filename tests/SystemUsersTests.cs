@@ -75,21 +75,29 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
         {
             SUserInfo account = NewAccount();
             SystemModuleService service = Service(account);
-            int worker = service.AddUserInfo(new SUserEntity { UserCode = "w1", UserName = "Worker", Password = "pw", WorkCode = "W01", IsWorker = 1 });
-            service.AddUserInfo(new SUserEntity { UserCode = "c1", UserName = "Clerk", Password = "pw" });
+            int worker = service.AddUserInfo(new SUserEntity { UserCode = "w1", UserName = "Worker", Password = "pw", WorkCode = "W01", IsWorker = 1, PLCID = 7 });
+            int clerk = service.AddUserInfo(new SUserEntity { UserCode = "c1", UserName = "Clerk", Password = "pw" });
+            Func<string, LoginRequestEntity> login = code => new LoginRequestEntity { AccountCode = account.AccountCode, UserCode = code, Password = "pw" };
 
             Assert.Equal(worker, Column(service.IsExistsUserCode("w1"), "UserID").Single());
             Assert.Equal(new object[] { worker }, Column(service.IsExistWorkCode("W01"), "UserID"));
             Assert.Equal(new object[] { "c1", "w1" }, Column(service.SearchUserData(new SUserEntity { UserName = "er" }), "UserCode"));
             Assert.Equal(new object[] { "c1" }, Column(service.SearchUserData(new SUserEntity { IsWorker = 0 }), "UserCode"));
             Assert.Equal(new object[] { "w1" }, Column(service.GetUserIsWorker(new SUserEntity()), "UserCode"));
+            Assert.Equal(new object[] { 7 }, Column(service.SearchUserData(new SUserEntity { IsWorker = 1 }), "PLCID"));
 
-            Assert.Equal(1, service.EditUserInfo(new SUserEntity { UserID = worker, UserCode = "w1", UserName = "Fettler", WorkCode = "W01", IsWorker = 1 }));
+            // 无效或锁定的用户不能登录，解锁后可以
+            Assert.Equal(1, service.EditUserInfo(new SUserEntity { UserID = clerk, UserCode = "c1", UserName = "Clerk", ValueFlag = 0 }));
+            Assert.Throws<Exception>(() => LANVIVEXLogic.DoLogin(login("c1"), "0"));
+            Assert.Equal(1, service.EditUserInfo(new SUserEntity { UserID = worker, UserCode = "w1", UserName = "Fettler", WorkCode = "W01", IsWorker = 1, PLCID = 8 }));
             DbHelper.ExecuteNonQuery("update TP_MST_User set IsLocked = 1 where UserID = ?", worker);
+            Assert.Throws<Exception>(() => LANVIVEXLogic.DoLogin(login("w1"), "0"));
             Assert.Equal(1, service.UnlockUserStatus(worker));
+            Assert.Equal(worker, LANVIVEXLogic.DoLogin(login("w1"), "0").CurrentUserEntity.UserID);
             DataRow row = service.GetUserRowData(worker).Tables[0].Rows[0];
             Assert.Equal("Fettler", row["UserName"]);
             Assert.Equal(0, Convert.ToInt32(row["IsLocked"]));
+            Assert.Equal(8, row["PLCID"]);
 
             Assert.Null(service.SaveUserPassWord("new", "w1", "Worker"));
             Assert.Equal("w1", service.SaveUserPassWord("new", "w1", "Fettler"));

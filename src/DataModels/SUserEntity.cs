@@ -20,5 +20,9 @@ namespace Brisalin.IBOSS.PRD.WCF.DataModels
         public int? IsWorker { get; set; }
         public int? ValueFlag { get; set; }
         public string Remarks { get; set; }
+        /// <summary>
+        /// 用户的 PLC（TP_MST_PLC）
+        /// </summary>
+        public int? PLCID { get; set; }
     }
 }

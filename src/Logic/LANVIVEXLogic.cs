@@ -16,7 +16,7 @@ namespace Brisalin.IBOSS.PRD.Service.LANVIVEXLogic
         private static readonly object upgradeLock = new object();
 
         /// <summary>
-        /// 按账套编码、用户编码和密码查找用户，找不到时返回null
+        /// 按账套编码、用户编码和密码查找有效、未锁定且账套有效的用户，找不到时返回null
         /// </summary>
         private static DataRow FindUser(LoginRequestEntity request)
         {
@@ -24,7 +24,8 @@ namespace Brisalin.IBOSS.PRD.Service.LANVIVEXLogic
                 return null;
             DataTable user = DbHelper.GetDataSet(
                 "select u.UserID, u.UserCode, u.SessionKey, a.AccountID, a.AccountCode from TP_MST_User u " +
-                "join TP_MST_Account a on a.AccountID = u.AccountID where a.AccountCode = ? and u.UserCode = ? and u.Password = ?",
+                "join TP_MST_Account a on a.AccountID = u.AccountID where a.AccountCode = ? and u.UserCode = ? and u.Password = ? " +
+                "and u.ValueFlag = 1 and u.IsLocked = 0 and a.ValueFlag = 1",
                 request.AccountCode, request.UserCode, request.Password).Tables[0];
             return user.Rows.Count == 1 ? user.Rows[0] : null;
         }

@@ -27,9 +27,9 @@ namespace Brisalin.IBOSS.PRD.Service.SystemModuleLogic
         /// </summary>
         public static int AddUserInfo(SUserEntity requestEntity, SUserInfo sUserInfo)
         {
-            return Convert.ToInt32(DbHelper.ExecuteScalar("insert into TP_MST_User (AccountID, UserCode, UserName, Password, WorkCode, OrganizationID, IsWorker, ValueFlag, Remarks) " +
-                "values (?, ?, ?, ?, ?, ?, ?, ?, ?); select last_insert_id()", sUserInfo.AccountID, requestEntity.UserCode, requestEntity.UserName, requestEntity.Password,
-                requestEntity.WorkCode, requestEntity.OrganizationID, requestEntity.IsWorker ?? 0, requestEntity.ValueFlag ?? 1, requestEntity.Remarks));
+            return Convert.ToInt32(DbHelper.ExecuteScalar("insert into TP_MST_User (AccountID, UserCode, UserName, Password, WorkCode, OrganizationID, IsWorker, ValueFlag, Remarks, PLCID) " +
+                "values (?, ?, ?, ?, ?, ?, ?, ?, ?, ?); select last_insert_id()", sUserInfo.AccountID, requestEntity.UserCode, requestEntity.UserName, requestEntity.Password,
+                requestEntity.WorkCode, requestEntity.OrganizationID, requestEntity.IsWorker ?? 0, requestEntity.ValueFlag ?? 1, requestEntity.Remarks, requestEntity.PLCID));
         }
 
         /// <summary>
@@ -37,9 +37,9 @@ namespace Brisalin.IBOSS.PRD.Service.SystemModuleLogic
         /// </summary>
         public static int EditUserInfo(SUserEntity requestEntity, SUserInfo sUserInfo)
         {
-            return DbHelper.ExecuteNonQuery("update TP_MST_User set UserCode = ?, UserName = ?, WorkCode = ?, OrganizationID = ?, IsWorker = ?, ValueFlag = ?, Remarks = ? " +
+            return DbHelper.ExecuteNonQuery("update TP_MST_User set UserCode = ?, UserName = ?, WorkCode = ?, OrganizationID = ?, IsWorker = ?, ValueFlag = ?, Remarks = ?, PLCID = ? " +
                 "where UserID = ? and AccountID = ?", requestEntity.UserCode, requestEntity.UserName, requestEntity.WorkCode, requestEntity.OrganizationID,
-                requestEntity.IsWorker ?? 0, requestEntity.ValueFlag ?? 1, requestEntity.Remarks, requestEntity.UserID, sUserInfo.AccountID);
+                requestEntity.IsWorker ?? 0, requestEntity.ValueFlag ?? 1, requestEntity.Remarks, requestEntity.PLCID, requestEntity.UserID, sUserInfo.AccountID);
         }
 
         /// <summary>
@@ -280,12 +280,14 @@ namespace Brisalin.IBOSS.PRD.Service.SystemModuleLogic
         }
 
         /// <summary>
-        /// 保存账套：新账套同时建用户 admin，密码为 defaultPassword，以便登录。返回保存的行数
+        /// 保存账套：新账套同时建用户 admin，密码为 defaultPassword，以便登录；并按当前账套的系统参数建其参数行（值未设）。返回保存的行数
         /// </summary>
         public static int SaveAccountData(DataTable accountData, string defaultPassword, SUserInfo sUserInfo)
         {
             return SaveRows(accountData, "TP_MST_Account", "AccountID", null,
-                id => DbHelper.ExecuteNonQuery("insert into TP_MST_User (AccountID, UserCode, UserName, Password) values (?, 'admin', 'Administrator', ?)", id, defaultPassword),
+                id => DbHelper.ExecuteNonQuery("insert into TP_MST_User (AccountID, UserCode, UserName, Password) values (?, 'admin', 'Administrator', ?); " +
+                    "insert into TP_MST_SystemSetting (AccountID, SettingCode, SettingType, SettingName) select ?, SettingCode, SettingType, SettingName " +
+                    "from TP_MST_SystemSetting where AccountID = ?", id, defaultPassword, id, sUserInfo.AccountID),
                 "AccountCode", "AccountName", "ValueFlag");
         }
 

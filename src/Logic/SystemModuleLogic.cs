@@ -16,7 +16,7 @@ namespace Brisalin.IBOSS.PRD.Service.SystemModuleLogic
     public class SystemModuleLogic
     {
         private const string UserSelect = "select u.UserID, u.UserCode, u.UserName, u.WorkCode, u.OrganizationID, o.OrganizationName, " +
-            "u.IsWorker, u.IsLocked, u.ValueFlag, u.Remarks from TP_MST_User u left join TP_MST_Organization o on o.OrganizationID = u.OrganizationID ";
+            "u.IsWorker, u.IsLocked, u.ValueFlag, u.Remarks, u.PLCID from TP_MST_User u left join TP_MST_Organization o on o.OrganizationID = u.OrganizationID ";
 
         /// <summary>
         /// 用户（不含密码），where 为条件
@@ -1082,11 +1082,11 @@ namespace Brisalin.IBOSS.PRD.Service.SystemModuleLogic
             "from TP_PM_ProductionData p join TP_MST_Goods g on g.GoodsID = p.GoodsID " +
             "where p.AccountID = ? and find_in_set(p.BarCode, ?) order by p.BarCode";
 
-        // 模具标签数据：标签上的条码为模具所产产品的编码
-        private const string MouldLablePrintSql = "select g.GoodsCode BarCode, g.GoodsID, g.GoodsName, g.GoodsSpecification, t.GoodsTypeName, " +
-            "(select count(*) from TP_MST_MouldLablePrintLog l where l.AccountID = g.AccountID and l.BarCode = g.GoodsCode) PrintCount " +
-            "from TP_MST_Goods g left join TP_MST_GoodsType t on t.GoodsTypeID = g.GoodsTypeID " +
-            "where g.AccountID = ? and find_in_set(g.GoodsCode, ?) order by g.GoodsCode";
+        // 模具标签数据：标签上的条码为模具台账（TP_PC_Mould）中模具的条码，及其产品
+        private const string MouldLablePrintSql = "select m.MouldBarcode BarCode, m.MouldCode, g.GoodsID, g.GoodsCode, g.GoodsName, g.GoodsSpecification, t.GoodsTypeName, " +
+            "(select count(*) from TP_MST_MouldLablePrintLog l where l.AccountID = m.AccountID and l.BarCode = m.MouldBarcode) PrintCount " +
+            "from TP_PC_Mould m left join TP_MST_Goods g on g.GoodsID = m.GoodsID left join TP_MST_GoodsType t on t.GoodsTypeID = g.GoodsTypeID " +
+            "where m.AccountID = ? and find_in_set(m.MouldBarcode, ?) order by m.MouldBarcode";
 
         private static object LabelProp(ClientRequestEntity cre, string key)
         {
@@ -1229,7 +1229,7 @@ namespace Brisalin.IBOSS.PRD.Service.SystemModuleLogic
             return LayoutInfo(BarCodePrint, sUserInfo, null);
         }
 
-        /// <summary>模具标签数据（BarCode 为产品编码、产品、PrintCount）。Properties：BarCodes（产品编码）</summary>
+        /// <summary>模具标签数据（BarCode 为模具条码、产品、PrintCount）。Properties：BarCodes（模具条码）</summary>
         public static ServiceResultEntity GetMouldLablePrintDATA(ClientRequestEntity cre, SUserInfo sUserInfo)
         {
             return LabelQuery(MouldLablePrintSql, sUserInfo.AccountID, LabelProp(cre, "BarCodes"));
@@ -1332,7 +1332,7 @@ namespace Brisalin.IBOSS.PRD.Service.SystemModuleLogic
             return PrintLog(BarCodePrint, BarCodePrintSql, cre, sUserInfo);
         }
 
-        /// <summary>记模具标签打印日志，同 SetBarCodePrintLog。Properties：LayoutID、BarCodes（产品编码）</summary>
+        /// <summary>记模具标签打印日志，同 SetBarCodePrintLog。Properties：LayoutID、BarCodes（模具条码）</summary>
         public static ServiceResultEntity SetMouldLablePrintLog(ClientRequestEntity cre, SUserInfo sUserInfo)
         {
             return PrintLog(MouldLablePrint, MouldLablePrintSql, cre, sUserInfo);
