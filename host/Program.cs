@@ -1,5 +1,8 @@
 using System;
+using System.Linq;
 using System.ServiceModel;
+using System.ServiceModel.Channels;
+using System.ServiceModel.Description;
 using System.Threading;
 using Brisalin.IBOSS.PRD.Basics.Library;
 using Brisalin.IBOSS.PRD.WCF.Services;
@@ -19,6 +22,13 @@ namespace Brisalin.IBOSS.PRD.WCF.Host
                 Port = INIUtility.Instance().ReadIniData("WCFSetting", "Port")
             };
             hosts.Init();
+            // 手持终端的 Web 端点换用 PDAEncodingBindingElement（空正文的 POST 不再使主机退出）
+            foreach (ServiceEndpoint endpoint in hosts.SelectMany(h => h.Description.Endpoints).Where(e => e.Binding is WebHttpBinding))
+            {
+                BindingElementCollection elements = endpoint.Binding.CreateBindingElements();
+                elements.Insert(0, new PDAEncodingBindingElement(elements.Remove<WebMessageEncodingBindingElement>()));
+                endpoint.Binding = new CustomBinding(elements);
+            }
             hosts.Open();
             return hosts;
         }

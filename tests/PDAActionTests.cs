@@ -114,6 +114,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
             Assert.Equal(0, Post(Line, Add, AddMould(ds, "02", mould)).Status);
             Assert.Equal("3", DbHelper.ExecuteScalar("select m.MouldStatus from TP_PC_GroutingLineDetail d join TP_PC_Mould m on m.MouldID = d.MouldID " +
                 "where d.GroutingLineID = ? and d.GroutingMouldCode = '02'", line) + "");
+            Assert.Equal("new", (string)Json(Get(Line, "GetGroutingLineMould", new { GroutingLineCode = "L" + tag }))["Table1"][1]["DetailRemarks"]);
         }
 
         [Fact]
@@ -261,7 +262,9 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
             string code = Piece();
             ActionResult check = Get(M, "CheckSemiReworkBarcode", code);
             Assert.Equal(new object[] { 999, "-2", "条码【" + code + "】所在的工序不能返修" }, new[] { check.Status, check.Result, check.Message });
-            Assert.Equal(999, Post(M, "AddSemiRework", new { SemiReworkEntity = new { BarCode = code, ReworkProcedureID = proc } }).Status);
+            ActionResult refused = Post(M, "AddSemiRework", new { SemiReworkEntity = new { BarCode = code, ReworkProcedureID = proc } });
+            Assert.Equal(new object[] { 999, -1 }, new[] { refused.Status, refused.Result });
+            Assert.Equal(-1, Post(M, "CancelSemiRework", new { SemiReworkEntity = new { SemiReworkID = 0 } }).Result);
             int other = Ins("TP_PM_SemiRework (AccountID, BarCode, GoodsID, ReworkProcedureID, CreateUserID)", account, code, goods, proc, 1);
             Assert.Equal("半检返修信息不存在", Get(M, "GetSemiReworkByID", other + "").Message);
         }

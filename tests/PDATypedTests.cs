@@ -77,6 +77,30 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
         }
 
         [Fact]
+        public void RestPostsTakeTheQueryAndOneJsonBodyAndAnswerAnUnreadableBody()
+        {
+            Book("S", proc);
+            Run("insert into TP_PM_SemiRework (AccountID, BarCode, GoodsID, ReworkProcedureID, CreateUserID) values (?, ?, ?, ?, ?)", account, tag + "S", goods, proc, uid);
+            string url = host.Hosts.First(h => h.Description.ServiceType.Name == "PDAModuleService").BaseAddresses[0] + "/{0}?accountCode=" + tag +
+                "&userCode=u&userPassword=pw&sessionKey=" + k;
+            using (WebClient client = new WebClient())
+            {
+                client.Headers[HttpRequestHeader.ContentType] = "application/json";
+                JObject count = JObject.Parse(client.UploadString(string.Format(url, "DoAction") + "&module=Report&action=GetSemiReworkDayCount", "\"{}\""));
+                JToken row = JToken.Parse((string)count["Result"])["Table"][0];
+                Assert.Equal(new[] { 1, 1 }, new[] { (int)row["ReworkCount"], (int)row["MyCount"] });
+                client.Headers[HttpRequestHeader.ContentType] = "application/json";
+                Assert.Equal(0, (int)JObject.Parse(client.UploadString(string.Format(url, "AddSemiTest"), "[{\"ProcedureID\":" + proc +
+                    ",\"SemiTestDetails\":[{\"BarCode\":\"" + tag + "S\"}]}]"))["Status"]);
+                Assert.Equal(1, N("select OKNum from TP_PM_SemiTest where AccountID = ?", account));
+                client.Headers[HttpRequestHeader.ContentType] = "application/json";
+                WebException empty = Assert.Throws<WebException>(() => client.UploadString(string.Format(url, "DoAction") + "&module=Report&action=GetSemiReworkDayCount", ""));
+                using (StreamReader answer = new StreamReader(empty.Response.GetResponseStream()))
+                    Assert.Equal(-999, (int)JObject.Parse(answer.ReadToEnd())["Status"]);
+            }
+        }
+
+        [Fact]
         public void P1ScanShowsWipProductionDataAndLastProcedure()
         {
             int id = Book("A", proc);

@@ -87,7 +87,7 @@ namespace Brisalin.IBOSS.PRD.Service.PCModuleLogic
 
         /// <summary>
         /// 模位动作。kind&gt;0 为开始（1 停产、2 告修、3 换模、4 换订单、5 整线变更、6 卸模）：改模位状态（2、3、4 或 5），开动作记录；
-        /// 3-6 关配模历史，旧模具置为行的 MouldStatus，卸模取下模具，整线变更加工单。kind=0 为结束：模位回到 1，关动作记录；
+        /// 3-6 关配模历史，旧模具置为行的 MouldStatus，卸模取下模具，整线变更加工单。kind=0 为结束：模位回到 1，备注为行的 RreasonRemarks 或 Remarks（有时），关动作记录；
         /// mount 时按行装上模具与品名（goodsId&gt;0 时用它），开配模历史，模具已在别的模位时 OtherStatus -100。
         /// </summary>
         private static ServiceResultEntity Act(DataTable dt, int kind, bool mount, SUserInfo user, object lineId = null, object lineStamp = null,
@@ -108,8 +108,9 @@ namespace Brisalin.IBOSS.PRD.Service.PCModuleLogic
                         "where MouldID = ? and GroutingLineDetailID <> ? limit 1", mould, id) : null;
                     if (other != null)
                         throw new Refused(-100, "模具【" + V(r, "MouldCode") + "】已在模位【" + other + "】上");
-                    Must(DbHelper.ExecuteNonQuery("update TP_PC_GroutingLineDetail set DetailStatus = ?, " + Bump + " where GroutingLineDetailID = ? and (? is null or OPTimeStamp = ?)",
-                        kind == 0 ? 1 : kind < 3 ? kind + 1 : kind == 6 ? 5 : 4, id, V(r, "OPTimeStamp"), V(r, "OPTimeStamp")));
+                    Must(DbHelper.ExecuteNonQuery("update TP_PC_GroutingLineDetail set DetailStatus = ?, Remarks = coalesce(?, Remarks), " + Bump + " where GroutingLineDetailID = ? " +
+                        "and (? is null or OPTimeStamp = ?)", kind == 0 ? 1 : kind < 3 ? kind + 1 : kind == 6 ? 5 : 4,
+                        kind == 0 ? V(r, "RreasonRemarks") ?? V(r, "Remarks") : null, id, V(r, "OPTimeStamp"), V(r, "OPTimeStamp")));
                     object why = kind > 0 ? reason : reason ?? V(r, "RreasonRemarks") ?? V(r, "Remarks");
                     DbHelper.ExecuteNonQuery("update TP_PC_GMouldRecord set EndTime = coalesce(?, now()), Rreason = coalesce(?, Rreason) " +
                         "where GroutingLineDetailID = ? and EndTime is null", time, kind > 0 ? null : why, id);

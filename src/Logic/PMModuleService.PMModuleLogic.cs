@@ -543,6 +543,14 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleService
         /// <summary>用户 userID 布署的员工</summary>
         public static ServiceResultEntity GetSemiReworkDefectStaffByUserID(int userID) => SemiStaff("?", userID);
 
+        // 不成：Result 与 OtherStatus 都为 -1
+        private static ServiceResultEntity Refused(string message)
+        {
+            ServiceResultEntity result = Fail(-1, message);
+            result.Result = -1;
+            return result;
+        }
+
         // 保存返修头（add：在产品且 ReworkProcedureID 为其工序可回到的；否则改有效的），换掉缺陷与责任员工。Result 为 SemiReworkID，不成时 -1
         private static ServiceResultEntity SemiSave(SemiReworkEntity e, SUserInfo user, bool add)
         {
@@ -555,7 +563,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleService
                     : DbHelper.ExecuteNonQuery("update TP_PM_SemiRework set ReworkProcedureID = ?, Remarks = ?, UpdateUserID = ?, UpdateTime = now() where SemiReworkID = ? " +
                     "and AccountID = ? and ValueFlag = 1", e.ReworkProcedureID, e.Remarks, user.UserID, e.SemiReworkID, user.AccountID) > 0 ? e.SemiReworkID : 0;
                 if (id == 0)
-                    return Fail(-1, add ? "条码【" + e.BarCode + "】不是在产品或不能返修到此工序" : "半检返修信息不存在或已撤销");
+                    return Refused(add ? "条码【" + e.BarCode + "】不是在产品或不能返修到此工序" : "半检返修信息不存在或已撤销");
                 DbHelper.ExecuteNonQuery("delete from TP_PM_SemiReworkRPS where SemiReworkID = ?; delete from TP_PM_SemiReworkDefect where SemiReworkID = ?", id, id);
                 foreach (SemiReworkDefectEntity d in e.SemiReworkDefects ?? new List<SemiReworkDefectEntity>())
                 {
@@ -576,11 +584,11 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleService
         /// <summary>修改有效的半检返修 SemiReworkID：返修工序、备注，缺陷与责任员工全换</summary>
         public static ServiceResultEntity EditSemiRework(SemiReworkEntity entity, SUserInfo sUserInfo) => SemiSave(entity, sUserInfo, false);
 
-        /// <summary>撤销半检返修 SemiReworkID（及其缺陷）。Result 为 SemiReworkID</summary>
+        /// <summary>撤销半检返修 SemiReworkID（及其缺陷）。Result 为 SemiReworkID（不成时 -1）</summary>
         public static ServiceResultEntity CancelSemiRework(SemiReworkEntity entity, SUserInfo sUserInfo)
             => DbHelper.ExecuteNonQuery("update TP_PM_SemiRework s left join TP_PM_SemiReworkDefect r on r.SemiReworkID = s.SemiReworkID set s.ValueFlag = 0, r.ValueFlag = 0, " +
                 "s.UpdateUserID = ?, s.UpdateTime = now() where s.SemiReworkID = ? and s.AccountID = ? and s.ValueFlag = 1", sUserInfo.UserID, entity.SemiReworkID, sUserInfo.AccountID) > 0
-                ? new ServiceResultEntity { Result = entity.SemiReworkID } : Fail(-1, "半检返修信息不存在或已撤销");
+                ? new ServiceResultEntity { Result = entity.SemiReworkID } : Refused("半检返修信息不存在或已撤销");
 
         /// <summary>工号 userCode 录入的半检返修 semiReworkID：表头（表0）、缺陷（表1）、责任员工（表2）</summary>
         public static ServiceResultEntity GetSemiReworkByID(int semiReworkID, string userCode)
