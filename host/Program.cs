@@ -16,6 +16,8 @@ namespace Brisalin.IBOSS.PRD.WCF.Host
     {
         public static ServiceHostCollection Start()
         {
+            // Mono 上每个服务的接收各占一个线程池线程；池按需慢慢加线程，请求便要等上半分钟
+            ThreadPool.SetMinThreads(64, 64);
             ServiceHostCollection hosts = new ServiceHostCollection
             {
                 IP = INIUtility.Instance().ReadIniData("WCFSetting", "IP"),
