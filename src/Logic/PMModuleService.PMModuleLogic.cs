@@ -515,9 +515,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleService
             int code = wip.Rows.Count == 0 ? -1 : Convert.ToInt32(wip.Rows[0]["ReworkCount"]) == 0 ? -2 : Convert.ToInt32(wip.Rows[0]["ProcedureID"]);
             if (code > 0)
                 return new ServiceResultEntity { Result = code };
-            ServiceResultEntity result = Fail(code, "条码【" + P(args, "BarCode") + (code == -1 ? "】不是在产品" : "】所在的工序不能返修"));
-            result.Result = code;
-            return result;
+            return Refused(code, "条码【" + P(args, "BarCode") + (code == -1 ? "】不是在产品" : "】所在的工序不能返修"));
         }
 
         /// <summary>条码（p1 见 SemiArgs）完成的工序可回到的返修工序</summary>
@@ -543,11 +541,11 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleService
         /// <summary>用户 userID 布署的员工</summary>
         public static ServiceResultEntity GetSemiReworkDefectStaffByUserID(int userID) => SemiStaff("?", userID);
 
-        // 不成：Result 与 OtherStatus 都为 -1
-        private static ServiceResultEntity Refused(string message)
+        // 不成：Result 与 OtherStatus 都为 code
+        private static ServiceResultEntity Refused(int code, string message)
         {
-            ServiceResultEntity result = Fail(-1, message);
-            result.Result = -1;
+            ServiceResultEntity result = Fail(code, message);
+            result.Result = code;
             return result;
         }
 
@@ -563,7 +561,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleService
                     : DbHelper.ExecuteNonQuery("update TP_PM_SemiRework set ReworkProcedureID = ?, Remarks = ?, UpdateUserID = ?, UpdateTime = now() where SemiReworkID = ? " +
                     "and AccountID = ? and ValueFlag = 1", e.ReworkProcedureID, e.Remarks, user.UserID, e.SemiReworkID, user.AccountID) > 0 ? e.SemiReworkID : 0;
                 if (id == 0)
-                    return Refused(add ? "条码【" + e.BarCode + "】不是在产品或不能返修到此工序" : "半检返修信息不存在或已撤销");
+                    return Refused(-1, add ? "条码【" + e.BarCode + "】不是在产品或不能返修到此工序" : "半检返修信息不存在或已撤销");
                 DbHelper.ExecuteNonQuery("delete from TP_PM_SemiReworkRPS where SemiReworkID = ?; delete from TP_PM_SemiReworkDefect where SemiReworkID = ?", id, id);
                 foreach (SemiReworkDefectEntity d in e.SemiReworkDefects ?? new List<SemiReworkDefectEntity>())
                 {
@@ -588,7 +586,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleService
         public static ServiceResultEntity CancelSemiRework(SemiReworkEntity entity, SUserInfo sUserInfo)
             => DbHelper.ExecuteNonQuery("update TP_PM_SemiRework s left join TP_PM_SemiReworkDefect r on r.SemiReworkID = s.SemiReworkID set s.ValueFlag = 0, r.ValueFlag = 0, " +
                 "s.UpdateUserID = ?, s.UpdateTime = now() where s.SemiReworkID = ? and s.AccountID = ? and s.ValueFlag = 1", sUserInfo.UserID, entity.SemiReworkID, sUserInfo.AccountID) > 0
-                ? new ServiceResultEntity { Result = entity.SemiReworkID } : Refused("半检返修信息不存在或已撤销");
+                ? new ServiceResultEntity { Result = entity.SemiReworkID } : Refused(-1, "半检返修信息不存在或已撤销");
 
         /// <summary>工号 userCode 录入的半检返修 semiReworkID：表头（表0）、缺陷（表1）、责任员工（表2）</summary>
         public static ServiceResultEntity GetSemiReworkByID(int semiReworkID, string userCode)
