@@ -19,7 +19,16 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
     {
         protected override QueryStringConverter GetQueryStringConverter(OperationDescription operationDescription)
         {
-            return new JsonQueryStringConverter();
+            return new QueryConverter();
+        }
+
+        /// <summary>
+        /// 字符串参数的空值按空串交给操作（Mono 的 JSON 转换器读空串时抛出），其余按 JSON 读
+        /// </summary>
+        private class QueryConverter : JsonQueryStringConverter
+        {
+            public override object ConvertStringToValue(string parameter, Type parameterType) =>
+                parameter == "" && parameterType == typeof(string) ? parameter : base.ConvertStringToValue(parameter, parameterType);
         }
 
         protected override void AddServerErrorHandlers(ServiceEndpoint endpoint, EndpointDispatcher endpointDispatcher)

@@ -85,6 +85,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
                 "&userCode=u&userPassword=pw&sessionKey=" + k;
             using (WebClient client = new WebClient())
             {
+                Assert.Equal("-1", (string)JObject.Parse(client.DownloadString(string.Format(url, "ScrapProductChackGet") + "&barCode="))["Result"]);
                 client.Headers[HttpRequestHeader.ContentType] = "application/json";
                 JObject count = JObject.Parse(client.UploadString(string.Format(url, "DoAction") + "&module=Report&action=GetSemiReworkDayCount", "\"{}\""));
                 JToken row = JToken.Parse((string)count["Result"])["Table"][0];
