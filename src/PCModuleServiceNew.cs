@@ -410,7 +410,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                     {
                         sre = ServiceInvoker.Invoke(this, () =>
                         {
-                            return PCModuleLogic.GetFPC1001QueryData(this.SUserInfo, cre);
+                            return PCModuleLogic.GetFPC1202LoadData(this.SUserInfo, cre);
                         });
                     }
 

@@ -393,9 +393,8 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             {
                 ar = DoPDACheck(accountCode, userCode, userPassword, sessionKey);
                 if (ar.Status != 0) return ar;
-                // ValueFlag is set to 1 for every request from this method.
                 var goodsEntity = new GoodsEntity(){
-                    ValueFlag = 1
+                    ValueFlag = valueFlag
                 };
 
                 DataSet dsSerachGoods = ServiceInvoker.Invoke<DataSet>(this, delegate()

@@ -131,7 +131,8 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         public static void InvokeException(ServiceEventArgs eventArgs)
         {
             if (ServiceExceptionEvent != null)
-                ServiceExceptionEvent.BeginInvoke(
+                foreach (ServiceExceptionEventHandler handler in ServiceExceptionEvent.GetInvocationList())
+                    handler.BeginInvoke(
                     eventArgs.Sender,//调用者对象
                     eventArgs,//服务类 和服务方法名等一些信息
                     null,
@@ -148,7 +149,8 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             //调用OnServiceDone事件方法
             if (ServiceDoneEvent != null)
             {
-                ServiceDoneEvent.BeginInvoke(
+                foreach (ServiceDoneEventHandler handler in ServiceDoneEvent.GetInvocationList())
+                    handler.BeginInvoke(
                     eventArgs.Sender,//调用者对象
                     eventArgs, //服务类 和服务方法名等一些信息
                     null,

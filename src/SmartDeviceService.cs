@@ -26,7 +26,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         {
             try
             {
-                DataTable dtuserinfo = SmartDeviceLogic.CheckUserCode(accountCode, userCode);
+                DataTable dtuserinfo = SmartDeviceLogic.CheckUserCode(accountCode, userCode, userPassword);
                 if (dtuserinfo == null)
                 {
                     OutputLog.TraceLog(LogPriority.Warn, this.ToString(),
@@ -84,7 +84,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         {
             try
             {
-                DataTable dtuserinfo = SmartDeviceLogic.CheckUserCode(accountCode, userCode);
+                DataTable dtuserinfo = SmartDeviceLogic.CheckUserCode(accountCode, userCode, userPassword);
                 if (dtuserinfo == null)
                 {
                     OutputLog.TraceLog(LogPriority.Warn, this.ToString(),

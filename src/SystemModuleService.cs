@@ -231,9 +231,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataTable GetDataDictionaryByType(string dicType, int valueFlag)
         {
-            // Only dicType and the session reach the logic layer. The valueFlag parameter is
-            // accepted but not forwarded.
-            DataTable resultDt = ServiceInvoker.Invoke(this, () => CommonModuleLogic.GetDataDictionaryByType(SUserInfo,dicType));
+            DataTable resultDt = ServiceInvoker.Invoke(this, () => CommonModuleLogic.GetDataDictionaryByType(SUserInfo,dicType, valueFlag));
             return resultDt;
         }
 

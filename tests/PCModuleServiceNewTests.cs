@@ -198,6 +198,9 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
         [Fact]
         public void PluginsAreMaintainedAndMovedInAndOutOfStock()
         {
+            Mould("M" + code);
+            int goods = Id("insert into TP_MST_Goods (AccountID, GoodsCode, GoodsName) values (?, 'G1', 'Basin')", account);
+            Assert.Equal(goods, Rows(Do("FPC1201", "GetFPC1202LoadData")).Cast<DataRow>().Single()["GoodsID"]);
             int plugin = (int)Do("FPC1201", "SetFPC1202Data", "PluginCode", "P" + code, "PluginName", "Insert").Result;
             Assert.Equal(-1, Do("FPC1201", "SetFPC1202Data", "PluginCode", "P" + code, "PluginName", "Again").OtherStatus);
             Assert.Equal("Insert", Rows(Do("FPC1201", "GetFPC1202Data", "PluginID", plugin))[0]["PluginName"]);

@@ -206,8 +206,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
             Run("insert into TP_MST_DataDictionary (AccountID, DictionaryType, DictionaryValue, ValueFlag) values (?, 'T', 'Red', 1), (?, 'T', 'Old', 0); " +
                 "insert into TP_MST_Goods (AccountID, GoodsCode, GoodsName, ValueFlag) values (?, 'X', 'Gone', 0)", account, account, account);
             Assert.Equal("Red", (string)Ok(pda.GetDictionaryData(tag, "u", "pw", k, 1, "T")).Single()["DictionaryValue"]);
-            // valueFlag 不用，总是有效的
-            Assert.Equal(tag, (string)Ok(pda.SerachGoods(tag, "u", "pw", k, 0)).Single()["GoodsCode"]);
+            Assert.Equal("X", (string)Ok(pda.SerachGoods(tag, "u", "pw", k, 0)).Single()["GoodsCode"]);
         }
 
         [Fact]

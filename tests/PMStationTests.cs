@@ -75,13 +75,16 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
         {
             string a = Piece("A");
             Assert.Equal("ping is ok", device.Test("ping"));
-            Assert.Equal("OK", device.AddWorkPieceByStatus(code, "w1", "", P[0], a, "by device"));
+            Assert.Equal("EU-01", device.AddWorkPieceByStatus(code, "w1", "wrong", P[0], a, ""));
+            Assert.Equal("OK", device.AddWorkPieceByStatus(code, "w1", "x", P[0], a, "by device"));
             Assert.Equal("by device", Scalar("select Remarks from TP_PM_ProductionData where BarCode = ? and ProcedureID = ?", a, P[0]));
             Assert.Equal(P[0], Convert.ToInt32(Scalar("select ProcedureID from TP_PM_InProduction where BarCode = ?", a)));
-            Assert.Equal("EP-02", device.AddWorkPieceByStatus(code, "w1", "", P[0], a, ""));
-            Assert.Equal("EP-01", device.AddWorkPieceByStatus(code, "w1", "", P[0], code + "none", ""));
-            Assert.Equal("EU-01", device.AddWorkPieceByStatus(code, "nobody", "", P[0], a, ""));
-            device.AddWorkPiece(code, "w1", "", P[3], a);
+            Assert.Equal("EP-02", device.AddWorkPieceByStatus(code, "w1", "x", P[0], a, ""));
+            Assert.Equal("EP-01", device.AddWorkPieceByStatus(code, "w1", "x", P[0], code + "none", ""));
+            Assert.Equal("EU-01", device.AddWorkPieceByStatus(code, "nobody", "x", P[0], a, ""));
+            device.AddWorkPiece(code, "w1", "wrong", P[3], a);
+            Assert.Equal(P[0], service.GetCompleteProcedureID(a));
+            device.AddWorkPiece(code, "w1", "x", P[3], a);
             Assert.Equal(P[3], service.GetCompleteProcedureID(a));
         }
 

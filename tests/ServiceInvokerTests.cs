@@ -24,5 +24,30 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
             Assert.Contains("\"UserCode\":\"admin\"", written);
             Assert.Contains("Kiln 7 is cold", written);
         }
+
+        [Fact]
+        public void TwoHandlersOfTheDoneAndExceptionEventsLeaveTheResultAndTheFailureAsTheyAre()
+        {
+            ServicesBase service = PassedCheck.As(new ServicesBase(), PassedCheck.Admin);
+            ServiceDoneEventHandler done = (s, e) => { };
+            ServiceExceptionEventHandler failed = (s, e) => { };
+            ServiceInvoker.ServiceDoneEvent += done;
+            ServiceInvoker.ServiceDoneEvent += done;
+            ServiceInvoker.ServiceExceptionEvent += failed;
+            ServiceInvoker.ServiceExceptionEvent += failed;
+            try
+            {
+                Assert.Equal(5, ServiceInvoker.Invoke(service, () => 5));
+                Exception failure = Assert.Throws<Exception>(() => ServiceInvoker.Invoke<int>(service, () => { throw new InvalidOperationException("Kiln 7 is cold"); }));
+                Assert.IsType<InvalidOperationException>(failure.InnerException);
+            }
+            finally
+            {
+                ServiceInvoker.ServiceDoneEvent -= done;
+                ServiceInvoker.ServiceDoneEvent -= done;
+                ServiceInvoker.ServiceExceptionEvent -= failed;
+                ServiceInvoker.ServiceExceptionEvent -= failed;
+            }
+        }
     }
 }

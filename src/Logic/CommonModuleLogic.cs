@@ -77,12 +77,12 @@ namespace Brisalin.IBOSS.PRD.Service.CommonModuleLogic
         }
 
         /// <summary>
-        /// 账套中某类型的有效字典数据
+        /// 账套中某类型的字典数据：valueFlag 为 0、1 时按有效性（默认 1），大于 1 时全部
         /// </summary>
-        public static DataTable GetDataDictionaryByType(SUserInfo sUserInfo, string dicType)
+        public static DataTable GetDataDictionaryByType(SUserInfo sUserInfo, string dicType, int valueFlag = 1)
         {
             return DbHelper.GetDataSet("select DictionaryID, DictionaryValue, DisplayNo from TP_MST_DataDictionary " +
-                "where AccountID = ? and DictionaryType = ? and ValueFlag = 1 order by DisplayNo, DictionaryID", sUserInfo.AccountID, dicType).Tables[0];
+                "where AccountID = ? and DictionaryType = ? and (? > 1 or ValueFlag = ?) order by DisplayNo, DictionaryID", sUserInfo.AccountID, dicType, valueFlag, valueFlag).Tables[0];
         }
     }
 }
