@@ -61,7 +61,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
     }
 
     /// <summary>
-    /// 手持终端的消息编码：即所给的 Web 编码，只是空的或读不了的 JSON 正文按原始正文读，交给操作答错误（Mono 的 Web 编码器读空正文时抛出的异常会使主机退出，读坏的 JSON 时不应答）
+    /// 手持终端的消息编码：即所给的 Web 编码，只是没有内容类型、空的或读不了的 JSON 正文按原始正文读，交给操作答错误（Mono 的 Web 编码器读空正文时抛出的异常会使主机退出，读坏的 JSON 时不应答）
     /// </summary>
     public class PDAEncodingBindingElement : MessageEncodingBindingElement
     {
@@ -97,7 +97,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
             public override MessageVersion MessageVersion => Web.MessageVersion;
 
-            public override bool IsContentTypeSupported(string contentType) => Web.IsContentTypeSupported(contentType);
+            public override bool IsContentTypeSupported(string contentType) => contentType == null || Web.IsContentTypeSupported(contentType);
 
             public override Message ReadMessage(ArraySegment<byte> buffer, BufferManager bufferManager, string contentType) =>
                 ReadMessage(new MemoryStream(buffer.Array, buffer.Offset, buffer.Count), 0, contentType);

@@ -99,6 +99,11 @@ namespace Brisalin.IBOSS.PRD.WCF.Services.Tests
                 using (StreamReader answer = new StreamReader(empty.Response.GetResponseStream()))
                     Assert.Equal(-999, (int)JObject.Parse(answer.ReadToEnd())["Status"]);
             }
+            WebRequest bare = WebRequest.Create(string.Format(url, "SerachGoods") + "&valueFlag=1");
+            bare.Method = "POST";
+            bare.ContentLength = 0;
+            using (StreamReader answer = new StreamReader(bare.GetResponse().GetResponseStream()))
+                Assert.Equal(0, (int)JObject.Parse(answer.ReadToEnd())["Status"]);
         }
 
         [Fact]
