@@ -19,7 +19,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// Static lock object shared by every per-call instance. It makes concurrent downloads take
         /// turns at creating and reading the upgrade package file.
         /// </summary>
-        private static object _downloadUpgradeFile = new object();
+        private static object _downloadUpgradeFileLock = new object();
 
         /// <summary>
         /// 是否需要升级
@@ -36,22 +36,22 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                 needUpgradeResultEntity.UpgradeState = false;
                 needUpgradeResultEntity.GradeInfo = "";
 
-                string[] version1 = version.Split('.');
-                string[] version2 = serverVersion.Split('.');
+                string[] clientParts = version.Split('.');
+                string[] serverParts = serverVersion.Split('.');
                 // Only four-part versions are compared. If either side has a different number of
                 // parts, UpgradeState stays false and no upgrade is reported.
-                if (version1 != null && version2 != null && version1.Length == 4 && version2.Length == 4)
+                if (clientParts != null && serverParts != null && clientParts.Length == 4 && serverParts.Length == 4)
                 {
-                    for (int i = 0; i < version1.Length; i++)
+                    for (int i = 0; i < clientParts.Length; i++)
                     {
                         // A non-numeric part makes Convert.ToInt32 throw a FormatException. That
                         // exception goes to the catch block, where it is logged and rethrown.
-                        if (Convert.ToInt32(version2[i]) > Convert.ToInt32(version1[i]))
+                        if (Convert.ToInt32(serverParts[i]) > Convert.ToInt32(clientParts[i]))
                         {
                             needUpgradeResultEntity.UpgradeState = true;
                             break;
                         }
-                        else if (Convert.ToInt32(version2[i]) < Convert.ToInt32(version1[i]))
+                        else if (Convert.ToInt32(serverParts[i]) < Convert.ToInt32(clientParts[i]))
                         {
                             // The server is older in this part, so later parts are not compared
                             // and no upgrade is reported. Equal versions run the whole loop and
@@ -84,7 +84,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                 // Whether a separator is needed depends on the INI value.
                 string targetLocalPath = AppDomain.CurrentDomain.BaseDirectory + filePath;
                 byte[] result = null;
-                lock (_downloadUpgradeFile)
+                lock (_downloadUpgradeFileLock)
                 {
                     if (!Directory.Exists(targetLocalPath))
                     {

@@ -57,8 +57,8 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         public void AddServiceHost(Type serviceType)
         {
             Uri uri =new Uri(string.Format("http://{0}:{1}/{2}/{3}", IP, Port, ServiceName, serviceType.Name));
-            ServiceHost sth = new ServiceHost(serviceType, new Uri[] { uri });
-            this.Add(sth);
+            ServiceHost host = new ServiceHost(serviceType, new Uri[] { uri });
+            this.Add(host);
         }
 
 

@@ -59,8 +59,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             e.MethodName = serviceInvocation.Method.Name;
             BeginInvoke(e);
 
-            TResult result;
-            result = default(TResult);
+            TResult result = default(TResult);
             try
             {
                 result = serviceInvocation();
@@ -158,33 +157,33 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             }
         }
 
-        public static void HandleException(ServiceEventArgs ex)
+        public static void HandleException(ServiceEventArgs eventArgs)
         {
-            string error = ex.Exception.Message;
+            string error = eventArgs.Exception.Message;
             //登录错误等（不做处理）
             if (error.Contains("LoginInfoError") || error.Contains("RepeatLogin") || error.Contains("LicInfoError"))
             {
                 //需要客户端确认的异常
-                throw new Exception(ex.MethodName, ex.Exception);
+                throw new Exception(eventArgs.MethodName, eventArgs.Exception);
             }
             else
             {
-                string userPassword = null;
-                if (ex.Sender is ServicesBase)
+                string userInfo = null;
+                if (eventArgs.Sender is ServicesBase)
                 {
-                    ServicesBase s = ex.Sender as ServicesBase;
+                    ServicesBase s = eventArgs.Sender as ServicesBase;
 
                     if (s != null)
                     {
                         if (s.SUserInfo != null)
                         {
-                            userPassword = JsonHelper.ToJson(s.SUserInfo) + Environment.NewLine;
+                            userInfo = JsonHelper.ToJson(s.SUserInfo) + Environment.NewLine;
                         }
                     }
                 }
                 //记录日志
-                OutputLog.TraceLog(LogPriority.Error, ex.Sender.ToString(), userPassword + ex.MethodName, ex.Exception.ToString(), LocalPath.LogExePath);
-                throw new Exception(ex.MethodName, ex.Exception);
+                OutputLog.TraceLog(LogPriority.Error, eventArgs.Sender.ToString(), userInfo + eventArgs.MethodName, eventArgs.Exception.ToString(), LocalPath.LogExePath);
+                throw new Exception(eventArgs.MethodName, eventArgs.Exception);
             }
         }
     }
