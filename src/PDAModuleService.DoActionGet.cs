@@ -68,7 +68,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         int i = Convert.ToInt32(dicData["CurrentMonth"]);
                         if (i != 1)
                             nowTime = nowTime.AddMonths(-1);
-                        string goodsCode = dicData["GoodsCode"].ToString(); ;
+                        string goodsCode = dicData["GoodsCode"].ToString();
                         string detailDate = dicData["DetailDate"].ToString();
                         DateTime? dtDetailDate = null;
                         // This label marks the summary row. Its date is passed as null, so the
@@ -429,7 +429,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         result.Status = 0;
                         if (dt != null && dt.Rows.Count > 0)
                         {
-                            result.Result = Library.JsonHelper.ToJson(dt); ;
+                            result.Result = Library.JsonHelper.ToJson(dt);
                         }
                         return result;
                     }
