@@ -69,7 +69,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         if (currentMonth != 1)
                             date = date.AddMonths(-1);
                         ServiceResultEntity srEntity = PDAModuleLogic.GetGroutingSettlementInfo(sUserInfo, date);
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
                             result.Status = 0;
                             result.Result = JsonHelper.ToJson(srEntity.Data.Tables[0]);
@@ -100,7 +100,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         if (detailDate != "合计")
                             date1 = DateTime.Parse(detailDate);
                         ServiceResultEntity srEntity = PDAModuleLogic.GetGroutingSettlementDetail(sUserInfo, date, goodsCode, date1);
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
                             result.Status = 0;
                             result.Result = JsonHelper.ToJson(srEntity.Data);
@@ -117,7 +117,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                     {
                         DateTime param_date = DateTime.Parse(data["date"].ToString());
                         ServiceResultEntity srEntity = ReportModuleLogic.GetRPT0030112NPDAData(param_date, data["goodscode"] as string, sUserInfo);
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
                             result.Status = 0;
                             result.Result = JsonHelper.ToJson(srEntity.Data);
@@ -144,7 +144,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         if (data.ContainsKey("SemiReworkDate"))
                             dt = data["SemiReworkDate"].ToString();
                         var srEntity = ReportModuleLogic.GetSemiReworkDayCount(sUserInfo,dt);
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
                             result.Status = 0;
                             result.Result = JsonHelper.ToJson(srEntity.Data);
@@ -167,7 +167,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         // existing one.
                         clientRequestEntity.Properties["MouldID"] = 0;
                         ServiceResultEntity srEntity = PCModuleLogic.GetFPC1002LoadData(sUserInfo, clientRequestEntity);
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
                             result.Status = 0;
                             result.Result = JsonHelper.ToJson(srEntity.Data);
@@ -187,7 +187,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity srEntity = PCModuleLogic.GetFPC1002GoodsData(sUserInfo, clientRequestEntity);
                         // A successful lookup with no rows is also treated as an unknown product
                         // code.
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success
                             && srEntity.Data.Tables[0].Rows.Count > 0)
                         {
                             result.Status = 0;
@@ -233,7 +233,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                                 clientRequestEntity.Properties.Add(key, data[key]);
                         }
                         ServiceResultEntity srEntity = PCModuleLogic.SetFPC1002Data(sUserInfo, clientRequestEntity);
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
                             result.Status = 0;
                         }
@@ -267,7 +267,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ClientRequestEntity clientRequestEntity = new ClientRequestEntity();
                         clientRequestEntity.Properties["MouldOperationType"] = data["MouldOperationType"];
                         ServiceResultEntity srEntity = PCModuleLogic.GetFPC1004LoadData(sUserInfo, clientRequestEntity);
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
                             result.Status = 0;
                             result.Result = JsonHelper.ToJson(srEntity.Data.Tables[0]);
@@ -286,7 +286,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ClientRequestEntity clientRequestEntity = new ClientRequestEntity();
                         clientRequestEntity.Properties["MouldBarcode"] = data["MouldBarcode"];
                         ServiceResultEntity srEntity = PCModuleLogic.GetMouldData(sUserInfo, clientRequestEntity);
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
                             if (srEntity.Data.Tables[0].Rows.Count == 0)
                             {
@@ -422,7 +422,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                             clientRequestEntity.Properties["ScrapResponsibility"] = data["ScrapRemarks"];
                         }
                         ServiceResultEntity srEntity = PCModuleLogic.SetFPC1004Data(sUserInfo, clientRequestEntity);
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
                             result.Status = 0;
                         }
@@ -443,7 +443,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         clientRequestEntity.Properties["NewMouldBarcode"] = data["NewMouldBarcode"];
                         clientRequestEntity.Properties["Remarks"] = data["Remarks"];
                         ServiceResultEntity srEntity = PCModuleLogic.SetFPC1003Data(sUserInfo, clientRequestEntity);
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
                             result.Status = 0;
                         }
@@ -461,7 +461,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ClientRequestEntity clientRequestEntity = new ClientRequestEntity();
                         clientRequestEntity.Properties["MouldBarcode"] = data["MouldBarcode"];
                         ServiceResultEntity srEntity = ReportModuleLogic.GetRPT020105Data(clientRequestEntity, this.sUserInfo);
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
                             result.Status = 0;
                             result.Result = JsonHelper.ToJson(srEntity.Data);
@@ -526,7 +526,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         // ignores any type sent by the client.
                         clientRequestEntity.Properties["MouldOperationType"] = 2; // 报损
                         ServiceResultEntity srEntity = PCModuleLogic.GetFPC1004LoadData(sUserInfo, clientRequestEntity);
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
                             result.Status = 0;
                             result.Result = JsonHelper.ToJson(srEntity.Data.Tables[0]);
@@ -569,7 +569,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ClientRequestEntity clientRequestEntity = new ClientRequestEntity();
                         clientRequestEntity.Properties["MouldBarcode"] = data["MouldBarcode"];
                         ServiceResultEntity srEntity = PCModuleLogic.GetMouldData(sUserInfo, clientRequestEntity);
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
                             if (srEntity.Data.Tables[0].Rows.Count == 0)
                             {
@@ -1229,7 +1229,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         }
 
                         ServiceResultEntity sre = PCModuleLogicDAL.ChangeGMouldEndGroutingLineDetail(detailTable, this.sUserInfo);
-                        if (sre.Status == Constant.ServiceResultStatus.Successful)
+                        if (sre.Status == Constant.ServiceResultStatus.Success)
                         {
                             result.Status = 0;
                         }
@@ -1318,7 +1318,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
                         // The 0 argument is passed as a fixed value for this single-line update.
                         ServiceResultEntity sre = PCModuleLogicDAL.UpdateLineEndGroutingLineDetail(detailTable,0, this.sUserInfo);
-                        if (sre.Status == Constant.ServiceResultStatus.Successful)
+                        if (sre.Status == Constant.ServiceResultStatus.Success)
                         {
                             result.Status = 0;
                         }
@@ -1405,7 +1405,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         // The line ID and line timestamp are passed separately as well as inside
                         // each row.
                         ServiceResultEntity sre = PCModuleLogicDAL.UpdateAllLineEndGroutingLineDetail(detailTable,null, lineid,lineopts, this.sUserInfo);
-                        if (sre.Status == Constant.ServiceResultStatus.Successful)
+                        if (sre.Status == Constant.ServiceResultStatus.Success)
                         {
                             result.Status = 0;
                         }
@@ -1496,7 +1496,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         }
 
                         ServiceResultEntity sre = PCModuleLogicDAL.UpdateGroutingLine_AddMould(lineid,linecode,lineopts, detailTable, this.sUserInfo);
-                        if (sre.Status == Constant.ServiceResultStatus.Successful)
+                        if (sre.Status == Constant.ServiceResultStatus.Success)
                         {
                             result.Status = 0;
                         }
@@ -1531,7 +1531,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ClientRequestEntity clientRequestEntity = new ClientRequestEntity();
                         clientRequestEntity.Properties["GoodsID"] = data["GoodsID"];
                         ServiceResultEntity sre = PMModuleLogic.GetFinishedLoadingCarSetting(sUserInfo, clientRequestEntity);
-                        if (sre.Status == Constant.ServiceResultStatus.Successful)
+                        if (sre.Status == Constant.ServiceResultStatus.Success)
                         {
                             result.Status = 0;
                             foreach (DataRow row in sre.Data.Tables[0].Rows)
@@ -1685,7 +1685,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
                         ServiceResultEntity serviceResultEntity =
                             PMModuleLogic.SaveGroutingScrapProduct(clientRequestEntity, sUserInfo);
-                        if (serviceResultEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (serviceResultEntity.Status == Constant.ServiceResultStatus.Success)
                         {
 
                             result.Status = 0;
@@ -1727,7 +1727,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         }
 
                         ServiceResultEntity serviceResultEntity = PMModuleLogic.ReverseGroutingScrapProduct(clientRequestEntity, sUserInfo);
-                        if (serviceResultEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (serviceResultEntity.Status == Constant.ServiceResultStatus.Success)
                         {
                             result.Status = 0;
                             result.Result = serviceResultEntity.Result;
@@ -1745,7 +1745,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                     if (action == "GetSuspendProcedure")
                     {
                         ServiceResultEntity srEntity = PMModuleLogic.GetSuspendProcedure(this.sUserInfo);
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
                             result.Status = 0;
                             result.Result = JsonHelper.ToJson(srEntity.Data.Tables[0]);
@@ -1761,7 +1761,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                     if (action == "CheckSuspendBarcode")
                     {
                         ServiceResultEntity srEntity = PMModuleLogic.CheckSuspendBarcode(this.sUserInfo, data["barcode"] + "");
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
                             result.Status = 0;
                             result.Result = JsonHelper.ToJson(srEntity.Data.Tables[0]);
@@ -1781,7 +1781,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         int[] groutingDailyDetailIds = JsonHelper.FromJson<int[]>(data["groutingdailydetailids"] + "");
                         int[] procedureIds = JsonHelper.FromJson<int[]>(data["procedureids"] + "");
                         ServiceResultEntity srEntity = PMModuleLogic.SaveSuspendProduct(this.sUserInfo, procedureIds, groutingDailyDetailIds, data["remarks"] + "");
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
                             result.Status = 0;
                         }
@@ -1798,7 +1798,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         int[] groutingDailyDetailIds = JsonHelper.FromJson<int[]>(data["groutingdailydetailids"] + "");
                         int[] procedureIds = JsonHelper.FromJson<int[]>(data["procedureids"] + "");
                         ServiceResultEntity srEntity = PMModuleLogic.DeleteSuspendProduct(this.sUserInfo, procedureIds, groutingDailyDetailIds);
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
                             result.Status = 0;
                         }
@@ -1813,7 +1813,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                     if (action == "GetSuspendProduct")
                     {
                         ServiceResultEntity srEntity = PMModuleLogic.GetSuspendProduct(this.sUserInfo, data["barcode"] + "");
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
                             // A successful lookup with no rows means the barcode has nothing that
                             // can be un-suspended, so it is reported as 999.
@@ -1862,7 +1862,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
                         ServiceResultEntity serviceResultEntity = ServiceInvoker.Invoke(this,
                                 () => PMModuleLogic.GetAllQASpotCheck(sUserInfo, clientRequestEntity));
-                        if (serviceResultEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (serviceResultEntity.Status == Constant.ServiceResultStatus.Success)
                         {
                             result.Status = 0;
                             result.Result = JsonHelper.ToJson(serviceResultEntity.Data.Tables[0]);
@@ -1885,7 +1885,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
                         ServiceResultEntity serviceResultEntity = ServiceInvoker.Invoke(this,
                                 () => PMModuleLogic.AutoSaveQASpotCheck(sUserInfo, barcode, remarks));
-                        if (serviceResultEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (serviceResultEntity.Status == Constant.ServiceResultStatus.Success)
                         {
                             result.Status = 0;
                             result.Result = JsonHelper.ToJson(serviceResultEntity.Data.Tables[0]);
@@ -1901,7 +1901,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                     {
                         ServiceResultEntity serviceResultEntity = ServiceInvoker.Invoke(this,
                                 () => PMModuleLogic.CheckQASpotCheck(sUserInfo, jsonData));
-                        if (serviceResultEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (serviceResultEntity.Status == Constant.ServiceResultStatus.Success)
                         {
                             result.Status = 0;
                             result.Result = JsonHelper.ToJson(serviceResultEntity.Data.Tables[0]);
@@ -1921,7 +1921,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
                         ServiceResultEntity serviceResultEntity = ServiceInvoker.Invoke(this,
                                 () => PMModuleLogic.SaveQASpotCheck(sUserInfo, data));
-                        if (serviceResultEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (serviceResultEntity.Status == Constant.ServiceResultStatus.Success)
                         {
                             result.Status = 0;
                         }
@@ -2023,7 +2023,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                     {
                         var barcode = data["barcode"].ToString();
                         var srEntity = PDAModuleLogic.GetDefectData(barcode, this.sUserInfo);
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
                             result.Status = 0;
                             // Result holds srEntity.Result as JSON, not the DataSet.
@@ -2045,7 +2045,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         // and is parsed a second time here.
                         ProductionDataEntity productionData = JsonHelper.FromJson<ProductionDataEntity>(data["ProductionDataEntity"] + "");
                         var srEntity = PDAModuleLogic.SaveDefectData(productionData, this.sUserInfo);
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
                             result.Status = 0;
                             result.Message = srEntity.Message;
@@ -2064,7 +2064,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         // value, throws and ends in -999.
                         int defectId = int.Parse(data["defectid"] + "");
                         var srEntity = PDAModuleLogic.GetDutyProcedureByBarCodeForTamper(barcode, defectId, this.sUserInfo.AccountID);
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
                             result.Status = 0;
                             result.Result = JsonHelper.ToJson(srEntity.Data);
@@ -2085,7 +2085,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                     {
                         var barcode = data["barcode"].ToString();
                         var srEntity = PDAModuleLogic.GetGoodsByBarCode(barcode, this.sUserInfo);
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
                             result.Status = 0;
                             result.Result = JsonHelper.ToJson(srEntity.Result);

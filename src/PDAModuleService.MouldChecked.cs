@@ -44,7 +44,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                 // sUserInfo is read after DoPDACheck has passed. The update runs under the
                 // identity of the checked user.
                 ServiceResultEntity response = ServiceInvoker.Invoke(this, () => PCModuleLogic.UpdateMouldChecked(sUserInfo, clientRequest));
-                if (response.Status == ServiceResultStatus.Succeed)
+                if (response.Status == ServiceResultStatus.Success)
                 {
                     result.Status = 0;
                     result.Message = "产品【" + BarCode + "】盘点成功";                 
