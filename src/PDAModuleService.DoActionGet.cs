@@ -45,8 +45,8 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         // this month, and any other value steps back one month. In January that
                         // rolls back into the previous year.
                         nowTime = new DateTime(nowTime.Year, nowTime.Month, 1);
-                        int i = Convert.ToInt32(dicData["CurrentMonth"]);
-                        if (i != 1)
+                        int currentMonth = Convert.ToInt32(dicData["CurrentMonth"]);
+                        if (currentMonth != 1)
                             nowTime = nowTime.AddMonths(-1);
                         ServiceResultEntity serviceResult = PDAModuleLogic.PDAModuleLogic.GetGroutingSettlementInfo(sUserInfo, nowTime);
                         if (serviceResult.Status == Constant.ServiceResultStatus.Success)
@@ -65,8 +65,8 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                     {
                         DateTime nowTime = DateTime.Now;
                         nowTime = new DateTime(nowTime.Year, nowTime.Month, 1);
-                        int i = Convert.ToInt32(dicData["CurrentMonth"]);
-                        if (i != 1)
+                        int currentMonth = Convert.ToInt32(dicData["CurrentMonth"]);
+                        if (currentMonth != 1)
                             nowTime = nowTime.AddMonths(-1);
                         string goodsCode = dicData["GoodsCode"].ToString();
                         string detailDate = dicData["DetailDate"].ToString();
@@ -265,7 +265,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                                 return result;
                             }
                             int operationType = Convert.ToInt32(dicData["MouldOperationType"]);
-                            int mouldSatuts = Convert.ToInt32(serviceResult.Data.Tables[0].Rows[0]["MouldStatus"]);
+                            int mouldStatus = Convert.ToInt32(serviceResult.Data.Tables[0].Rows[0]["MouldStatus"]);
                             string mouldStatusName = serviceResult.Data.Tables[0].Rows[0]["MouldStatusName"].ToString();
                             // Each operation type allows only certain mould statuses. Scrap (2)
                             // needs status 1 or 3, undoing a scrap (3) needs 4, issue (4) needs 1,
@@ -275,7 +275,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                             switch (operationType)
                             {
                                 case 2:
-                                    if (mouldSatuts == 1 || mouldSatuts == 3)
+                                    if (mouldStatus == 1 || mouldStatus == 3)
                                     {
                                         result.Status = 0;
                                         result.Result = Library.JsonHelper.ToJson(serviceResult.Data.Tables[0]);
@@ -288,7 +288,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                                     }
                                     break;
                                 case 3:
-                                    if (mouldSatuts == 4)
+                                    if (mouldStatus == 4)
                                     {
                                         result.Status = 0;
                                         result.Result = Library.JsonHelper.ToJson(serviceResult.Data.Tables[0]);
@@ -301,7 +301,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                                     }
                                     break;
                                 case 4:
-                                    if (mouldSatuts == 1)
+                                    if (mouldStatus == 1)
                                     {
                                         result.Status = 0;
                                         result.Result = Library.JsonHelper.ToJson(serviceResult.Data.Tables[0]);
@@ -314,7 +314,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                                     }
                                     break;
                                 case 5:
-                                    if (mouldSatuts == 3)
+                                    if (mouldStatus == 3)
                                     {
                                         result.Status = 0;
                                         result.Result = Library.JsonHelper.ToJson(serviceResult.Data.Tables[0]);
@@ -327,7 +327,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                                     }
                                     break;
                                 case -1:
-                                    if (mouldSatuts != 4)
+                                    if (mouldStatus != 4)
                                     {
                                         result.Status = 0;
                                         result.Result = Library.JsonHelper.ToJson(serviceResult.Data.Tables[0]);
@@ -520,14 +520,14 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                                 return result;
                             }
                             int operationType = Convert.ToInt32(dicData["MouldOperationType"]);
-                            int mouldSatuts = Convert.ToInt32(serviceResult.Data.Tables[0].Rows[0]["MouldStatus"]);
+                            int mouldStatus = Convert.ToInt32(serviceResult.Data.Tables[0].Rows[0]["MouldStatus"]);
                             string mouldStatusName = serviceResult.Data.Tables[0].Rows[0]["MouldStatusName"].ToString();
                             switch (operationType)
                             {
                                 // Only type 6 is handled on the line screen. Other types fall out
                                 // with the default 999.
                                 case 6:
-                                    if (mouldSatuts == 1 || mouldSatuts == 3)
+                                    if (mouldStatus == 1 || mouldStatus == 3)
                                     {
                                         // The model check applies only when the client sends a
                                         // GoodsID. Without one, any mould in a valid status is
@@ -1877,18 +1877,18 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                     if (action == "SendGoodsCodeToPLC")
                     {
                         string barcode = dicData["barcode"].ToString();
-                        int num = Service.SmartDeviceService.PLCModuleLogic.SendGoodsCodeToPLCBySeatCover(barcode, sUserInfo);
+                        int plcResult = Service.SmartDeviceService.PLCModuleLogic.SendGoodsCodeToPLCBySeatCover(barcode, sUserInfo);
                         // 0 means sent. The codes 1 to 5 map to fixed messages, and any other code
                         // is treated as a communication error.
-                        if (num== 0)
+                        if (plcResult == 0)
                         {
                             result.Status = 0;
                         }
                         else
                         {
                             result.Status = 999;
-                            result.Result = num;
-                            switch (num)
+                            result.Result = plcResult;
+                            switch (plcResult)
                             {
                                 case 1:
                                 case 2:
@@ -1918,16 +1918,16 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                     if (action == "SendBarcodeToPLCServer")
                     {
                         string barcode = dicData["barcode"].ToString();
-                        int num = Service.SmartDeviceService.PLCModuleLogic.SendBarcodeToPLCServer(barcode, sUserInfo);
-                        if (num == 0)
+                        int plcResult = Service.SmartDeviceService.PLCModuleLogic.SendBarcodeToPLCServer(barcode, sUserInfo);
+                        if (plcResult == 0)
                         {
                             result.Status = 0;
                         }
                         else
                         {
                             result.Status = 999;
-                            result.Result = num;
-                            switch (num)
+                            result.Result = plcResult;
+                            switch (plcResult)
                             {
                                 case 1:
                                 case 2:
