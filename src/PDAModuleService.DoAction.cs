@@ -93,13 +93,13 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                             date = date.AddMonths(-1);
                         string goodsCode = data["GoodsCode"].ToString();
                         string detailDate = data["DetailDate"].ToString();
-                        DateTime? date1 = null;
+                        DateTime? detailDay = null;
                         // The "合计" (total) row carries no real date, so a null detail date is
                         // passed for it. Any other value must be parseable by DateTime.Parse in
                         // the server culture, or the call ends in -999.
                         if (detailDate != "合计")
-                            date1 = DateTime.Parse(detailDate);
-                        ServiceResultEntity srEntity = PDAModuleLogic.GetGroutingSettlementDetail(sUserInfo, date, goodsCode, date1);
+                            detailDay = DateTime.Parse(detailDate);
+                        ServiceResultEntity srEntity = PDAModuleLogic.GetGroutingSettlementDetail(sUserInfo, date, goodsCode, detailDay);
                         if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
                             result.Status = 0;
@@ -115,8 +115,8 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
                     if (action == "GetFinishedProductHandoverSum")
                     {
-                        DateTime param_date = DateTime.Parse(data["date"].ToString());
-                        ServiceResultEntity srEntity = ReportModuleLogic.GetRPT0030112NPDAData(param_date, data["goodscode"] as string, sUserInfo);
+                        DateTime handoverDate = DateTime.Parse(data["date"].ToString());
+                        ServiceResultEntity srEntity = ReportModuleLogic.GetRPT0030112NPDAData(handoverDate, data["goodscode"] as string, sUserInfo);
                         if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
                             result.Status = 0;
@@ -140,10 +140,10 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                     {
                         // Without SemiReworkDate the current server day is used, in yyyy-MM-dd
                         // form.
-                        var dt = DateTime.Now.ToString("yyyy-MM-dd");
+                        var semiReworkDate = DateTime.Now.ToString("yyyy-MM-dd");
                         if (data.ContainsKey("SemiReworkDate"))
-                            dt = data["SemiReworkDate"].ToString();
-                        var srEntity = ReportModuleLogic.GetSemiReworkDayCount(sUserInfo,dt);
+                            semiReworkDate = data["SemiReworkDate"].ToString();
+                        var srEntity = ReportModuleLogic.GetSemiReworkDayCount(sUserInfo,semiReworkDate);
                         if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
                             result.Status = 0;
@@ -2105,19 +2105,19 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                     if (action == "SendGoodsCodeToPLC")
                     {
                         var barcode = data["barcode"].ToString();
-                        var re = PLCModuleLogic.SendGoodsCodeToPLCBySeatCover(barcode, this.sUserInfo);
-                        if (re == 0)
+                        var plcResult = PLCModuleLogic.SendGoodsCodeToPLCBySeatCover(barcode, this.sUserInfo);
+                        if (plcResult == 0)
                         {
                             result.Status = 0;
                         }
                         else
                         {
                             result.Status = 999;
-                            result.Result = re;
+                            result.Result = plcResult;
                             // Codes 1 and 2 both mean an invalid barcode. Code 3 here means the
                             // product model has no cover identifier set, while in the PLC-server
                             // action below code 3 is a communication error.
-                            switch (re)
+                            switch (plcResult)
                             {
                                 case 1:
                                 case 2:
@@ -2146,19 +2146,19 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                     if (action == "SendBarcodeToPLCServer")
                     {
                         var barcode = data["barcode"].ToString();
-                        var re = PLCModuleLogic.SendBarcodeToPLCServer(barcode, this.sUserInfo);
-                        if (re == 0)
+                        var plcResult = PLCModuleLogic.SendBarcodeToPLCServer(barcode, this.sUserInfo);
+                        if (plcResult == 0)
                         {
                             result.Status = 0;
                         }
                         else
                         {
                             result.Status = 999;
-                            result.Result = re;
+                            result.Result = plcResult;
                             // Same code table as the seat-cover action, except that 3 is a
                             // communication error here. Any code not listed also becomes a
                             // communication error.
-                            switch (re)
+                            switch (plcResult)
                             {
                                 case 1:
                                 case 2:
@@ -2343,25 +2343,25 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                             // plain number such as "SemiReworkDefectID=42". A defect with no
                             // matching rows keeps an empty DefectResponsibles list rather than
                             // null.
-                            var rpss = semiReworkDefectRPSDT.Select("SemiReworkDefectID=" + semiReworkDefectEntity.SemiReworkDefectID);
-                            if (rpss.Length == 0)
+                            var responsibleRows = semiReworkDefectRPSDT.Select("SemiReworkDefectID=" + semiReworkDefectEntity.SemiReworkDefectID);
+                            if (responsibleRows.Length == 0)
                             {
                                 continue;
                             }
-                            foreach (DataRow row1 in rpss)
+                            foreach (DataRow responsibleRow in responsibleRows)
                             {
                                 var semiReworkRPSEntity = new SemiReworkRPSEntity();
                                 semiReworkDefectEntity.DefectResponsibles.Add(semiReworkRPSEntity);
 
-                                semiReworkRPSEntity.SemiReworkDefectID = Convert.ToInt32(row1["SemiReworkDefectID"]);
-                                semiReworkRPSEntity.StaffID = Convert.ToInt32(row1["StaffID"]);
-                                semiReworkRPSEntity.StaffName = row1["StaffName"] + "";
-                                semiReworkRPSEntity.StaffCode = row1["StaffCode"] + "";
-                                semiReworkRPSEntity.SemiReworkID = Convert.ToInt32(row1["SemiReworkID"]);
-                                semiReworkRPSEntity.UserID = Convert.ToInt32(row1["UserID"]);
-                                semiReworkRPSEntity.UserCode = row1["UserCode"] + "";
-                                semiReworkRPSEntity.UJobsID = Convert.ToInt32(row1["UJobsID"]);
-                                semiReworkRPSEntity.SJobsID = Convert.ToInt32(row1["SJobsID"]);
+                                semiReworkRPSEntity.SemiReworkDefectID = Convert.ToInt32(responsibleRow["SemiReworkDefectID"]);
+                                semiReworkRPSEntity.StaffID = Convert.ToInt32(responsibleRow["StaffID"]);
+                                semiReworkRPSEntity.StaffName = responsibleRow["StaffName"] + "";
+                                semiReworkRPSEntity.StaffCode = responsibleRow["StaffCode"] + "";
+                                semiReworkRPSEntity.SemiReworkID = Convert.ToInt32(responsibleRow["SemiReworkID"]);
+                                semiReworkRPSEntity.UserID = Convert.ToInt32(responsibleRow["UserID"]);
+                                semiReworkRPSEntity.UserCode = responsibleRow["UserCode"] + "";
+                                semiReworkRPSEntity.UJobsID = Convert.ToInt32(responsibleRow["UJobsID"]);
+                                semiReworkRPSEntity.SJobsID = Convert.ToInt32(responsibleRow["SJobsID"]);
                             }
                         }
                         // Message carries the header table as JSON and Result carries the
