@@ -272,7 +272,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                 SUserEntity requestEntity = new SUserEntity();
                 // The byte is widened to int, so the filter the logic layer gets is always in the
                 // range 0 to 255.
-                requestEntity.IsWorker = (int)IsWorker;
+                requestEntity.IsWorker = IsWorker;
                 //返回结果
                 DataSet ds = ServiceInvoker.Invoke<DataSet>(this, delegate ()
                 {
