@@ -31,7 +31,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                 // Every call re-runs the device credential check. Any non-zero status is returned
                 // to the scanner unchanged, so nothing is recorded for a failed login.
                 result = DoPDACheck(accountCode, userCode, userPassword, sessionKey);
-                if (result.Status != 0)
+                if (result.Status != (int)EnumResult.EnumResultType.SUCCESS)
                 {
                     return result;
                 }
@@ -46,7 +46,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                 ServiceResultEntity response = ServiceInvoker.Invoke(this, () => PCModuleLogic.UpdateMouldChecked(sUserInfo, clientRequest));
                 if (response.Status == ServiceResultStatus.Success)
                 {
-                    result.Status = 0;
+                    result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                     result.Message = "产品【" + BarCode + "】盘点成功";                 
                 }
                 else
@@ -62,7 +62,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                 OutputLog.TraceLog(LogPriority.Error, ToString(), MethodBase.GetCurrentMethod().Name, ex.ToString(), LocalPath.LogExePath);
                 // The exception text goes only to the log. The scanner gets the fixed message, so
                 // internal details never reach the device.
-                result.Status = -999;
+                result.Status = (int)EnumResult.EnumResultType.ERROR;
                 result.Message = Constant.PDA_RESULT_EXCEPTION;
             }
             return result;
@@ -76,19 +76,19 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 result = DoPDACheck(accountCode, userCode, userPassword, sessionKey);
-                if (result.Status != 0)
+                if (result.Status != (int)EnumResult.EnumResultType.SUCCESS)
                 {
                     return result;
                 }
                 DataSet dataSet = ServiceInvoker.Invoke(this, () => PCModuleLogic.GetUpdateMouldCheckedInfo(checkedID,sUserInfo));
                 // The whole DataSet is serialized as JSON. An empty result still returns status 0.
                 result.Result = JsonHelper.ToJson(dataSet);
-                result.Status = 0;
+                result.Status = (int)EnumResult.EnumResultType.SUCCESS;
             }
             catch (Exception ex)
             {
                 OutputLog.TraceLog(LogPriority.Error, ToString(), MethodBase.GetCurrentMethod().Name, ex.ToString(), LocalPath.LogExePath);
-                result.Status = -999;
+                result.Status = (int)EnumResult.EnumResultType.ERROR;
                 result.Message = Constant.PDA_RESULT_EXCEPTION;
             }
             return result;
