@@ -38,7 +38,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
                 // Any non-zero status from the check goes back to the scanner unchanged, and no
                 // car-loading change is attempted.
-                if (ar.Status != 0) return ar;
+                if (ar.Status != (int)EnumResult.EnumResultType.SUCCESS) return ar;
                 string AddCancelLoadCarInfo = ServiceInvoker.Invoke<string>(this, delegate ()
                 {
                     return PMModuleLogicDAL.AddCancelLoadCar(procedureID, barcode, sUserInfo);
@@ -48,7 +48,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                 // says.
                 if (AddCancelLoadCarInfo == null) AddCancelLoadCarInfo = "";
                 ar.Result = JsonHelper.ToJson(AddCancelLoadCarInfo);
-                ar.Status = 0;
+                ar.Status = (int)EnumResult.EnumResultType.SUCCESS;
             }
             catch (Exception ex)
             {
@@ -57,7 +57,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                 // case.
                 OutputLog.TraceLog(LogPriority.ERR, this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name,
                            ex.ToString(), LocalPath.LogExePath);
-                ar.Status = -999;
+                ar.Status = (int)EnumResult.EnumResultType.ERROR;
                 ar.Message = Constant.PDA_RESULT_EXCEPTION;
             }
             return ar;
@@ -79,7 +79,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                 ar = DoPDACheck(accountCode, userCode, userPassword, sessionKey);
 
                 // The barcode lookup runs only after a zero status from the check.
-                if (ar.Status != 0) return ar;
+                if (ar.Status != (int)EnumResult.EnumResultType.SUCCESS) return ar;
 
                 DataSet ds = ServiceInvoker.Invoke<DataSet>(this, delegate ()
                 {
@@ -91,7 +91,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                 if (ds != null && ds.Tables.Count > 0)
                 {
                     ar.Result = JsonHelper.ToJson(ds.Tables[0]);
-                    ar.Status = 0;
+                    ar.Status = (int)EnumResult.EnumResultType.SUCCESS;
                 }
                 else
                 {
@@ -106,7 +106,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             {
                 OutputLog.TraceLog(LogPriority.ERR, this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name,
                            ex.ToString(), LocalPath.LogExePath);
-                ar.Status = -999;
+                ar.Status = (int)EnumResult.EnumResultType.ERROR;
                 ar.Message = Constant.PDA_RESULT_EXCEPTION;
             }
             return ar;
@@ -128,7 +128,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             {
                 ar = DoPDACheck(accountCode, userCode, userPassword, sessionKey);
                 // A failed check returns early, so the job query never runs without a zero status.
-                if (ar.Status != 0) return ar;
+                if (ar.Status != (int)EnumResult.EnumResultType.SUCCESS) return ar;
 
                 //返回结果
                 DataSet ds = ServiceInvoker.Invoke<DataSet>(this, delegate ()
@@ -140,7 +140,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                 if (ds != null && ds.Tables.Count > 0)
                 {
                     ar.Result = JsonHelper.ToJson(ds.Tables[0]);
-                    ar.Status = 0;
+                    ar.Status = (int)EnumResult.EnumResultType.SUCCESS;
                 }
                 else
                 {
@@ -153,7 +153,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             {
                 OutputLog.TraceLog(LogPriority.ERR, this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name,
                            ex.ToString(), LocalPath.LogExePath);
-                ar.Status = -999;
+                ar.Status = (int)EnumResult.EnumResultType.ERROR;
                 ar.Message = Constant.PDA_RESULT_EXCEPTION;
             }
             return ar;
@@ -175,7 +175,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 ar = DoPDACheck(accountCode, userCode, userPassword, sessionKey);
-                if (ar.Status != 0) return ar;
+                if (ar.Status != (int)EnumResult.EnumResultType.SUCCESS) return ar;
 
                 //返回结果
                 DataSet ds = ServiceInvoker.Invoke<DataSet>(this, delegate ()
@@ -187,7 +187,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                 if (ds != null && ds.Tables.Count > 0)
                 {
                     ar.Result = JsonHelper.ToJson(ds.Tables[0]);
-                    ar.Status = 0;
+                    ar.Status = (int)EnumResult.EnumResultType.SUCCESS;
                 }
                 else
                 {
@@ -200,7 +200,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             {
                 OutputLog.TraceLog(LogPriority.ERR, this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name,
                            ex.ToString(), LocalPath.LogExePath);
-                ar.Status = -999;
+                ar.Status = (int)EnumResult.EnumResultType.ERROR;
                 ar.Message = Constant.PDA_RESULT_EXCEPTION;
             }
             return ar;
@@ -222,7 +222,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 ar = DoPDACheck(accountCode, userCode, userPassword, sessionKey);
-                if (ar.Status != 0) return ar;
+                if (ar.Status != (int)EnumResult.EnumResultType.SUCCESS) return ar;
 
                 //返回结果
                 DataSet ds = ServiceInvoker.Invoke<DataSet>(this, delegate ()
@@ -233,7 +233,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                 if (ds != null && ds.Tables.Count > 0)
                 {
                     ar.Result = JsonHelper.ToJson(ds.Tables[0]);
-                    ar.Status = 0;
+                    ar.Status = (int)EnumResult.EnumResultType.SUCCESS;
                 }
                 else
                 {
@@ -246,7 +246,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             {
                 OutputLog.TraceLog(LogPriority.ERR, this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name,
                            ex.ToString(), LocalPath.LogExePath);
-                ar.Status = -999;
+                ar.Status = (int)EnumResult.EnumResultType.ERROR;
                 ar.Message = Constant.PDA_RESULT_EXCEPTION;
             }
             return ar;
@@ -268,7 +268,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 ar = DoPDACheck(accountCode, userCode, userPassword, sessionKey);
-                if (ar.Status != 0) return ar;
+                if (ar.Status != (int)EnumResult.EnumResultType.SUCCESS) return ar;
                 SUserEntity requestEntity = new SUserEntity();
                 // The byte is widened to int, so the filter the logic layer gets is always in the
                 // range 0 to 255.
@@ -283,7 +283,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                 if (ds != null && ds.Tables.Count > 0)
                 {
                     ar.Result = JsonHelper.ToJson(ds.Tables[0]);
-                    ar.Status = 0;
+                    ar.Status = (int)EnumResult.EnumResultType.SUCCESS;
                 }
                 else
                 {
@@ -296,7 +296,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             {
                 OutputLog.TraceLog(LogPriority.ERR, this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name,
                            ex.ToString(), LocalPath.LogExePath);
-                ar.Status = -999;
+                ar.Status = (int)EnumResult.EnumResultType.ERROR;
                 ar.Message = Constant.PDA_RESULT_EXCEPTION;
             }
             return ar;
@@ -319,7 +319,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 ar = DoPDACheck(accountCode, userCode, userPassword, sessionKey);
-                if (ar.Status != 0) return ar;
+                if (ar.Status != (int)EnumResult.EnumResultType.SUCCESS) return ar;
 
                 //返回结果
                 DataSet ds = ServiceInvoker.Invoke<DataSet>(this, delegate ()
@@ -331,7 +331,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                 if (ds != null && ds.Tables.Count > 0)
                 {
                     ar.Result = JsonHelper.ToJson(ds.Tables[0]);
-                    ar.Status = 0;
+                    ar.Status = (int)EnumResult.EnumResultType.SUCCESS;
                 }
                 else
                 {
@@ -344,7 +344,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             {
                 OutputLog.TraceLog(LogPriority.ERR, this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name,
                            ex.ToString(), LocalPath.LogExePath);
-                ar.Status = -999;
+                ar.Status = (int)EnumResult.EnumResultType.ERROR;
                 ar.Message = Constant.PDA_RESULT_EXCEPTION;
             }
             return ar;
@@ -360,7 +360,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 ar = DoPDACheck(accountCode, userCode, userPassword, sessionKey);
-                if (ar.Status != 0) return ar;
+                if (ar.Status != (int)EnumResult.EnumResultType.SUCCESS) return ar;
                 // The whole array of test records goes to the logic layer in one call. This
                 // service does no per-record checking or splitting.
                 string AddSemiTestOutInfo = ServiceInvoker.Invoke<string>(this, delegate()
@@ -371,14 +371,14 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                 // serializing, and Status 0 is set even when the text is empty.
                 if (AddSemiTestOutInfo == null) AddSemiTestOutInfo = "";
                 ar.Result = JsonHelper.ToJson(AddSemiTestOutInfo);
-                ar.Status = 0;
+                ar.Status = (int)EnumResult.EnumResultType.SUCCESS;
 
             }
             catch (Exception ex)
             {
                 OutputLog.TraceLog(LogPriority.ERR, this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name,
                            ex.ToString(), LocalPath.LogExePath);
-                ar.Status = -999;
+                ar.Status = (int)EnumResult.EnumResultType.ERROR;
                 ar.Message = Constant.PDA_RESULT_EXCEPTION;
             }
             return ar;
@@ -392,7 +392,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 ar = DoPDACheck(accountCode, userCode, userPassword, sessionKey);
-                if (ar.Status != 0) return ar;
+                if (ar.Status != (int)EnumResult.EnumResultType.SUCCESS) return ar;
                 var goodsEntity = new GoodsEntity(){
                     ValueFlag = valueFlag
                 };
@@ -405,7 +405,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                 if (dsSerachGoods != null && dsSerachGoods.Tables.Count > 0)
                 {
                     ar.Result = JsonHelper.ToJson(dsSerachGoods.Tables[0]);
-                    ar.Status = 0;
+                    ar.Status = (int)EnumResult.EnumResultType.SUCCESS;
                 }
                 else
                 {
@@ -418,7 +418,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             {
                 OutputLog.TraceLog(LogPriority.ERR, this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name,
                            ex.ToString(), LocalPath.LogExePath);
-                ar.Status = -999;
+                ar.Status = (int)EnumResult.EnumResultType.ERROR;
                 ar.Message = Constant.PDA_RESULT_EXCEPTION;
             }
             return ar;
@@ -442,7 +442,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 ar = DoPDACheck(accountCode, userCode, userPassword, sessionKey);
-                if (ar.Status != 0) return ar;
+                if (ar.Status != (int)EnumResult.EnumResultType.SUCCESS) return ar;
 
                 // The procedure and barcode are passed through as given. Neither is checked for
                 // being empty or zero here.
@@ -461,7 +461,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                 if (dtGetProductionData != null && dtGetProductionData.Rows.Count > 0)
                 {
                     ar.Result = JsonHelper.ToJson(dtGetProductionData);
-                    ar.Status = 0;
+                    ar.Status = (int)EnumResult.EnumResultType.SUCCESS;
                 }
                 else
                 {
@@ -478,7 +478,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                 OutputLog.TraceLog(LogPriority.ERR, this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name,
                            ex.ToString(), LocalPath.LogExePath);
                 // The status is -999 whether the check, the logic call or the serializing threw.
-                ar.Status = -999;
+                ar.Status = (int)EnumResult.EnumResultType.ERROR;
                 ar.Message = Constant.PDA_RESULT_EXCEPTION;
             }
             return ar;
