@@ -20,7 +20,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 result = DoPDACheck(accountCode, userCode, userPassword, sessionKey);
-                if (result.Status != 0)
+                if (result.Status != (int)EnumResult.EnumResultType.SUCCESS)
                     return result;
                 // From here on 999 is the default, so any module or action that no branch handles
                 // returns 999 with an empty message through the final return below.
@@ -51,7 +51,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity serviceResult = PDAModuleLogic.PDAModuleLogic.GetGroutingSettlementInfo(sUserInfo, nowTime);
                         if (serviceResult.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = Library.JsonHelper.ToJson(serviceResult.Data.Tables[0]);
                         }
                         else
@@ -78,7 +78,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity serviceResult = PDAModuleLogic.PDAModuleLogic.GetGroutingSettlementDetail(sUserInfo, nowTime, goodsCode, dtDetailDate);
                         if (serviceResult.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = Library.JsonHelper.ToJson(serviceResult.Data);
                         }
                         else
@@ -94,12 +94,12 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity serviceResult = Service.ReportModuleLogic.ReportModuleLogic.GetRPT0030112NPDAData(handoverDate, dicData["goodscode"] as string, sUserInfo);
                         if (serviceResult.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = Library.JsonHelper.ToJson(serviceResult.Data);
                         }
                         else if (serviceResult.Status == Constant.ServiceResultStatus.NoResult)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -117,7 +117,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity serviceResult = Service.ReportModuleLogic.ReportModuleLogic.GetSemiReworkDayCount(sUserInfo, semiReworkDate);
                         if (serviceResult.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = Library.JsonHelper.ToJson(serviceResult.Data);
                         }
                         else
@@ -140,7 +140,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity serviceResult = Service.PCModuleService.PCModuleLogic.GetFPC1002LoadData(sUserInfo, entity);
                         if (serviceResult.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = Library.JsonHelper.ToJson(serviceResult.Data);
                         }
                         else
@@ -158,7 +158,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         // A successful query with no rows still counts as an invalid model.
                         if (serviceResult.Status == Constant.ServiceResultStatus.Success && serviceResult.Data.Tables[0].Rows.Count > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = Library.JsonHelper.ToJson(serviceResult.Data.Tables[0]);
                         }
                         else
@@ -173,7 +173,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         System.Data.DataTable dt = PDAModuleLogic.PDAModuleLogic.GetUserCodeOnMould(sUserInfo, dicData["UserCode"].ToString());
                         if (dt != null && dt.Rows.Count > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = Library.JsonHelper.ToJson(dt);
                         }
                         else
@@ -203,7 +203,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity serviceResult = Service.PCModuleService.PCModuleLogic.SetFPC1002Data(sUserInfo, entity);
                         if (serviceResult.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -218,7 +218,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         System.Data.DataTable dt = PDAModuleLogic.PDAModuleLogic.GetMouldEditInfo(sUserInfo, dicData["MouldBarcode"].ToString());
                         if (dt != null && dt.Rows.Count > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = Library.JsonHelper.ToJson(dt);
                         }
                         else
@@ -235,7 +235,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity serviceResult = Service.PCModuleService.PCModuleLogic.GetFPC1004LoadData(sUserInfo, entity);
                         if (serviceResult.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = Library.JsonHelper.ToJson(serviceResult.Data.Tables[0]);
                         }
                         else
@@ -277,7 +277,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                                 case 2:
                                     if (mouldStatus == 1 || mouldStatus == 3)
                                     {
-                                        result.Status = 0;
+                                        result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                                         result.Result = Library.JsonHelper.ToJson(serviceResult.Data.Tables[0]);
                                     }
                                     else
@@ -290,7 +290,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                                 case 3:
                                     if (mouldStatus == 4)
                                     {
-                                        result.Status = 0;
+                                        result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                                         result.Result = Library.JsonHelper.ToJson(serviceResult.Data.Tables[0]);
                                     }
                                     else
@@ -303,7 +303,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                                 case 4:
                                     if (mouldStatus == 1)
                                     {
-                                        result.Status = 0;
+                                        result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                                         result.Result = Library.JsonHelper.ToJson(serviceResult.Data.Tables[0]);
                                     }
                                     else
@@ -316,7 +316,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                                 case 5:
                                     if (mouldStatus == 3)
                                     {
-                                        result.Status = 0;
+                                        result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                                         result.Result = Library.JsonHelper.ToJson(serviceResult.Data.Tables[0]);
                                     }
                                     else
@@ -329,7 +329,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                                 case -1:
                                     if (mouldStatus != 4)
                                     {
-                                        result.Status = 0;
+                                        result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                                         result.Result = Library.JsonHelper.ToJson(serviceResult.Data.Tables[0]);
                                     }
                                     else
@@ -340,7 +340,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                                     }
                                     break;
                                 case -2:
-                                    result.Status = 0;
+                                    result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                                     result.Result = Library.JsonHelper.ToJson(serviceResult.Data.Tables[0]);
                                     break;
                             }
@@ -371,7 +371,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity serviceResult = Service.PCModuleService.PCModuleLogic.SetFPC1004Data(sUserInfo, entity);
                         if (serviceResult.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -390,7 +390,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity serviceResult = Service.PCModuleService.PCModuleLogic.SetFPC1003Data(sUserInfo, entity);
                         if (serviceResult.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -407,7 +407,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity serviceResult = Service.ReportModuleLogic.ReportModuleLogic.GetRPT020105Data(entity, sUserInfo);
                         if (serviceResult.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = Library.JsonHelper.ToJson(serviceResult.Data);
                         }
                         else
@@ -426,7 +426,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         System.Data.DataTable dt = PDAModuleLogic.PDAModuleLogic.GetGMouldStatusRight(sUserInfo);
                         // Success is returned even when there are no rights rows. In that case
                         // Result stays null.
-                        result.Status = 0;
+                        result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         if (dt != null && dt.Rows.Count > 0)
                         {
                             result.Result = Library.JsonHelper.ToJson(dt);
@@ -458,7 +458,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         }
                         else
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = Library.JsonHelper.ToJson(ds);
                             return result;
                         }
@@ -472,7 +472,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity serviceResult = Service.PCModuleService.PCModuleLogic.GetFPC1004LoadData(sUserInfo, entity);
                         if (serviceResult.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = Library.JsonHelper.ToJson(serviceResult.Data.Tables[0]);
                         }
                         else
@@ -491,7 +491,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         System.Data.DataTable dt = Service.PDAModuleLogic.PDAModuleLogic.GetGroutingMouldOperationInit(sUserInfo, 6);
                         if (dt != null && dt.Rows.Count > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             Dictionary<string, string> dic = new Dictionary<string, string>();
                             foreach (System.Data.DataRow dr in dt.Rows)
                             {
@@ -545,7 +545,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                                                 return result;
                                             }
                                         }
-                                        result.Status = 0;
+                                        result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                                         result.Result = Library.JsonHelper.ToJson(serviceResult.Data.Tables[0]);
                                     }
                                     else
@@ -610,7 +610,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         // returned in Result so the client can tell the cases apart.
                         if (outdata > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -662,7 +662,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
                         if (outdata > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -714,7 +714,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
                         if (outdata > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -766,7 +766,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
                         if (outdata > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -831,7 +831,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
                         if (outdata > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -890,7 +890,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
                         if (outdata > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -949,7 +949,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
                         if (outdata > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -1008,7 +1008,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
                         if (outdata > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -1075,7 +1075,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
                         if (outdata.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -1147,7 +1147,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
                         if (outdata.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -1221,7 +1221,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
                         if (outdata.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -1293,7 +1293,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
                         if (outdata.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -1325,7 +1325,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity serviceResult = Service.PMModuleService.PMModuleLogic.GetFinishedLoadingCarSetting(sUserInfo, entity);
                         if (serviceResult.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             foreach (System.Data.DataRow dr in serviceResult.Data.Tables[0].Rows)
                             {
                                 // Only the three settings S_PM_011 to S_PM_013 are copied. Any
@@ -1376,7 +1376,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                             reqEntity.Properties["BarCode"] = dicData["BarCode"];
                         }
                         ServiceResultEntity resultEntity = Service.PMModuleService.PMModuleLogic.GetGroutingDailyDetail(reqEntity, sUserInfo);
-                        result.Status = 0;
+                        result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         // The product must exist in grouting data; otherwise this is a 999 with
                         // the "not grouted" hint.
                         if (resultEntity == null || resultEntity.Data == null || resultEntity.Data.Tables.Count == 0 || resultEntity.Data.Tables[0].Rows.Count == 0)
@@ -1402,7 +1402,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         reqEntity.NameSpace = module;
                         reqEntity.Name = action;
                         ServiceResultEntity resultEntity = Service.SystemModuleLogic.SystemModuleLogic.GetScrapReasonData(reqEntity, sUserInfo);
-                        result.Status = 0;
+                        result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         // There is no status check. A failed lookup without data throws and is
                         // caught as -999.
                         result.Result = Library.JsonHelper.ToJson(resultEntity.Data.Tables[0]);
@@ -1455,7 +1455,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity resultEntity = Service.PMModuleService.PMModuleLogic.SaveGroutingScrapProduct(reqEntity, sUserInfo);
                         if (resultEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = resultEntity.Result;
                         }
                         else
@@ -1478,7 +1478,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         // Data is read without a status check. A missing table throws and is
                         // caught as -999.
                         result.Result = Library.JsonHelper.ToJson(resultEntity.Data.Tables[0]);
-                        result.Status = 0;
+                        result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                     }
                     else if ("ReverseGroutingScrapProduct" == action)
                     {
@@ -1492,7 +1492,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity resultEntity = Service.PMModuleService.PMModuleLogic.ReverseGroutingScrapProduct(reqEntity, sUserInfo);
                         if (resultEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = resultEntity.Result;
                         }
                         else
@@ -1512,7 +1512,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity serviceResult = Service.PMModuleService.PMModuleLogic.GetSuspendProcedure(sUserInfo);
                         if (serviceResult.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = Library.JsonHelper.ToJson(serviceResult.Data.Tables[0]);
                         }
                         else
@@ -1528,7 +1528,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity serviceResult = Service.PMModuleService.PMModuleLogic.CheckSuspendBarcode(sUserInfo, barcode);
                         if (serviceResult.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = Library.JsonHelper.ToJson(serviceResult.Data.Tables[0]);
                         }
                         else
@@ -1548,7 +1548,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity serviceResult = Service.PMModuleService.PMModuleLogic.SaveSuspendProduct(sUserInfo, procedureids, groutingdailydetailids, remarks);
                         if (serviceResult.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -1565,7 +1565,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity serviceResult = Service.PMModuleService.PMModuleLogic.DeleteSuspendProduct(sUserInfo, procedureids, groutingdailydetailids);
                         if (serviceResult.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -1589,7 +1589,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                             }
                             else
                             {
-                                result.Status = 0;
+                                result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                                 result.Result = Library.JsonHelper.ToJson(serviceResult.Data.Tables[0]);
                             }
                         }
@@ -1630,14 +1630,14 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
                         if (serviceResult.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = Library.JsonHelper.ToJson(serviceResult.Data.Tables[0]);
                         }
                         else if (serviceResult.Status == Constant.ServiceResultStatus.NoResult)
                         {
                             // NoResult means an empty list and is returned as success with no
                             // Result.
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -1656,7 +1656,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
                         if (serviceResult.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = Library.JsonHelper.ToJson(serviceResult.Data.Tables[0]);
                         }
                         else
@@ -1673,7 +1673,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
                         if (serviceResult.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = Library.JsonHelper.ToJson(serviceResult.Data.Tables[0]);
                         }
                         else
@@ -1693,7 +1693,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
                         if (serviceResult.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -1726,7 +1726,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         else
                         {
                             result.Result = Library.JsonHelper.ToJson(sResult.Data);
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Message = sResult.Message;
                         }
                         return result;
@@ -1744,7 +1744,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         else
                         {
                             result.Result = Library.JsonHelper.ToJson(sResult.Data);
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Message = sResult.Message;
                         }
                         return result;
@@ -1764,7 +1764,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         }
                         else
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         return result;
                     }
@@ -1779,7 +1779,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         }
                         else
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         return result;
                     }
@@ -1796,7 +1796,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity sResult = Service.PDAModuleLogic.PDAModuleLogic.GetDefectData(barcode, sUserInfo);
                         if (sResult.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = Library.JsonHelper.ToJson(sResult.Result);
                             result.Message = sResult.Message;
                         }
@@ -1814,7 +1814,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity serviceResult = Service.PDAModuleLogic.PDAModuleLogic.SaveDefectData(productionDataEntity, sUserInfo);
                         if (serviceResult.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Message = serviceResult.Message;
                         }
                         else
@@ -1834,7 +1834,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity sResult = Service.PDAModuleLogic.PDAModuleLogic.GetDutyProcedureByBarCodeForTamper(barcode, defectid, sUserInfo.AccountID);
                         if (sResult.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = Library.JsonHelper.ToJson(sResult.Data);
                             result.Message = sResult.Message;
                         }
@@ -1857,7 +1857,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity sResult = Service.PDAModuleLogic.PDAModuleLogic.GetGoodsByBarCode(barcode, sUserInfo);
                         if (sResult.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = Library.JsonHelper.ToJson(sResult.Result);
                             result.Message = sResult.Message;
                         }
@@ -1882,7 +1882,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         // is treated as a communication error.
                         if (plcResult == 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -1921,7 +1921,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         int plcResult = Service.SmartDeviceService.PLCModuleLogic.SendBarcodeToPLCServer(barcode, sUserInfo);
                         if (plcResult == 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -1968,7 +1968,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         }
                         else
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         result.Message = entity.Message;
                         return result;
@@ -1977,14 +1977,14 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                     {
                         var entity = Service.PMModuleService.PMModuleLogic.GetSemiReworkProcedure(jsonData, sUserInfo);
                         result.Result = Library.JsonHelper.ToJson(entity.Data);
-                        result.Status = 0;
+                        result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         return result;
                     }
                     else if (action == "GetSemiReworkPassProcedure")
                     {
                         var entity = Service.PMModuleService.PMModuleLogic.GetSemiReworkPassProcedure(jsonData);
                         result.Result = Library.JsonHelper.ToJson(entity.Data);
-                        result.Status = 0;
+                        result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         return result;
                     }
                     else if (action == "GetSemiReworkDefectStaffByProductionDataID")
@@ -1994,7 +1994,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         int productionDataID = Convert.ToInt32(jsonData);
                         var entity = Service.PMModuleService.PMModuleLogic.GetSemiReworkDefectStaffByProductionDataID(productionDataID);
                         result.Result = Library.JsonHelper.ToJson(entity.Data);
-                        result.Status = 0;
+                        result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         return result;
                     }
                     else if (action == "GetSemiReworkDefectStaffByUserID")
@@ -2002,7 +2002,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         int userID = Convert.ToInt32(jsonData);
                         var entity = Service.PMModuleService.PMModuleLogic.GetSemiReworkDefectStaffByUserID(userID);
                         result.Result = Library.JsonHelper.ToJson(entity.Data);
-                        result.Status = 0;
+                        result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         return result;
                     }
                     else if (action == "AddSemiRework")
@@ -2015,7 +2015,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         // the logic's message is shown in both cases.
                         if (Convert.ToInt32(resultReturn.Result) > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -2031,7 +2031,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         result.Message = resultReturn.Message;
                         if (Convert.ToInt32(resultReturn.Result) > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -2047,7 +2047,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         result.Message = resultReturn.Message;
                         if (Convert.ToInt32(resultReturn.Result) > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -2131,7 +2131,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         // assembled entity.
                         result.Message = Library.JsonHelper.ToJson(dt);
                         result.Result = Library.JsonHelper.ToJson(sre);
-                        result.Status = 0;
+                        result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         return result;
                     }
                 }
@@ -2147,7 +2147,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                 Library.OutputLog.TraceLog(Library.LogPriority.ERROR, this.ToString(), System.Reflection.MethodBase.GetCurrentMethod().Name + Environment.NewLine + Library.JsonHelper.ToJson(sUserInfo) + Environment.NewLine + " module:" + module + " action:" + action + " json:" + jsonData, ex.ToString(), Library.LocalPath.LogExePath);
                 // -999 means an exception was caught, while 999 is a handled business failure, so
                 // clients can tell the two apart.
-                result.Status = -999;
+                result.Status = (int)EnumResult.EnumResultType.ERROR;
                 result.Message = Constant.PDA_RESULT_EXCEPTION;
                 return result;
             }
