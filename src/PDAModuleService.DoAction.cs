@@ -38,7 +38,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                 // The check result object is reused as the reply. Any non-zero status, such as a
                 // bad session, is returned as-is before the body is parsed.
                 result = this.DoPDACheck(accountCode, userCode, userPassword, sessionKey);
-                if (result.Status != 0)
+                if (result.Status != (int)EnumResult.EnumResultType.SUCCESS)
                     return result;
                 // From here on the default is failure. Any branch that returns without setting
                 // Status 0 reports 999. The same applies to an unknown module or action, which
@@ -71,7 +71,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity srEntity = PDAModuleLogic.GetGroutingSettlementInfo(sUserInfo, date);
                         if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = JsonHelper.ToJson(srEntity.Data.Tables[0]);
                         }
                         else
@@ -102,7 +102,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity srEntity = PDAModuleLogic.GetGroutingSettlementDetail(sUserInfo, date, goodsCode, detailDay);
                         if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = JsonHelper.ToJson(srEntity.Data);
                         }
                         else
@@ -119,14 +119,14 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity srEntity = ReportModuleLogic.GetRPT0030112NPDAData(handoverDate, data["goodscode"] as string, sUserInfo);
                         if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = JsonHelper.ToJson(srEntity.Data);
                         }
                         else if (srEntity.Status==Constant.ServiceResultStatus.NoResult)
                         {
                             // "NoResult" is not an error here. The scanner gets Status 0 with
                             // Result left empty, meaning no data for that date.
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -146,7 +146,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         var srEntity = ReportModuleLogic.GetSemiReworkDayCount(sUserInfo,semiReworkDate);
                         if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = JsonHelper.ToJson(srEntity.Data);
                         }
                         else
@@ -169,7 +169,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity srEntity = PCModuleLogic.GetFPC1002LoadData(sUserInfo, clientRequestEntity);
                         if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = JsonHelper.ToJson(srEntity.Data);
                         }
                         else
@@ -190,7 +190,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         if (srEntity.Status == Constant.ServiceResultStatus.Success
                             && srEntity.Data.Tables[0].Rows.Count > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = JsonHelper.ToJson(srEntity.Data.Tables[0]);
                         }
                         else
@@ -206,7 +206,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         DataTable dt = PDAModuleLogic.GetUserCodeOnMould(sUserInfo, data["UserCode"].ToString());
                         if (dt != null && dt.Rows.Count > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = JsonHelper.ToJson(dt);
                         }
                         else
@@ -235,7 +235,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity srEntity = PCModuleLogic.SetFPC1002Data(sUserInfo, clientRequestEntity);
                         if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -251,7 +251,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         DataTable dt = PDAModuleLogic.GetMouldEditInfo(sUserInfo, data["MouldBarcode"].ToString());
                         if (dt != null && dt.Rows.Count > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = JsonHelper.ToJson(dt);
                         }
                         else
@@ -269,7 +269,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity srEntity = PCModuleLogic.GetFPC1004LoadData(sUserInfo, clientRequestEntity);
                         if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = JsonHelper.ToJson(srEntity.Data.Tables[0]);
                         }
                         else
@@ -311,7 +311,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                             {
                                 if (mouldStatus == 1 || mouldStatus == 3)
                                 {
-                                    result.Status = 0;
+                                    result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                                     result.Result = JsonHelper.ToJson(srEntity.Data.Tables[0]);
                                     return result;
                                 }
@@ -327,7 +327,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                             {
                                 if (mouldStatus == 4)
                                 {
-                                    result.Status = 0;
+                                    result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                                     result.Result = JsonHelper.ToJson(srEntity.Data.Tables[0]);
                                     return result;
                                 }
@@ -343,7 +343,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                             {
                                 if (mouldStatus == 1)
                                 {
-                                    result.Status = 0;
+                                    result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                                     result.Result = JsonHelper.ToJson(srEntity.Data.Tables[0]);
                                     return result;
                                 }
@@ -359,7 +359,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                             {
                                 if (mouldStatus == 3)
                                 {
-                                    result.Status = 0;
+                                    result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                                     result.Result = JsonHelper.ToJson(srEntity.Data.Tables[0]);
                                     return result;
                                 }
@@ -375,7 +375,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                             {
                                 if (mouldStatus != 4)
                                 {
-                                    result.Status = 0;
+                                    result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                                     result.Result = JsonHelper.ToJson(srEntity.Data.Tables[0]);
                                     return result;
                                 }
@@ -389,7 +389,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                             }
                             else if (mouldOperationType == -2)
                             {
-                                result.Status = 0;
+                                result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                                 result.Result = JsonHelper.ToJson(srEntity.Data.Tables[0]);
                                 return result;
                             }
@@ -424,7 +424,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity srEntity = PCModuleLogic.SetFPC1004Data(sUserInfo, clientRequestEntity);
                         if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -445,7 +445,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity srEntity = PCModuleLogic.SetFPC1003Data(sUserInfo, clientRequestEntity);
                         if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -463,7 +463,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity srEntity = ReportModuleLogic.GetRPT020105Data(clientRequestEntity, this.sUserInfo);
                         if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = JsonHelper.ToJson(srEntity.Data);
                         }
                         else
@@ -481,7 +481,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         DataTable dataTable = PDAModuleLogic.GetGMouldStatusRight(sUserInfo);
                         // Always reports success. When there are no rows, Result stays unset
                         // rather than holding an empty array.
-                        result.Status = 0;
+                        result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         if (dataTable != null && dataTable.Rows.Count > 0)
                         {
                             result.Result = JsonHelper.ToJson(dataTable);
@@ -513,7 +513,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         }
                         else
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = JsonHelper.ToJson(ds);
                         }
                         return result;
@@ -528,7 +528,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity srEntity = PCModuleLogic.GetFPC1004LoadData(sUserInfo, clientRequestEntity);
                         if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = JsonHelper.ToJson(srEntity.Data.Tables[0]);
                         }
                         else
@@ -545,7 +545,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         DataTable dataTable = PDAModuleLogic.GetGroutingMouldOperationInit(sUserInfo, 6); // 模具报损原因
                         if (dataTable != null && dataTable.Rows.Count > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             Dictionary<string, string> dict = new Dictionary<string, string>();
                             foreach (DataRow row in dataTable.Rows)
                             {
@@ -601,7 +601,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                                         }
                                     }
                                     
-                                    result.Status = 0;
+                                    result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                                     result.Result = JsonHelper.ToJson(srEntity.Data.Tables[0]);
                                     return result;
                                 }
@@ -682,7 +682,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         // line and detail timestamps from the client go to the DAL with the rows.
                         if (res > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -742,7 +742,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         int res = PCModuleLogicDAL.StartGroutingLineDetail(detailTable, this.sUserInfo);
                         if (res > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -802,7 +802,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         int res = PCModuleLogicDAL.RepairStartGroutingLineDetail(detailTable, this.sUserInfo);
                         if (res > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -862,7 +862,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         int res = PCModuleLogicDAL.RepairEndGroutingLineDetail(detailTable, this.sUserInfo);
                         if (res > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -936,7 +936,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         int res = PCModuleLogicDAL.ChangeGMouldStartGroutingLineDetail(detailTable, this.sUserInfo);
                         if (res > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -1008,7 +1008,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         int res = PCModuleLogicDAL.UpdateLineStartGroutingLineDetail(detailTable, this.sUserInfo);
                         if (res > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -1082,7 +1082,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         int res = PCModuleLogicDAL.UpdateAllLineStartGroutingLineDetail(detailTable, lineid, lineopts, this.sUserInfo);
                         if (res > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -1154,7 +1154,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         int res = PCModuleLogicDAL.UnloadGroutingLineDetail(detailTable, this.sUserInfo);
                         if (res > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -1231,7 +1231,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity sre = PCModuleLogicDAL.ChangeGMouldEndGroutingLineDetail(detailTable, this.sUserInfo);
                         if (sre.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -1320,7 +1320,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity sre = PCModuleLogicDAL.UpdateLineEndGroutingLineDetail(detailTable,0, this.sUserInfo);
                         if (sre.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -1407,7 +1407,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity sre = PCModuleLogicDAL.UpdateAllLineEndGroutingLineDetail(detailTable,null, lineid,lineopts, this.sUserInfo);
                         if (sre.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -1498,7 +1498,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity sre = PCModuleLogicDAL.UpdateGroutingLine_AddMould(lineid,linecode,lineopts, detailTable, this.sUserInfo);
                         if (sre.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -1533,7 +1533,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity sre = PMModuleLogic.GetFinishedLoadingCarSetting(sUserInfo, clientRequestEntity);
                         if (sre.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             foreach (DataRow row in sre.Data.Tables[0].Rows)
                             {
                                 // Only the three settings S_PM_011 to S_PM_013 are copied. The
@@ -1579,7 +1579,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
                         ServiceResultEntity serviceResultEntity = PMModuleLogic.GetGroutingDailyDetail(clientRequestEntity, sUserInfo);
 
-                        result.Status = 0;
+                        result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         // No result, no tables or no rows all mean the piece has never been cast,
                         // and the scanner is told so.
                         if (null == serviceResultEntity || null == serviceResultEntity.Data
@@ -1627,7 +1627,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
                         ServiceResultEntity serviceResultEntity = SystemModuleLogic.GetScrapReasonData(clientRequestEntity, sUserInfo);
 
-                        result.Status = 0;
+                        result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         // Status is 0 whatever the logic layer reports, and the first table is
                         // serialized directly.
                         result.Result = JsonHelper.ToJson(serviceResultEntity.Data.Tables[0]);
@@ -1688,7 +1688,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         if (serviceResultEntity.Status == Constant.ServiceResultStatus.Success)
                         {
 
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = serviceResultEntity.Result;
                         }
                         else
@@ -1713,7 +1713,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         // The first table is serialized with Status 0 regardless of the logic
                         // layer's status.
                         result.Result = JsonHelper.ToJson(serviceResultEntity.Data.Tables[0]);
-                        result.Status = 0;
+                        result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                     }
                     else if ("ReverseGroutingScrapProduct".Equals(action))
                     {
@@ -1729,7 +1729,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity serviceResultEntity = PMModuleLogic.ReverseGroutingScrapProduct(clientRequestEntity, sUserInfo);
                         if (serviceResultEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = serviceResultEntity.Result;
                         }
                         else
@@ -1747,7 +1747,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity srEntity = PMModuleLogic.GetSuspendProcedure(this.sUserInfo);
                         if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = JsonHelper.ToJson(srEntity.Data.Tables[0]);
                         }
                         else
@@ -1763,7 +1763,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity srEntity = PMModuleLogic.CheckSuspendBarcode(this.sUserInfo, data["barcode"] + "");
                         if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = JsonHelper.ToJson(srEntity.Data.Tables[0]);
                         }
                         else
@@ -1783,7 +1783,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity srEntity = PMModuleLogic.SaveSuspendProduct(this.sUserInfo, procedureIds, groutingDailyDetailIds, data["remarks"] + "");
                         if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -1800,7 +1800,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity srEntity = PMModuleLogic.DeleteSuspendProduct(this.sUserInfo, procedureIds, groutingDailyDetailIds);
                         if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -1824,7 +1824,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                             }
                             else
                             {
-                                result.Status = 0;
+                                result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                                 result.Result = JsonHelper.ToJson(srEntity.Data.Tables[0]);
                             }
                         }
@@ -1864,12 +1864,12 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                                 () => PMModuleLogic.GetAllQASpotCheck(sUserInfo, clientRequestEntity));
                         if (serviceResultEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = JsonHelper.ToJson(serviceResultEntity.Data.Tables[0]);
                         }
                         else if (serviceResultEntity.Status == Constant.ServiceResultStatus.NoResult)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -1887,7 +1887,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                                 () => PMModuleLogic.AutoSaveQASpotCheck(sUserInfo, barcode, remarks));
                         if (serviceResultEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = JsonHelper.ToJson(serviceResultEntity.Data.Tables[0]);
                         }
                         else
@@ -1903,7 +1903,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                                 () => PMModuleLogic.CheckQASpotCheck(sUserInfo, jsonData));
                         if (serviceResultEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = JsonHelper.ToJson(serviceResultEntity.Data.Tables[0]);
                         }
                         else
@@ -1923,7 +1923,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                                 () => PMModuleLogic.SaveQASpotCheck(sUserInfo, data));
                         if (serviceResultEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -1959,7 +1959,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         else
                         {
                             result.Result = JsonHelper.ToJson(re.Data);
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Message = re.Message;
                         }
                         return result;
@@ -1977,7 +1977,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         else
                         {
                             result.Result = JsonHelper.ToJson(re.Data);
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Message = re.Message;
                         }
                         return result;
@@ -1997,7 +1997,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         }
                         else
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         return result;
                     }
@@ -2012,7 +2012,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         }
                         else
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         return result;
                     }
@@ -2025,7 +2025,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         var srEntity = PDAModuleLogic.GetDefectData(barcode, this.sUserInfo);
                         if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             // Result holds srEntity.Result as JSON, not the DataSet.
                             result.Result = JsonHelper.ToJson(srEntity.Result);
                             result.Message = srEntity.Message;
@@ -2047,7 +2047,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         var srEntity = PDAModuleLogic.SaveDefectData(productionData, this.sUserInfo);
                         if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Message = srEntity.Message;
                         }
                         else
@@ -2066,7 +2066,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         var srEntity = PDAModuleLogic.GetDutyProcedureByBarCodeForTamper(barcode, defectId, this.sUserInfo.AccountID);
                         if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = JsonHelper.ToJson(srEntity.Data);
                             result.Message = srEntity.Message;
                         }
@@ -2087,7 +2087,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         var srEntity = PDAModuleLogic.GetGoodsByBarCode(barcode, this.sUserInfo);
                         if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = JsonHelper.ToJson(srEntity.Result);
                             result.Message = srEntity.Message;
                         }
@@ -2108,7 +2108,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         var plcResult = PLCModuleLogic.SendGoodsCodeToPLCBySeatCover(barcode, this.sUserInfo);
                         if (plcResult == 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -2149,7 +2149,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         var plcResult = PLCModuleLogic.SendBarcodeToPLCServer(barcode, this.sUserInfo);
                         if (plcResult == 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -2197,7 +2197,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         }
                         else
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         result.Message = re.Message;
                         return result;
@@ -2208,14 +2208,14 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         // These lookups always report success and serialize whatever DataSet comes
                         // back.
                         result.Result = JsonHelper.ToJson(re.Data);
-                        result.Status = 0;
+                        result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         return result;
                     }
                     if (action == "GetSemiReworkPassProcedure")
                     {
                         var re = PMModuleLogic.GetSemiReworkPassProcedure(jsonData);
                         result.Result = JsonHelper.ToJson(re.Data);
-                        result.Status = 0;
+                        result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         return result;
                     }
                     if (action == "GetSemiReworkDefectStaffByProductionDataID")
@@ -2225,7 +2225,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         var productionDataID = Convert.ToInt32(jsonData);
                         var re = PMModuleLogic.GetSemiReworkDefectStaffByProductionDataID(productionDataID);
                         result.Result = JsonHelper.ToJson(re.Data);
-                        result.Status = 0;
+                        result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         return result;
                     }
                     if (action == "GetSemiReworkDefectStaffByUserID")
@@ -2233,7 +2233,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         var userId = Convert.ToInt32(jsonData);
                         var re = PMModuleLogic.GetSemiReworkDefectStaffByUserID(userId);
                         result.Result = JsonHelper.ToJson(re.Data);
-                        result.Status = 0;
+                        result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         return result;
                     }
                     if (action == "AddSemiRework")
@@ -2247,7 +2247,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         // fail.
                         if (Convert.ToInt32(re.Result) > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -2263,7 +2263,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         result.Message = re.Message;
                         if (Convert.ToInt32(re.Result) > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -2279,7 +2279,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         result.Message = re.Message;
                         if (Convert.ToInt32(re.Result) > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -2369,7 +2369,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         result.Message = JsonHelper.ToJson(semiReworkDT);
                         result.Result = JsonHelper.ToJson(semiReworkEntity);
 
-                        result.Status = 0;
+                        result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         return result;
                     }
                 }
@@ -2386,7 +2386,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                     JsonHelper.ToJson(this.sUserInfo) + Environment.NewLine + " module:" + module + " action:" + action + " json:" + jsonData, Ex.ToString(), LocalPath.LogExePath);
                 // -999 is kept apart from 999 so the scanner can tell an unexpected exception from
                 // a rejected business rule.
-                result.Status = -999;
+                result.Status = (int)EnumResult.EnumResultType.ERROR;
                 result.Message = Constant.PDA_RESULT_EXCEPTION;
                 return result;
             }
