@@ -275,8 +275,8 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                 {
                     return actionResult;
                 }
-                int i = ServiceInvoker.Invoke<int>(this, delegate { return PMModuleLogic.DeleteProductionDataByID(productionDataID); });
-                actionResult.Result = JsonHelper.ToJson(i);
+                int deletedRows = ServiceInvoker.Invoke<int>(this, delegate { return PMModuleLogic.DeleteProductionDataByID(productionDataID); });
+                actionResult.Result = JsonHelper.ToJson(deletedRows);
                 actionResult.Status = (int)EnumResult.EnumResultType.SUCCESS;
             }
             catch (Exception e)
@@ -302,8 +302,8 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                 {
                     return actionResult;
                 }
-                int i = ServiceInvoker.Invoke<int>(this, delegate { return PMModuleLogic.GetCompleteProcedureID(barcode); });
-                actionResult.Result = JsonHelper.ToJson(i);
+                int procedureID = ServiceInvoker.Invoke<int>(this, delegate { return PMModuleLogic.GetCompleteProcedureID(barcode); });
+                actionResult.Result = JsonHelper.ToJson(procedureID);
                 actionResult.Status = (int)EnumResult.EnumResultType.SUCCESS;
             }
             catch (Exception e)
