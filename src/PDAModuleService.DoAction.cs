@@ -38,7 +38,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                 // The check result object is reused as the reply. Any non-zero status, such as a
                 // bad session, is returned as-is before the body is parsed.
                 result = this.DoPDACheck(accountCode, userCode, userPassword, sessionKey);
-                if (result.Status != 0)
+                if (result.Status != (int)EnumResult.EnumResultType.SUCCESS)
                     return result;
                 // From here on the default is failure. Any branch that returns without setting
                 // Status 0 reports 999. The same applies to an unknown module or action, which
@@ -69,9 +69,9 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         if (currentMonth != 1)
                             date = date.AddMonths(-1);
                         ServiceResultEntity srEntity = PDAModuleLogic.GetGroutingSettlementInfo(sUserInfo, date);
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = JsonHelper.ToJson(srEntity.Data.Tables[0]);
                         }
                         else
@@ -93,16 +93,16 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                             date = date.AddMonths(-1);
                         string goodsCode = data["GoodsCode"].ToString();
                         string detailDate = data["DetailDate"].ToString();
-                        DateTime? date1 = null;
+                        DateTime? detailDay = null;
                         // The "合计" (total) row carries no real date, so a null detail date is
                         // passed for it. Any other value must be parseable by DateTime.Parse in
                         // the server culture, or the call ends in -999.
                         if (detailDate != "合计")
-                            date1 = DateTime.Parse(detailDate);
-                        ServiceResultEntity srEntity = PDAModuleLogic.GetGroutingSettlementDetail(sUserInfo, date, goodsCode, date1);
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                            detailDay = DateTime.Parse(detailDate);
+                        ServiceResultEntity srEntity = PDAModuleLogic.GetGroutingSettlementDetail(sUserInfo, date, goodsCode, detailDay);
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = JsonHelper.ToJson(srEntity.Data);
                         }
                         else
@@ -115,18 +115,18 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
                     if (action == "GetFinishedProductHandoverSum")
                     {
-                        DateTime param_date = DateTime.Parse(data["date"].ToString());
-                        ServiceResultEntity srEntity = ReportModuleLogic.GetRPT0030112NPDAData(param_date, data["goodscode"] as string, sUserInfo);
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        DateTime handoverDate = DateTime.Parse(data["date"].ToString());
+                        ServiceResultEntity srEntity = ReportModuleLogic.GetRPT0030112NPDAData(handoverDate, data["goodscode"] as string, sUserInfo);
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = JsonHelper.ToJson(srEntity.Data);
                         }
                         else if (srEntity.Status==Constant.ServiceResultStatus.NoResult)
                         {
                             // "NoResult" is not an error here. The scanner gets Status 0 with
                             // Result left empty, meaning no data for that date.
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -140,13 +140,13 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                     {
                         // Without SemiReworkDate the current server day is used, in yyyy-MM-dd
                         // form.
-                        var dt = DateTime.Now.ToString("yyyy-MM-dd");
+                        var semiReworkDate = DateTime.Now.ToString("yyyy-MM-dd");
                         if (data.ContainsKey("SemiReworkDate"))
-                            dt = data["SemiReworkDate"].ToString();
-                        var srEntity = ReportModuleLogic.GetSemiReworkDayCount(sUserInfo,dt);
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                            semiReworkDate = data["SemiReworkDate"].ToString();
+                        var srEntity = ReportModuleLogic.GetSemiReworkDayCount(sUserInfo,semiReworkDate);
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = JsonHelper.ToJson(srEntity.Data);
                         }
                         else
@@ -167,9 +167,9 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         // existing one.
                         clientRequestEntity.Properties["MouldID"] = 0;
                         ServiceResultEntity srEntity = PCModuleLogic.GetFPC1002LoadData(sUserInfo, clientRequestEntity);
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = JsonHelper.ToJson(srEntity.Data);
                         }
                         else
@@ -187,10 +187,10 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ServiceResultEntity srEntity = PCModuleLogic.GetFPC1002GoodsData(sUserInfo, clientRequestEntity);
                         // A successful lookup with no rows is also treated as an unknown product
                         // code.
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success
                             && srEntity.Data.Tables[0].Rows.Count > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = JsonHelper.ToJson(srEntity.Data.Tables[0]);
                         }
                         else
@@ -206,7 +206,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         DataTable dt = PDAModuleLogic.GetUserCodeOnMould(sUserInfo, data["UserCode"].ToString());
                         if (dt != null && dt.Rows.Count > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = JsonHelper.ToJson(dt);
                         }
                         else
@@ -233,9 +233,9 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                                 clientRequestEntity.Properties.Add(key, data[key]);
                         }
                         ServiceResultEntity srEntity = PCModuleLogic.SetFPC1002Data(sUserInfo, clientRequestEntity);
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -251,7 +251,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         DataTable dt = PDAModuleLogic.GetMouldEditInfo(sUserInfo, data["MouldBarcode"].ToString());
                         if (dt != null && dt.Rows.Count > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = JsonHelper.ToJson(dt);
                         }
                         else
@@ -267,9 +267,9 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ClientRequestEntity clientRequestEntity = new ClientRequestEntity();
                         clientRequestEntity.Properties["MouldOperationType"] = data["MouldOperationType"];
                         ServiceResultEntity srEntity = PCModuleLogic.GetFPC1004LoadData(sUserInfo, clientRequestEntity);
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = JsonHelper.ToJson(srEntity.Data.Tables[0]);
                         }
                         else
@@ -286,7 +286,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ClientRequestEntity clientRequestEntity = new ClientRequestEntity();
                         clientRequestEntity.Properties["MouldBarcode"] = data["MouldBarcode"];
                         ServiceResultEntity srEntity = PCModuleLogic.GetMouldData(sUserInfo, clientRequestEntity);
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
                             if (srEntity.Data.Tables[0].Rows.Count == 0)
                             {
@@ -311,7 +311,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                             {
                                 if (mouldStatus == 1 || mouldStatus == 3)
                                 {
-                                    result.Status = 0;
+                                    result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                                     result.Result = JsonHelper.ToJson(srEntity.Data.Tables[0]);
                                     return result;
                                 }
@@ -327,7 +327,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                             {
                                 if (mouldStatus == 4)
                                 {
-                                    result.Status = 0;
+                                    result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                                     result.Result = JsonHelper.ToJson(srEntity.Data.Tables[0]);
                                     return result;
                                 }
@@ -343,7 +343,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                             {
                                 if (mouldStatus == 1)
                                 {
-                                    result.Status = 0;
+                                    result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                                     result.Result = JsonHelper.ToJson(srEntity.Data.Tables[0]);
                                     return result;
                                 }
@@ -359,7 +359,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                             {
                                 if (mouldStatus == 3)
                                 {
-                                    result.Status = 0;
+                                    result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                                     result.Result = JsonHelper.ToJson(srEntity.Data.Tables[0]);
                                     return result;
                                 }
@@ -375,7 +375,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                             {
                                 if (mouldStatus != 4)
                                 {
-                                    result.Status = 0;
+                                    result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                                     result.Result = JsonHelper.ToJson(srEntity.Data.Tables[0]);
                                     return result;
                                 }
@@ -389,7 +389,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                             }
                             else if (mouldOperationType == -2)
                             {
-                                result.Status = 0;
+                                result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                                 result.Result = JsonHelper.ToJson(srEntity.Data.Tables[0]);
                                 return result;
                             }
@@ -422,9 +422,9 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                             clientRequestEntity.Properties["ScrapResponsibility"] = data["ScrapRemarks"];
                         }
                         ServiceResultEntity srEntity = PCModuleLogic.SetFPC1004Data(sUserInfo, clientRequestEntity);
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -443,9 +443,9 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         clientRequestEntity.Properties["NewMouldBarcode"] = data["NewMouldBarcode"];
                         clientRequestEntity.Properties["Remarks"] = data["Remarks"];
                         ServiceResultEntity srEntity = PCModuleLogic.SetFPC1003Data(sUserInfo, clientRequestEntity);
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -461,9 +461,9 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ClientRequestEntity clientRequestEntity = new ClientRequestEntity();
                         clientRequestEntity.Properties["MouldBarcode"] = data["MouldBarcode"];
                         ServiceResultEntity srEntity = ReportModuleLogic.GetRPT020105Data(clientRequestEntity, this.sUserInfo);
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = JsonHelper.ToJson(srEntity.Data);
                         }
                         else
@@ -481,7 +481,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         DataTable dataTable = PDAModuleLogic.GetGMouldStatusRight(sUserInfo);
                         // Always reports success. When there are no rows, Result stays unset
                         // rather than holding an empty array.
-                        result.Status = 0;
+                        result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         if (dataTable != null && dataTable.Rows.Count > 0)
                         {
                             result.Result = JsonHelper.ToJson(dataTable);
@@ -513,7 +513,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         }
                         else
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = JsonHelper.ToJson(ds);
                         }
                         return result;
@@ -526,9 +526,9 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         // ignores any type sent by the client.
                         clientRequestEntity.Properties["MouldOperationType"] = 2; // 报损
                         ServiceResultEntity srEntity = PCModuleLogic.GetFPC1004LoadData(sUserInfo, clientRequestEntity);
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = JsonHelper.ToJson(srEntity.Data.Tables[0]);
                         }
                         else
@@ -545,7 +545,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         DataTable dataTable = PDAModuleLogic.GetGroutingMouldOperationInit(sUserInfo, 6); // 模具报损原因
                         if (dataTable != null && dataTable.Rows.Count > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             Dictionary<string, string> dict = new Dictionary<string, string>();
                             foreach (DataRow row in dataTable.Rows)
                             {
@@ -569,7 +569,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ClientRequestEntity clientRequestEntity = new ClientRequestEntity();
                         clientRequestEntity.Properties["MouldBarcode"] = data["MouldBarcode"];
                         ServiceResultEntity srEntity = PCModuleLogic.GetMouldData(sUserInfo, clientRequestEntity);
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
                             if (srEntity.Data.Tables[0].Rows.Count == 0)
                             {
@@ -601,7 +601,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                                         }
                                     }
                                     
-                                    result.Status = 0;
+                                    result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                                     result.Result = JsonHelper.ToJson(srEntity.Data.Tables[0]);
                                     return result;
                                 }
@@ -682,7 +682,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         // line and detail timestamps from the client go to the DAL with the rows.
                         if (res > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -742,7 +742,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         int res = PCModuleLogicDAL.StartGroutingLineDetail(detailTable, this.sUserInfo);
                         if (res > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -802,7 +802,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         int res = PCModuleLogicDAL.RepairStartGroutingLineDetail(detailTable, this.sUserInfo);
                         if (res > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -862,7 +862,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         int res = PCModuleLogicDAL.RepairEndGroutingLineDetail(detailTable, this.sUserInfo);
                         if (res > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -936,7 +936,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         int res = PCModuleLogicDAL.ChangeGMouldStartGroutingLineDetail(detailTable, this.sUserInfo);
                         if (res > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -1008,7 +1008,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         int res = PCModuleLogicDAL.UpdateLineStartGroutingLineDetail(detailTable, this.sUserInfo);
                         if (res > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -1082,7 +1082,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         int res = PCModuleLogicDAL.UpdateAllLineStartGroutingLineDetail(detailTable, lineid, lineopts, this.sUserInfo);
                         if (res > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -1154,7 +1154,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         int res = PCModuleLogicDAL.UnloadGroutingLineDetail(detailTable, this.sUserInfo);
                         if (res > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -1229,9 +1229,9 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         }
 
                         ServiceResultEntity sre = PCModuleLogicDAL.ChangeGMouldEndGroutingLineDetail(detailTable, this.sUserInfo);
-                        if (sre.Status == Constant.ServiceResultStatus.Successful)
+                        if (sre.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -1318,9 +1318,9 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
                         // The 0 argument is passed as a fixed value for this single-line update.
                         ServiceResultEntity sre = PCModuleLogicDAL.UpdateLineEndGroutingLineDetail(detailTable,0, this.sUserInfo);
-                        if (sre.Status == Constant.ServiceResultStatus.Successful)
+                        if (sre.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -1405,9 +1405,9 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         // The line ID and line timestamp are passed separately as well as inside
                         // each row.
                         ServiceResultEntity sre = PCModuleLogicDAL.UpdateAllLineEndGroutingLineDetail(detailTable,null, lineid,lineopts, this.sUserInfo);
-                        if (sre.Status == Constant.ServiceResultStatus.Successful)
+                        if (sre.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -1496,9 +1496,9 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         }
 
                         ServiceResultEntity sre = PCModuleLogicDAL.UpdateGroutingLine_AddMould(lineid,linecode,lineopts, detailTable, this.sUserInfo);
-                        if (sre.Status == Constant.ServiceResultStatus.Successful)
+                        if (sre.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -1531,9 +1531,9 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         ClientRequestEntity clientRequestEntity = new ClientRequestEntity();
                         clientRequestEntity.Properties["GoodsID"] = data["GoodsID"];
                         ServiceResultEntity sre = PMModuleLogic.GetFinishedLoadingCarSetting(sUserInfo, clientRequestEntity);
-                        if (sre.Status == Constant.ServiceResultStatus.Successful)
+                        if (sre.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             foreach (DataRow row in sre.Data.Tables[0].Rows)
                             {
                                 // Only the three settings S_PM_011 to S_PM_013 are copied. The
@@ -1579,7 +1579,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
                         ServiceResultEntity serviceResultEntity = PMModuleLogic.GetGroutingDailyDetail(clientRequestEntity, sUserInfo);
 
-                        result.Status = 0;
+                        result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         // No result, no tables or no rows all mean the piece has never been cast,
                         // and the scanner is told so.
                         if (null == serviceResultEntity || null == serviceResultEntity.Data
@@ -1627,7 +1627,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
                         ServiceResultEntity serviceResultEntity = SystemModuleLogic.GetScrapReasonData(clientRequestEntity, sUserInfo);
 
-                        result.Status = 0;
+                        result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         // Status is 0 whatever the logic layer reports, and the first table is
                         // serialized directly.
                         result.Result = JsonHelper.ToJson(serviceResultEntity.Data.Tables[0]);
@@ -1685,10 +1685,10 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
                         ServiceResultEntity serviceResultEntity =
                             PMModuleLogic.SaveGroutingScrapProduct(clientRequestEntity, sUserInfo);
-                        if (serviceResultEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (serviceResultEntity.Status == Constant.ServiceResultStatus.Success)
                         {
 
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = serviceResultEntity.Result;
                         }
                         else
@@ -1713,7 +1713,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         // The first table is serialized with Status 0 regardless of the logic
                         // layer's status.
                         result.Result = JsonHelper.ToJson(serviceResultEntity.Data.Tables[0]);
-                        result.Status = 0;
+                        result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                     }
                     else if ("ReverseGroutingScrapProduct".Equals(action))
                     {
@@ -1727,9 +1727,9 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         }
 
                         ServiceResultEntity serviceResultEntity = PMModuleLogic.ReverseGroutingScrapProduct(clientRequestEntity, sUserInfo);
-                        if (serviceResultEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (serviceResultEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = serviceResultEntity.Result;
                         }
                         else
@@ -1745,9 +1745,9 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                     if (action == "GetSuspendProcedure")
                     {
                         ServiceResultEntity srEntity = PMModuleLogic.GetSuspendProcedure(this.sUserInfo);
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = JsonHelper.ToJson(srEntity.Data.Tables[0]);
                         }
                         else
@@ -1761,9 +1761,9 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                     if (action == "CheckSuspendBarcode")
                     {
                         ServiceResultEntity srEntity = PMModuleLogic.CheckSuspendBarcode(this.sUserInfo, data["barcode"] + "");
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = JsonHelper.ToJson(srEntity.Data.Tables[0]);
                         }
                         else
@@ -1781,9 +1781,9 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         int[] groutingDailyDetailIds = JsonHelper.FromJson<int[]>(data["groutingdailydetailids"] + "");
                         int[] procedureIds = JsonHelper.FromJson<int[]>(data["procedureids"] + "");
                         ServiceResultEntity srEntity = PMModuleLogic.SaveSuspendProduct(this.sUserInfo, procedureIds, groutingDailyDetailIds, data["remarks"] + "");
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -1798,9 +1798,9 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         int[] groutingDailyDetailIds = JsonHelper.FromJson<int[]>(data["groutingdailydetailids"] + "");
                         int[] procedureIds = JsonHelper.FromJson<int[]>(data["procedureids"] + "");
                         ServiceResultEntity srEntity = PMModuleLogic.DeleteSuspendProduct(this.sUserInfo, procedureIds, groutingDailyDetailIds);
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -1813,7 +1813,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                     if (action == "GetSuspendProduct")
                     {
                         ServiceResultEntity srEntity = PMModuleLogic.GetSuspendProduct(this.sUserInfo, data["barcode"] + "");
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
                             // A successful lookup with no rows means the barcode has nothing that
                             // can be un-suspended, so it is reported as 999.
@@ -1824,7 +1824,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                             }
                             else
                             {
-                                result.Status = 0;
+                                result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                                 result.Result = JsonHelper.ToJson(srEntity.Data.Tables[0]);
                             }
                         }
@@ -1862,14 +1862,14 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
                         ServiceResultEntity serviceResultEntity = ServiceInvoker.Invoke(this,
                                 () => PMModuleLogic.GetAllQASpotCheck(sUserInfo, clientRequestEntity));
-                        if (serviceResultEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (serviceResultEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = JsonHelper.ToJson(serviceResultEntity.Data.Tables[0]);
                         }
                         else if (serviceResultEntity.Status == Constant.ServiceResultStatus.NoResult)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -1885,9 +1885,9 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
                         ServiceResultEntity serviceResultEntity = ServiceInvoker.Invoke(this,
                                 () => PMModuleLogic.AutoSaveQASpotCheck(sUserInfo, barcode, remarks));
-                        if (serviceResultEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (serviceResultEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = JsonHelper.ToJson(serviceResultEntity.Data.Tables[0]);
                         }
                         else
@@ -1901,9 +1901,9 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                     {
                         ServiceResultEntity serviceResultEntity = ServiceInvoker.Invoke(this,
                                 () => PMModuleLogic.CheckQASpotCheck(sUserInfo, jsonData));
-                        if (serviceResultEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (serviceResultEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = JsonHelper.ToJson(serviceResultEntity.Data.Tables[0]);
                         }
                         else
@@ -1921,9 +1921,9 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
                         ServiceResultEntity serviceResultEntity = ServiceInvoker.Invoke(this,
                                 () => PMModuleLogic.SaveQASpotCheck(sUserInfo, data));
-                        if (serviceResultEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (serviceResultEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -1959,7 +1959,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         else
                         {
                             result.Result = JsonHelper.ToJson(re.Data);
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Message = re.Message;
                         }
                         return result;
@@ -1977,7 +1977,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         else
                         {
                             result.Result = JsonHelper.ToJson(re.Data);
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Message = re.Message;
                         }
                         return result;
@@ -1997,7 +1997,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         }
                         else
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         return result;
                     }
@@ -2012,7 +2012,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         }
                         else
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         return result;
                     }
@@ -2023,9 +2023,9 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                     {
                         var barcode = data["barcode"].ToString();
                         var srEntity = PDAModuleLogic.GetDefectData(barcode, this.sUserInfo);
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             // Result holds srEntity.Result as JSON, not the DataSet.
                             result.Result = JsonHelper.ToJson(srEntity.Result);
                             result.Message = srEntity.Message;
@@ -2045,9 +2045,9 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         // and is parsed a second time here.
                         ProductionDataEntity productionData = JsonHelper.FromJson<ProductionDataEntity>(data["ProductionDataEntity"] + "");
                         var srEntity = PDAModuleLogic.SaveDefectData(productionData, this.sUserInfo);
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Message = srEntity.Message;
                         }
                         else
@@ -2064,9 +2064,9 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         // value, throws and ends in -999.
                         int defectId = int.Parse(data["defectid"] + "");
                         var srEntity = PDAModuleLogic.GetDutyProcedureByBarCodeForTamper(barcode, defectId, this.sUserInfo.AccountID);
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = JsonHelper.ToJson(srEntity.Data);
                             result.Message = srEntity.Message;
                         }
@@ -2085,9 +2085,9 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                     {
                         var barcode = data["barcode"].ToString();
                         var srEntity = PDAModuleLogic.GetGoodsByBarCode(barcode, this.sUserInfo);
-                        if (srEntity.Status == Constant.ServiceResultStatus.Successful)
+                        if (srEntity.Status == Constant.ServiceResultStatus.Success)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                             result.Result = JsonHelper.ToJson(srEntity.Result);
                             result.Message = srEntity.Message;
                         }
@@ -2105,19 +2105,19 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                     if (action == "SendGoodsCodeToPLC")
                     {
                         var barcode = data["barcode"].ToString();
-                        var re = PLCModuleLogic.SendGoodsCodeToPLCBySeatCover(barcode, this.sUserInfo);
-                        if (re == 0)
+                        var plcResult = PLCModuleLogic.SendGoodsCodeToPLCBySeatCover(barcode, this.sUserInfo);
+                        if (plcResult == 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
                             result.Status = 999;
-                            result.Result = re;
+                            result.Result = plcResult;
                             // Codes 1 and 2 both mean an invalid barcode. Code 3 here means the
                             // product model has no cover identifier set, while in the PLC-server
                             // action below code 3 is a communication error.
-                            switch (re)
+                            switch (plcResult)
                             {
                                 case 1:
                                 case 2:
@@ -2146,19 +2146,19 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                     if (action == "SendBarcodeToPLCServer")
                     {
                         var barcode = data["barcode"].ToString();
-                        var re = PLCModuleLogic.SendBarcodeToPLCServer(barcode, this.sUserInfo);
-                        if (re == 0)
+                        var plcResult = PLCModuleLogic.SendBarcodeToPLCServer(barcode, this.sUserInfo);
+                        if (plcResult == 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
                             result.Status = 999;
-                            result.Result = re;
+                            result.Result = plcResult;
                             // Same code table as the seat-cover action, except that 3 is a
                             // communication error here. Any code not listed also becomes a
                             // communication error.
-                            switch (re)
+                            switch (plcResult)
                             {
                                 case 1:
                                 case 2:
@@ -2197,7 +2197,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         }
                         else
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         result.Message = re.Message;
                         return result;
@@ -2208,14 +2208,14 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         // These lookups always report success and serialize whatever DataSet comes
                         // back.
                         result.Result = JsonHelper.ToJson(re.Data);
-                        result.Status = 0;
+                        result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         return result;
                     }
                     if (action == "GetSemiReworkPassProcedure")
                     {
                         var re = PMModuleLogic.GetSemiReworkPassProcedure(jsonData);
                         result.Result = JsonHelper.ToJson(re.Data);
-                        result.Status = 0;
+                        result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         return result;
                     }
                     if (action == "GetSemiReworkDefectStaffByProductionDataID")
@@ -2225,7 +2225,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         var productionDataID = Convert.ToInt32(jsonData);
                         var re = PMModuleLogic.GetSemiReworkDefectStaffByProductionDataID(productionDataID);
                         result.Result = JsonHelper.ToJson(re.Data);
-                        result.Status = 0;
+                        result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         return result;
                     }
                     if (action == "GetSemiReworkDefectStaffByUserID")
@@ -2233,7 +2233,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         var userId = Convert.ToInt32(jsonData);
                         var re = PMModuleLogic.GetSemiReworkDefectStaffByUserID(userId);
                         result.Result = JsonHelper.ToJson(re.Data);
-                        result.Status = 0;
+                        result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         return result;
                     }
                     if (action == "AddSemiRework")
@@ -2247,7 +2247,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         // fail.
                         if (Convert.ToInt32(re.Result) > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -2263,7 +2263,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         result.Message = re.Message;
                         if (Convert.ToInt32(re.Result) > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -2279,7 +2279,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         result.Message = re.Message;
                         if (Convert.ToInt32(re.Result) > 0)
                         {
-                            result.Status = 0;
+                            result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         }
                         else
                         {
@@ -2343,25 +2343,25 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                             // plain number such as "SemiReworkDefectID=42". A defect with no
                             // matching rows keeps an empty DefectResponsibles list rather than
                             // null.
-                            var rpss = semiReworkDefectRPSDT.Select("SemiReworkDefectID=" + semiReworkDefectEntity.SemiReworkDefectID);
-                            if (rpss.Length == 0)
+                            var responsibleRows = semiReworkDefectRPSDT.Select("SemiReworkDefectID=" + semiReworkDefectEntity.SemiReworkDefectID);
+                            if (responsibleRows.Length == 0)
                             {
                                 continue;
                             }
-                            foreach (DataRow row1 in rpss)
+                            foreach (DataRow responsibleRow in responsibleRows)
                             {
                                 var semiReworkRPSEntity = new SemiReworkRPSEntity();
                                 semiReworkDefectEntity.DefectResponsibles.Add(semiReworkRPSEntity);
 
-                                semiReworkRPSEntity.SemiReworkDefectID = Convert.ToInt32(row1["SemiReworkDefectID"]);
-                                semiReworkRPSEntity.StaffID = Convert.ToInt32(row1["StaffID"]);
-                                semiReworkRPSEntity.StaffName = row1["StaffName"] + "";
-                                semiReworkRPSEntity.StaffCode = row1["StaffCode"] + "";
-                                semiReworkRPSEntity.SemiReworkID = Convert.ToInt32(row1["SemiReworkID"]);
-                                semiReworkRPSEntity.UserID = Convert.ToInt32(row1["UserID"]);
-                                semiReworkRPSEntity.UserCode = row1["UserCode"] + "";
-                                semiReworkRPSEntity.UJobsID = Convert.ToInt32(row1["UJobsID"]);
-                                semiReworkRPSEntity.SJobsID = Convert.ToInt32(row1["SJobsID"]);
+                                semiReworkRPSEntity.SemiReworkDefectID = Convert.ToInt32(responsibleRow["SemiReworkDefectID"]);
+                                semiReworkRPSEntity.StaffID = Convert.ToInt32(responsibleRow["StaffID"]);
+                                semiReworkRPSEntity.StaffName = responsibleRow["StaffName"] + "";
+                                semiReworkRPSEntity.StaffCode = responsibleRow["StaffCode"] + "";
+                                semiReworkRPSEntity.SemiReworkID = Convert.ToInt32(responsibleRow["SemiReworkID"]);
+                                semiReworkRPSEntity.UserID = Convert.ToInt32(responsibleRow["UserID"]);
+                                semiReworkRPSEntity.UserCode = responsibleRow["UserCode"] + "";
+                                semiReworkRPSEntity.UJobsID = Convert.ToInt32(responsibleRow["UJobsID"]);
+                                semiReworkRPSEntity.SJobsID = Convert.ToInt32(responsibleRow["SJobsID"]);
                             }
                         }
                         // Message carries the header table as JSON and Result carries the
@@ -2369,7 +2369,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         result.Message = JsonHelper.ToJson(semiReworkDT);
                         result.Result = JsonHelper.ToJson(semiReworkEntity);
 
-                        result.Status = 0;
+                        result.Status = (int)EnumResult.EnumResultType.SUCCESS;
                         return result;
                     }
                 }
@@ -2386,7 +2386,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                     JsonHelper.ToJson(this.sUserInfo) + Environment.NewLine + " module:" + module + " action:" + action + " json:" + jsonData, Ex.ToString(), LocalPath.LogExePath);
                 // -999 is kept apart from 999 so the scanner can tell an unexpected exception from
                 // a rejected business rule.
-                result.Status = -999;
+                result.Status = (int)EnumResult.EnumResultType.ERROR;
                 result.Message = Constant.PDA_RESULT_EXCEPTION;
                 return result;
             }
