@@ -57,8 +57,8 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             {
                 // This creates a logic instance instead of going through ServiceInvoker, so
                 // whatever ServiceInvoker wraps around a call does not apply to this method.
-                Brisalin.IBOSS.PRD.Service.SystemModuleLogic.SystemModuleLogic film = new Brisalin.IBOSS.PRD.Service.SystemModuleLogic.SystemModuleLogic();
-                return film.SearchOrganizationData(requestEntity);
+                Brisalin.IBOSS.PRD.Service.SystemModuleLogic.SystemModuleLogic systemModuleLogic = new Brisalin.IBOSS.PRD.Service.SystemModuleLogic.SystemModuleLogic();
+                return systemModuleLogic.SearchOrganizationData(requestEntity);
                 
             }
             catch (Exception ex)
@@ -73,8 +73,8 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             {
                 // Same search as SearchOrganizationData: both operations return the result of
                 // SearchOrganizationData for the same entity.
-                Brisalin.IBOSS.PRD.Service.SystemModuleLogic.SystemModuleLogic film = new Brisalin.IBOSS.PRD.Service.SystemModuleLogic.SystemModuleLogic();
-                return film.SearchOrganizationData(requestEntity);
+                Brisalin.IBOSS.PRD.Service.SystemModuleLogic.SystemModuleLogic systemModuleLogic = new Brisalin.IBOSS.PRD.Service.SystemModuleLogic.SystemModuleLogic();
+                return systemModuleLogic.SearchOrganizationData(requestEntity);
             }
             catch (Exception ex)
             {
