@@ -38,8 +38,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             // The second argument is fixed to "0", so every refresh through this operation passes
             // the same value to the logic layer. Unlike most calls in this class, no session is
             // passed.
-            DataSet dsResult = ServiceInvoker.Invoke(this, () => SystemModuleLogic.DoLoginRefresh(requestEntity,"0"));
-            return dsResult;
+            return ServiceInvoker.Invoke(this, () => SystemModuleLogic.DoLoginRefresh(requestEntity,"0"));
         }
         #endregion
         #region 组织机构
@@ -47,8 +46,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         {
             // This save goes straight to the data layer and passes no session, so the data layer
             // receives only the entity.
-            int iResult = ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveOrganization(requestEntity));
-            return iResult;
+            return ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveOrganization(requestEntity));
         }
 
         public DataSet SearchOrganizationData(OrganizationEntity requestEntity)
@@ -138,8 +136,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         {
             // valueFlag and leafFlag are passed through unchanged with the session. Any filtering
             // by validity or by leaf nodes happens below this layer.
-            DataTable dtResult = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetOrganization(SUserInfo,valueFlag, leafFlag));
-            return dtResult;
+            return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetOrganization(SUserInfo,valueFlag, leafFlag));
         }
         /// <summary>
         /// 获取流程模式类型
@@ -166,28 +163,24 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         {
             // The lambda captures goodsEntity, and ServiceInvoker decides when it runs. The entity
             // must therefore stay unchanged until Invoke returns.
-            DataSet dsResult = ServiceInvoker.Invoke(this, () => SystemModuleLogic.SerachGoods(SUserInfo,goodsEntity));
-            return dsResult;
+            return ServiceInvoker.Invoke(this, () => SystemModuleLogic.SerachGoods(SUserInfo,goodsEntity));
         }
         public int AddGoods(GoodsEntity goodsEntity, List<GoodsImageEntity> imgList, List<GoodsAttachmentEntity> attList)
         {
             
             // Images and attachments go down together with the goods entity in one call, so a
             // single logic call receives all three.
-            int iResult = ServiceInvoker.Invoke(this, () => SystemModuleLogic.AddGoods(SUserInfo,goodsEntity, imgList,attList));
-            return iResult;
+            return ServiceInvoker.Invoke(this, () => SystemModuleLogic.AddGoods(SUserInfo,goodsEntity, imgList,attList));
         }
         public int UpdateGoods(GoodsEntity goodsEntity, List<GoodsImageEntity> imgList, List<GoodsAttachmentEntity> attList)
         {
             // Update takes the same three inputs as AddGoods. The lists are handed over as they
             // are, null included.
-            int iResult = ServiceInvoker.Invoke(this, () => SystemModuleLogic.updateGoods(SUserInfo,goodsEntity, imgList,attList));
-            return iResult;
+            return ServiceInvoker.Invoke(this, () => SystemModuleLogic.updateGoods(SUserInfo,goodsEntity, imgList,attList));
         }
         public DataSet GetImageByGoodsId(int goodsId)
         {
-            DataSet iResult = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetImageByGoodsId(SUserInfo, goodsId));
-            return iResult;
+            return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetImageByGoodsId(SUserInfo, goodsId));
         }
         #endregion
 
@@ -199,8 +192,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         public DataSet GetProductionLine(SearchProductionLineEntity productionLineEntity)
         {
             // Unlike the goods calls, the search entity comes first here and the session second.
-            DataSet iResult = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetProductionLine(productionLineEntity, SUserInfo));
-            return iResult;
+            return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetProductionLine(productionLineEntity, SUserInfo));
         }
         /// <summary>
         /// 获取工序
@@ -209,16 +201,14 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet GetProdureList(SearchProductionLineEntity productionLineEntity)
         {
-            DataSet iResult = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetProdureList(productionLineEntity,SUserInfo));
-            return iResult;
+            return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetProdureList(productionLineEntity,SUserInfo));
         }
         #region 货物类型
         public DataTable GetGoodsType(int valueFlag, int leafFlag)
         {
             // The argument order here is session first, then valueFlag and leafFlag, which differs
             // from several other calls in this class.
-            DataTable dtResult = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetGoodsType(SUserInfo,valueFlag, leafFlag));
-            return dtResult;
+            return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetGoodsType(SUserInfo,valueFlag, leafFlag));
         }
         #endregion
 
@@ -231,8 +221,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataTable GetDataDictionaryByType(string dicType, int valueFlag)
         {
-            DataTable resultDt = ServiceInvoker.Invoke(this, () => CommonModuleLogic.GetDataDictionaryByType(SUserInfo,dicType, valueFlag));
-            return resultDt;
+            return ServiceInvoker.Invoke(this, () => CommonModuleLogic.GetDataDictionaryByType(SUserInfo,dicType, valueFlag));
         }
 
         #endregion
@@ -243,8 +232,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             {
                 // Pvalue is a byte passed through unchanged, so a caller can send only values from
                 // 0 to 255.
-                DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetKilnData(SUserInfo,Pvalue));
-                return ds;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetKilnData(SUserInfo,Pvalue));
             }
             catch (Exception ex)
             {
@@ -255,8 +243,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         {
             try
             {
-                DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetAllKilntInfo(SUserInfo));
-                return ds;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetAllKilntInfo(SUserInfo));
             }
             catch (Exception ex)
             {
@@ -269,8 +256,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             {
                 // Kiln data is saved directly through the data layer, with the session first and
                 // the table second.
-                int iResult = ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveKilnData(SUserInfo,datatKilnData));
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveKilnData(SUserInfo,datatKilnData));
             }
             catch (Exception ex)
             {
@@ -281,8 +267,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         {
             try
             {
-                DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetGoodsLevelData(SUserInfo,pValue));
-                return ds;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetGoodsLevelData(SUserInfo,pValue));
             }
             catch (Exception ex)
             {
@@ -295,8 +280,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             {
                 // For goods levels the table comes first and the session second, the reverse of
                 // SaveKilnData.
-                int iResult = ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveGoodsLevelData(datatGoodsLevelData,SUserInfo));
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveGoodsLevelData(datatGoodsLevelData,SUserInfo));
             }
             catch (Exception ex)
             {
@@ -309,8 +293,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 // kilnID is passed as a string, so no numeric check on it happens in this method.
-                DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetKilnCarData(SUserInfo,pValue, kilnID));
-                return ds;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetKilnCarData(SUserInfo,pValue, kilnID));
             }
             catch (Exception ex)
             {
@@ -321,8 +304,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         {
             try
             {
-                DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetAllKilnCarInfo(SUserInfo));
-                return ds;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetAllKilnCarInfo(SUserInfo));
             }
             catch (Exception ex)
             {
@@ -334,8 +316,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 // The kiln car table is handed to the data layer with the session first.
-                int iResult = ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveKilnCarData(SUserInfo,datatKilnCarData));
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveKilnCarData(SUserInfo,datatKilnCarData));
             }
             catch (Exception ex)
             {
@@ -349,8 +330,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             {
                 // The dictionary type is a free string passed through unchanged. The session is
                 // the last argument here.
-                DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetDictionaryData(Pvalue, dictionaryType,SUserInfo));
-                return ds;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetDictionaryData(Pvalue, dictionaryType,SUserInfo));
             }
             catch (Exception ex)
             {
@@ -361,8 +341,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         {
             try
             {
-                DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetAllDataDictionaryInfo(SUserInfo));
-                return ds;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetAllDataDictionaryInfo(SUserInfo));
             }
             catch (Exception ex)
             {
@@ -373,8 +352,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         {
             try
             {
-                int iResult = ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveDictionaryData(SUserInfo,dataDictionaryData));
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveDictionaryData(SUserInfo,dataDictionaryData));
             }
             catch (Exception ex)
             {
@@ -388,8 +366,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             {
                 // The dictionary tree is read with no session, so the result does not depend on
                 // who is calling.
-                DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetDataDictionaryTreeData());
-                return ds;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetDataDictionaryTreeData());
             }
             catch (Exception ex)
             {
@@ -401,8 +378,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         {
             try
             {
-                DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetSystemData(SUserInfo));
-                return ds;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetSystemData(SUserInfo));
             }
             catch (Exception ex)
             {
@@ -416,8 +392,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             {
                 // The setting code is forwarded unchanged, so a null or empty code reaches the
                 // logic layer as it is.
-                DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetSystemSettingDataByCode(settingcode,SUserInfo));
-                return ds;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetSystemSettingDataByCode(settingcode,SUserInfo));
             }
             catch (Exception ex)
             {
@@ -431,8 +406,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             {
                 // System settings are saved as a whole table, with the table first and the session
                 // second.
-                int iResult = ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveSystemData(datatSystemData,SUserInfo));
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveSystemData(datatSystemData,SUserInfo));
             }
             catch (Exception ex)
             {
@@ -446,8 +420,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 // Pvalue is forwarded as a byte in the range 0 to 255.
-                DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetJobsData(Pvalue,SUserInfo));
-                return ds;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetJobsData(Pvalue,SUserInfo));
             }
             catch (Exception ex)
             {
@@ -458,8 +431,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         {
             try
             {
-                DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetAllJobsInfo(SUserInfo));
-                return ds;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetAllJobsInfo(SUserInfo));
             }
             catch (Exception ex)
             {
@@ -477,8 +449,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             {
                 // The data-layer method is named SavetJobsData, with the extra t, and must be
                 // called by exactly that name.
-                int iResult = ServiceInvoker.Invoke(this, () => SystemModuleDAL.SavetJobsData(datatJobsData,SUserInfo));
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleDAL.SavetJobsData(datatJobsData,SUserInfo));
             }
             catch (Exception ex)
             {
@@ -494,8 +465,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             {
                 // userID is passed alongside the session, so the target user and the calling user
                 // can be different people.
-                DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetDeploystaffData(userID, SUserInfo));
-                return ds;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetDeploystaffData(userID, SUserInfo));
             }
             catch (Exception ex)
             {
@@ -509,8 +479,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             {
                 // Deployment rows are saved for the given userID, and the current session is
                 // passed for the data layer to use.
-                int iResult = ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveDeploystaffData(userID, dataDeploystaffData,SUserInfo));
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveDeploystaffData(userID, dataDeploystaffData,SUserInfo));
             }
             catch (Exception ex)
             {
@@ -524,13 +493,11 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         {
             // GetWorker and GetJobs both read lookup lists for the current session, without extra
             // filters.
-            DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetWorker(SUserInfo));
-            return ds;
+            return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetWorker(SUserInfo));
         }
         public DataSet GetJobs()
         {
-            DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetJobs(SUserInfo));
-            return ds;
+            return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetJobs(SUserInfo));
         }
         #endregion
 
@@ -543,8 +510,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         public DataSet SearchUserData(SUserEntity requestEntity)
         {
             // The search entity is forwarded as it is, and the session is passed last.
-            DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.SearchUserData(requestEntity,SUserInfo));
-            return ds;
+            return ServiceInvoker.Invoke(this, () => SystemModuleLogic.SearchUserData(requestEntity,SUserInfo));
         }
 
         /// <summary>
@@ -554,8 +520,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet GetUserIsWorker(SUserEntity requestEntity)
         {
-            DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetUserIsWorker(requestEntity,SUserInfo));
-            return ds;
+            return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetUserIsWorker(requestEntity,SUserInfo));
         }
 
 
@@ -568,8 +533,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         {
             // The logic layer returns a DataSet, not a bool, so the caller has to read the
             // existence result from its rows.
-            DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.IsExistsUserCode(usercode,SUserInfo));
-            return ds;
+            return ServiceInvoker.Invoke(this, () => SystemModuleLogic.IsExistsUserCode(usercode,SUserInfo));
         }
 
         /// <summary>
@@ -581,8 +545,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         {
             // The duplicate check for a work code also returns a DataSet, which the caller has to
             // inspect.
-            DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.IsExistWorkCode(workcode, SUserInfo));
-            return ds;
+            return ServiceInvoker.Invoke(this, () => SystemModuleLogic.IsExistWorkCode(workcode, SUserInfo));
         }
 
         /// <summary>
@@ -594,8 +557,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         {
             // Edits go straight to the data layer and return its integer result without any
             // interpretation here.
-            int result = ServiceInvoker.Invoke(this, () => SystemModuleDAL.EditUserInfo(requestEntity,SUserInfo));
-            return result;
+            return ServiceInvoker.Invoke(this, () => SystemModuleDAL.EditUserInfo(requestEntity,SUserInfo));
         }
 
         /// <summary>
@@ -607,8 +569,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         {
             // Adding a user follows the same path and returns whatever integer the data layer
             // produces.
-            int result = ServiceInvoker.Invoke(this, () => SystemModuleDAL.AddUserInfo(requestEntity,SUserInfo));
-            return result;
+            return ServiceInvoker.Invoke(this, () => SystemModuleDAL.AddUserInfo(requestEntity,SUserInfo));
         }
 
         /// <summary>
@@ -620,8 +581,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         {
             // Only the user id is passed and no session, so this lookup is the same for every
             // caller.
-            DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetUserRowData(UserID));
-            return ds;
+            return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetUserRowData(UserID));
         }
         #endregion
 
@@ -629,8 +589,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         public DataSet GetDefect()
         {
             // This method sits in the post region but reads defects for the current session.
-            DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetDefect(SUserInfo));
-            return ds;
+            return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetDefect(SUserInfo));
         }
 
         public DataSet GetPostData(byte Pvalue)
@@ -638,8 +597,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 // Pvalue is forwarded as a byte together with the session.
-                DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetPostData(Pvalue,SUserInfo));
-                return ds;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetPostData(Pvalue,SUserInfo));
             }
             catch (Exception ex)
             {
@@ -650,8 +608,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         {
             try
             {
-                DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetAllPostInfo(SUserInfo));
-                return ds;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetAllPostInfo(SUserInfo));
             }
             catch (Exception ex)
             {
@@ -669,8 +626,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 // Post data is saved with the table first and the session second.
-                int iResult = ServiceInvoker.Invoke(this, () => SystemModuleDAL.SavePostData(datatPostData,SUserInfo));
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleDAL.SavePostData(datatPostData,SUserInfo));
             }
             catch (Exception ex)
             {
@@ -687,8 +643,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 // Defect reads take a byte Pvalue, in the range 0 to 255, plus the session.
-                DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetDefectData(Pvalue,SUserInfo));
-                return ds;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetDefectData(Pvalue,SUserInfo));
             }
             catch (Exception ex)
             {
@@ -701,8 +656,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 // The defect table goes to the data layer unchanged.
-                int iResult = ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveDefectData(dataDefectData,SUserInfo));
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveDefectData(dataDefectData,SUserInfo));
             }
             catch (Exception ex)
             {
@@ -714,8 +668,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         {
             try
             {
-                DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetAllDefectInfo(SUserInfo));
-                return ds;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetAllDefectInfo(SUserInfo));
             }
             catch (Exception ex)
             {
@@ -732,8 +685,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 // Pvalue is forwarded as a byte together with the session.
-                DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetGMouldTypeData(Pvalue,SUserInfo));
-                return ds;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetGMouldTypeData(Pvalue,SUserInfo));
             }
             catch (Exception ex)
             {
@@ -744,8 +696,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         {
             try
             {
-                DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetAllGMouldTypeInfo(SUserInfo));
-                return ds;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetAllGMouldTypeInfo(SUserInfo));
             }
             catch (Exception ex)
             {
@@ -764,8 +715,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             {
                 // The data-layer method name starts with Savet and must be called exactly as
                 // spelled.
-                int iResult = ServiceInvoker.Invoke(this, () => SystemModuleDAL.SavetGMouldTypeData(datatGMouldTypeData,SUserInfo));
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleDAL.SavetGMouldTypeData(datatGMouldTypeData,SUserInfo));
             }
             catch (Exception ex)
             {
@@ -779,8 +729,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         public DataSet GetGMouldType()
         {
             // The mould type list is read with only the session as input.
-            DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetGMouldType(SUserInfo));
-            return ds;
+            return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetGMouldType(SUserInfo));
         }
         #endregion
 
@@ -791,8 +740,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 // pValue is a byte forwarded with the session.
-                DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetDefectPositionData(pValue,SUserInfo));
-                return ds;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetDefectPositionData(pValue,SUserInfo));
             }
             catch (Exception ex)
             {
@@ -803,8 +751,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         {
             try
             {
-                DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetAllDefectPositionInfo(SUserInfo));
-                return ds;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetAllDefectPositionInfo(SUserInfo));
             }
             catch (Exception ex)
             {
@@ -817,8 +764,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             {
                 // The data-layer method name is the plural SaveDefectPositionsData, while the read
                 // methods above use the singular.
-                int iResult = ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveDefectPositionsData(dataDefectPositionData,SUserInfo));
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveDefectPositionsData(dataDefectPositionData,SUserInfo));
             }
             catch (Exception ex)
             {
@@ -833,8 +779,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 // The thermometer entity serves as the search condition and is passed unchanged.
-                DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetThermometer(thermometerEntity,SUserInfo));
-                return ds;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetThermometer(thermometerEntity,SUserInfo));
             }
             catch (Exception ex)
             {
@@ -848,8 +793,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             {
                 // The entity is inserted through the data layer, and the integer result is
                 // returned as it is.
-                int iResult = ServiceInvoker.Invoke(this, () => SystemModuleDAL.AddThermometerEntity(thermometerEntity,SUserInfo));
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleDAL.AddThermometerEntity(thermometerEntity,SUserInfo));
             }
             catch (Exception ex)
             {
@@ -868,8 +812,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             {
                 // Updates use the same entity type as inserts, and the data layer decides which
                 // row is changed.
-                int iResult = ServiceInvoker.Invoke(this, () => SystemModuleDAL.UpdateThermometerEntity(thermometerEntity,SUserInfo));
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleDAL.UpdateThermometerEntity(thermometerEntity,SUserInfo));
             }
             catch (Exception ex)
             {
@@ -887,8 +830,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             {
                 // The parent organisation code is passed unchanged. Any new code is derived below
                 // this layer from that parent.
-                string iResult = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetOrganizationCode(v_parentOrganizationCode,SUserInfo));
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetOrganizationCode(v_parentOrganizationCode,SUserInfo));
             }
             catch (Exception ex)
             {
@@ -903,8 +845,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 // pValue is forwarded as a byte together with the session.
-                DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetGoodsTypeData(pValue,SUserInfo));
-                return ds;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetGoodsTypeData(pValue,SUserInfo));
             }
             catch (Exception ex)
             {
@@ -916,8 +857,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 // typeCode narrows the goods type read and is forwarded as a string.
-                DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetGoodsTyperData(pValue, typeCode,SUserInfo));
-                return ds;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetGoodsTyperData(pValue, typeCode,SUserInfo));
             }
             catch (Exception ex)
             {
@@ -929,8 +869,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 // The goods type table goes to the data layer with the session second.
-                int iResult = ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveGoodsTypeData(dataGoodsTypeData,SUserInfo));
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveGoodsTypeData(dataGoodsTypeData,SUserInfo));
             }
             catch (Exception ex)
             {
@@ -947,8 +886,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 // Here the session comes first and the id second.
-                DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetGoodsTypeIDData(SUserInfo,GoodsTypeID));
-                return ds;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetGoodsTypeIDData(SUserInfo,GoodsTypeID));
             }
             catch (Exception ex)
             {
@@ -968,8 +906,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             {
                 // userID names the user whose rights are read. The session is passed separately
                 // for the caller.
-                DataSet iResult = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetUserRightData(userID, SUserInfo)); 
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetUserRightData(userID, SUserInfo));
             }
             catch (Exception ex)
             {
@@ -988,8 +925,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 // The whole rights DataSet is saved for one userID in a single data-layer call.
-                int iResult = ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveUserRight(userRightData, userID, SUserInfo)); 
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveUserRight(userRightData, userID, SUserInfo));
             }
             catch (Exception ex)
             {
@@ -1007,8 +943,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 // Function rights are read per user, with the session passed last.
-                DataSet iResult = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetUserFunctionRightInfo(userID, SUserInfo));
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetUserFunctionRightInfo(userID, SUserInfo));
             }
             catch (Exception ex)
             {
@@ -1022,8 +957,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             {
                 // This reads a second set of function rights for the same user, separate from
                 // GetUserFunctionRightInfo.
-                DataSet iResult = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetUserFunctionRightTwoInfo(userID, SUserInfo));
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetUserFunctionRightTwoInfo(userID, SUserInfo));
             }
             catch (Exception ex)
             {
@@ -1042,8 +976,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             {
                 // functionCode is forwarded as a string and selects which function's users are
                 // listed.
-                DataSet iResult = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetFunctionUsers(functionCode, SUserInfo));
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetFunctionUsers(functionCode, SUserInfo));
             }
             catch (Exception ex)
             {
@@ -1064,8 +997,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             {
                 // The argument order changes on the way down: the rights data comes first, then
                 // userID and licenseType, then the session.
-                FunRightResultEntity iResult = ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveUserFunctionRight(userRightData, userID, licenseType, SUserInfo));
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveUserFunctionRight(userRightData, userID, licenseType, SUserInfo));
             }
             catch (Exception ex)
             {
@@ -1079,8 +1011,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             {
                 // The second rights DataSet goes last, after the session, so its position in this
                 // call differs from its position in the method's own parameters.
-                FunRightResultEntity iResult = ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveUserFunctionTwoRight(userRightData, userID, licenseType, SUserInfo, userRightTwoData));
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveUserFunctionTwoRight(userRightData, userID, licenseType, SUserInfo, userRightTwoData));
             }
             catch (Exception ex)
             {
@@ -1099,8 +1030,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 // No session is passed, so the result depends only on PurviewType and UserID.
-                DataSet result = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetUserPurview(PurviewType, UserID)); 
-                return result;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetUserPurview(PurviewType, UserID));
             }
             catch (Exception ex)
             {
@@ -1119,8 +1049,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             {
                 // Unlocking takes only the user id and the session. The returned integer comes
                 // straight from the data layer.
-                int result = ServiceInvoker.Invoke(this, () => SystemModuleDAL.UnlockUserStatus(UserID,SUserInfo)); 
-                return result;
+                return ServiceInvoker.Invoke(this, () => SystemModuleDAL.UnlockUserStatus(UserID,SUserInfo));
             }
             catch (Exception ex)
             {
@@ -1138,8 +1067,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         {
             // The password, user code and user name are passed to the data layer as given, and its
             // string result is returned unchanged.
-            string result = ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveUserPassWord(userPassWord, userCode, userName,SUserInfo));
-            return result;
+            return ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveUserPassWord(userPassWord, userCode, userName,SUserInfo));
         }
 
         /// <summary>
@@ -1150,8 +1078,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         public DataSet GetAccountInfo(bool pValue)
         {
             // The bool pValue is the only filter, and no session is passed.
-            DataSet result = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetAccountInfo(pValue));
-            return result;
+            return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetAccountInfo(pValue));
         }
         /// <summary>
         /// 保存账号类型信息
@@ -1162,8 +1089,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         public int SaveAccountData(DataTable accountData, string defaultPassword)
         {
             // The default password is handed to the data layer together with the account table.
-            int result = ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveAccountData(accountData, defaultPassword,SUserInfo));
-            return result;
+            return ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveAccountData(accountData, defaultPassword,SUserInfo));
         }
 
         public DataSet GetGoodsLevelDataById(int? GoodsLevelTypeID, int? GoodsLevelID)
@@ -1176,8 +1102,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         public DataSet GetGoodsLevel(int type)
         {
             // type is forwarded together with the session.
-            DataSet result = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetGoodsLevel(type,SUserInfo));
-            return result;
+            return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetGoodsLevel(type,SUserInfo));
         }
 
         public DataSet GetStaffByUserId(int UserId)
@@ -1329,8 +1254,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         {
             // Defect types are read without the try and catch wrapper used by most other methods,
             // so exceptions go up unchanged.
-            DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetAllDefectTypeInfo(SUserInfo));
-            return ds;
+            return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetAllDefectTypeInfo(SUserInfo));
         }
         /// <summary>
         /// 保存缺陷类型
@@ -1342,8 +1266,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 // The defect type table is saved with the session second.
-                int iResult = ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveDefectTypeData(dataDefectData,SUserInfo));
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveDefectTypeData(dataDefectData,SUserInfo));
             }
             catch (Exception ex)
             {
@@ -1371,8 +1294,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 // The function rights list is read for the current session.
-                DataSet iResult = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetFunctionRight(SUserInfo));
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetFunctionRight(SUserInfo));
             }
             catch (Exception ex)
             {
@@ -1389,8 +1311,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 // Only the session is passed, so the listed users depend only on who is calling.
-                DataSet iResult = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetFunctionUsersList(SUserInfo));
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetFunctionUsersList(SUserInfo));
             }
             catch (Exception ex)
             {
@@ -1403,8 +1324,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 // This is the second rights list, read with the session only.
-                DataSet iResult = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetFunctionUsersTwoList(SUserInfo));
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetFunctionUsersTwoList(SUserInfo));
             }
             catch (Exception ex)
             {
@@ -1423,8 +1343,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             {
                 // The whole rights table is saved in one call, and the structured result is
                 // returned unchanged.
-                FunRightResultEntity iResult = ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveUserFunctionRightList(userRightData, SUserInfo));
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveUserFunctionRightList(userRightData, SUserInfo));
             }
             catch (Exception ex)
             {
@@ -1441,8 +1360,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 // Users and their rights are read together for the current session.
-                DataSet iResult = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetFunctionUserPurviewList(SUserInfo));
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetFunctionUserPurviewList(SUserInfo));
             }
             catch (Exception ex)
             {
@@ -1460,8 +1378,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             {
                 // The rights table is saved in one data-layer call, and the integer result is
                 // returned as it is.
-                int iResult = ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveUserRightList(userRightData, SUserInfo));
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveUserRightList(userRightData, SUserInfo));
             }
             catch (Exception ex)
             {
@@ -1479,8 +1396,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             {
                 // GetAllLogoInfo and GetLogoInfo take the same input, and their difference lies in
                 // the logic layer.
-                DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetAllLogoInfo(SUserInfo));
-                return ds;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetAllLogoInfo(SUserInfo));
             }
             catch (Exception ex)
             {
@@ -1496,8 +1412,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         {
             try
             {
-                DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetLogoInfo(SUserInfo));
-                return ds;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetLogoInfo(SUserInfo));
             }
             catch (Exception ex)
             {
@@ -1514,8 +1429,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 // The logo table is saved with the session second.
-                int iResult = ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveLogoData(datatLogoData,SUserInfo));
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveLogoData(datatLogoData,SUserInfo));
             }
             catch (Exception ex)
             {
@@ -1532,8 +1446,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 // Defect fines are read for the current session.
-                DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetAllDefectFine(SUserInfo));
-                return ds;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetAllDefectFine(SUserInfo));
             }
             catch (Exception ex)
             {
@@ -1550,8 +1463,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 // The fine table is forwarded unchanged.
-                int iResult = ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveDefectFineData(dataDefectFineData,SUserInfo));
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveDefectFineData(dataDefectFineData,SUserInfo));
             }
             catch (Exception ex)
             {
@@ -1568,8 +1480,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 // Defect deductions are read for the current session.
-                DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetAllDefectDeduction(SUserInfo));
-                return ds;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetAllDefectDeduction(SUserInfo));
             }
             catch (Exception ex)
             {
@@ -1587,8 +1498,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 // The deduction table is forwarded unchanged.
-                int iResult = ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveDefectDeduction(dataDefectDeduction,SUserInfo));
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveDefectDeduction(dataDefectDeduction,SUserInfo));
             }
             catch (Exception ex)
             {
@@ -1605,8 +1515,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 // Fine relations and deduction relations are read by two separate calls.
-                DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetAllDefectFineRelation(SUserInfo));
-                return ds;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetAllDefectFineRelation(SUserInfo));
             }
             catch (Exception ex)
             {
@@ -1622,8 +1531,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         {
             try
             {
-                DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetAllDefectDeductionRelation(SUserInfo));
-                return ds;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetAllDefectDeductionRelation(SUserInfo));
             }
             catch (Exception ex)
             {
@@ -1643,8 +1551,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             {
                 // Both relation tables go down in one data-layer call, so they are saved together
                 // rather than in two separate requests.
-                int iResult = ServiceInvoker.Invoke(this, ()=> SystemModuleDAL.SaveDefectRelation(dataDefectFineRelation, dataDefectDeductionRelation,SUserInfo));
-                return iResult;
+                return ServiceInvoker.Invoke(this, ()=> SystemModuleDAL.SaveDefectRelation(dataDefectFineRelation, dataDefectDeductionRelation,SUserInfo));
             }
             catch (Exception ex)
             {
@@ -1662,8 +1569,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             {
                 // Semi-finished defects and their positions are read by separate calls, each with
                 // the session.
-                DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetAllSemicheckDefect(SUserInfo));
-                return ds;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetAllSemicheckDefect(SUserInfo));
             }
             catch (Exception ex)
             {
@@ -1679,8 +1585,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         {
             try
             {
-                DataSet ds = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetAllScdefectPosition(SUserInfo));
-                return ds;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetAllScdefectPosition(SUserInfo));
             }
             catch (Exception ex)
             {
@@ -1698,8 +1603,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 // The semi-finished defect table is saved with the session second.
-                int iResult = ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveSemicheckDefect(dataDefectData, SUserInfo));
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveSemicheckDefect(dataDefectData, SUserInfo));
             }
             catch (Exception ex)
             {
@@ -1717,8 +1621,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 // Semi-finished defect positions are saved separately from the defects themselves.
-                int iResult = ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveScdefectPosition(dataDefectPositionData, SUserInfo));
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveScdefectPosition(dataDefectPositionData, SUserInfo));
             }
             catch (Exception ex)
             {
@@ -1735,8 +1638,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 // Semi-finished check types are read without a session.
-                DataSet iResult = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetSemiCheckType());
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetSemiCheckType());
             }
             catch (Exception ex)
             {
@@ -1752,8 +1654,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 // Internal organisation information is read for the current session.
-                DataSet iResult = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetAllTecDepInfo(SUserInfo));
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetAllTecDepInfo(SUserInfo));
             }
             catch (Exception ex)
             {
@@ -1766,8 +1667,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 // Here the session comes first, the reverse of most save calls in this class.
-                int iResult = ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveTecDepData(SUserInfo,datatData));
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveTecDepData(SUserInfo,datatData));
             }
             catch (Exception ex)
             {
@@ -1780,8 +1680,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 // The transfer entity carries the whole transfer and is saved in one call.
-                int iResult = ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveTransfer(tecDepEntity,SUserInfo));
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleDAL.SaveTransfer(tecDepEntity,SUserInfo));
             }
             catch (Exception ex)
             {
@@ -1797,8 +1696,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 // The entity serves as the search condition for transfers.
-                DataSet iResult = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetTransfer(tecDepEntity, SUserInfo));
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetTransfer(tecDepEntity, SUserInfo));
             }
             catch (Exception ex)
             {
@@ -1811,8 +1709,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 // PTID selects a single transfer to read.
-                DataSet iResult = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetTransferInfo(PTID,SUserInfo));
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetTransferInfo(PTID,SUserInfo));
             }
             catch (Exception ex)
             {
@@ -1830,8 +1727,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             try
             {
                 // The same PTID selects the transfer data used for editing.
-                DataSet iResult = ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetTransferEditInfo(PTID,SUserInfo));
-                return iResult;
+                return ServiceInvoker.Invoke(this, () => SystemModuleLogic.GetTransferEditInfo(PTID,SUserInfo));
             }
             catch (Exception ex)
             {
