@@ -176,7 +176,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         {
             // Update takes the same three inputs as AddGoods. The lists are handed over as they
             // are, null included.
-            return ServiceInvoker.Invoke(this, () => SystemModuleLogic.updateGoods(SUserInfo,goodsEntity, imgList,attList));
+            return ServiceInvoker.Invoke(this, () => SystemModuleLogic.UpdateGoods(SUserInfo,goodsEntity, imgList,attList));
         }
         public DataSet GetImageByGoodsId(int goodsId)
         {

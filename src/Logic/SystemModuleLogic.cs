@@ -616,7 +616,7 @@ namespace Brisalin.IBOSS.PRD.Service.SystemModuleLogic
         /// <summary>
         /// 修改货物；图片、附件列表不为 null 时替换原有的。返回货物ID，编码被别的货物占用时 -1，货物不在账套中时 0
         /// </summary>
-        public static int updateGoods(SUserInfo sUserInfo, GoodsEntity goodsEntity, List<GoodsImageEntity> imgList, List<GoodsAttachmentEntity> attList)
+        public static int UpdateGoods(SUserInfo sUserInfo, GoodsEntity goodsEntity, List<GoodsImageEntity> imgList, List<GoodsAttachmentEntity> attList)
         {
             return SaveGoods(sUserInfo, goodsEntity, imgList, attList, false);
         }
