@@ -527,9 +527,9 @@ namespace Brisalin.IBOSS.PRD.Service.SystemModuleLogic
         /// 保存报废原因表（列 ScrapRreasonID、ScrapReasonCode、ScrapReasonName、ValueFlag、Remarks）：
         /// ScrapRreasonID 为空或 0 的行新增，其余按 ID 修改（停用用 ValueFlag，删除的行不处理）。Result 为保存的行数
         /// </summary>
-        public static ServiceResultEntity SaveScrapReasonData(DataTable p0, SUserInfo sUserInfo)
+        public static ServiceResultEntity SaveScrapReasonData(DataTable scrapReasonData, SUserInfo sUserInfo)
         {
-            return new ServiceResultEntity { Result = SaveRows(p0, "TP_MST_ScrapReason", "ScrapRreasonID", sUserInfo, null,
+            return new ServiceResultEntity { Result = SaveRows(scrapReasonData, "TP_MST_ScrapReason", "ScrapRreasonID", sUserInfo, null,
                 "ScrapReasonCode", "ScrapReasonName", "ValueFlag", "Remarks") };
         }
 
