@@ -421,45 +421,40 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         // return straight away and never reach the final return. The logic calls
                         // here take the request first and the user second, the reverse of the
                         // other calls.
-                        ServiceResultEntity result = ServiceInvoker.Invoke<ServiceResultEntity>(this, () =>
+                        return ServiceInvoker.Invoke<ServiceResultEntity>(this, () =>
                         {
                             return PCModuleLogic.GetFPC1204Data(cre, this.SUserInfo);
                         });
-                        return result;
                     }
                     else if (cre.Name == "SetFPC1204Data")
                     {
-                        ServiceResultEntity result = ServiceInvoker.Invoke<ServiceResultEntity>(this, () =>
+                        return ServiceInvoker.Invoke<ServiceResultEntity>(this, () =>
                         {
                             return PCModuleLogic.SetFPC1204Data(cre, this.SUserInfo);
                         });
-                        return result;
                     }
                     #endregion
                     else if (cre.Name == "GetFPC1202Data")
                     {
-                        ServiceResultEntity result = ServiceInvoker.Invoke<ServiceResultEntity>(this, () =>
+                        return ServiceInvoker.Invoke<ServiceResultEntity>(this, () =>
                         {
                             return PCModuleLogic.GetFPC1202Data(cre, this.SUserInfo);
                         });
-                        return result;
                     }
                     else if (cre.Name == "SetFPC1202Data")
                     {
-                        ServiceResultEntity result = ServiceInvoker.Invoke<ServiceResultEntity>(this, () =>
+                        return ServiceInvoker.Invoke<ServiceResultEntity>(this, () =>
                         {
                             return PCModuleLogic.SetFPC1202Data(cre, this.SUserInfo);
                         });
-                        return result;
 
                     }
                     else if (cre.Name == "SetFPC1203Data")
                     {
-                        ServiceResultEntity result = ServiceInvoker.Invoke<ServiceResultEntity>(this, () =>
+                        return ServiceInvoker.Invoke<ServiceResultEntity>(this, () =>
                         {
                             return PCModuleLogic.SetFPC1203Data(cre, this.SUserInfo);
                         });
-                        return result;
                     }
                     #endregion
                 }
