@@ -50,10 +50,10 @@ namespace Brisalin.IBOSS.PRD.Service.PCModuleLogic
         }
 
         // 成功为 Result，失败为 OtherStatus（并发戳不符为 0）
-        private static int N(ServiceResultEntity r) => r.Status == Constant.ServiceResultStatus.Success ? Convert.ToInt32(r.Result) : r.OtherStatus;
+        private static int ResultOrStatus(ServiceResultEntity r) => r.Status == Constant.ServiceResultStatus.Success ? Convert.ToInt32(r.Result) : r.OtherStatus;
 
         // 成功 0，失败 1
-        private static int Z(ServiceResultEntity r) => r.Status == Constant.ServiceResultStatus.Success ? 0 : 1;
+        private static int ZeroOnSuccess(ServiceResultEntity r) => r.Status == Constant.ServiceResultStatus.Success ? 0 : 1;
 
         private static void Must(int rows)
         {
@@ -239,16 +239,16 @@ namespace Brisalin.IBOSS.PRD.Service.PCModuleLogic
             => DbHelper.ExecuteNonQuery("update TP_PC_ProductionLine set ReadyFlag = ? where ProductionLineID = ? and AccountID = ?", line.ReadyFlag ?? 0, line.ProductionLineID, user.AccountID);
 
 
-        public static int AddGroutingLine(GroutingLineEntity g, List<GroutingLineDetailEntity> details, SUserInfo user) => Z(SaveLine(g, Table(details), null, null, user));
+        public static int AddGroutingLine(GroutingLineEntity g, List<GroutingLineDetailEntity> details, SUserInfo user) => ZeroOnSuccess(SaveLine(g, Table(details), null, null, user));
 
-        public static int UpdateGroutingLine(GroutingLineEntity g, List<GroutingLineDetailEntity> details, SUserInfo user) => Z(SaveLine(g, details == null ? null : Table(details), null, null, user));
+        public static int UpdateGroutingLine(GroutingLineEntity g, List<GroutingLineDetailEntity> details, SUserInfo user) => ZeroOnSuccess(SaveLine(g, details == null ? null : Table(details), null, null, user));
 
-        public static int AddGroutingLine_New(GroutingLineEntity g, List<GroutingLineDetailEntity> details, List<GroutingLineUserEntity> users, SUserInfo user) => Z(SaveLine(g, Table(details), Table(users), null, user));
+        public static int AddGroutingLine_New(GroutingLineEntity g, List<GroutingLineDetailEntity> details, List<GroutingLineUserEntity> users, SUserInfo user) => ZeroOnSuccess(SaveLine(g, Table(details), Table(users), null, user));
 
         public static int UpdateGroutingLine_New(GroutingLineEntity g, List<GroutingLineDetailEntity> details, List<GroutingLineUserEntity> users,
             List<GroutingLineDetailEntity> changed, SUserInfo user)
         {
-            return Z(SaveLine(g, details == null ? null : Table(details), users == null ? null : Table(users), Table(changed), user));
+            return ZeroOnSuccess(SaveLine(g, details == null ? null : Table(details), users == null ? null : Table(users), Table(changed), user));
         }
 
         public static ServiceResultEntity AddGroutingLine_NewLine(GroutingLineEntity g, DataTable details, DataTable users, SUserInfo user) => SaveLine(g, details, users, null, user);
@@ -263,16 +263,16 @@ namespace Brisalin.IBOSS.PRD.Service.PCModuleLogic
 
         // 实体的开始动作：记录的开始时间、备注与原因
         private static int Begin(GroutingLineDetailEntity d, GMouldRecordEntity r, int kind, SUserInfo user)
-            => N(Act(One(d), kind, false, user, time: r?.BeginTime, remarks: r?.Remarks, reason: r?.Rreason));
+            => ResultOrStatus(Act(One(d), kind, false, user, time: r?.BeginTime, remarks: r?.Remarks, reason: r?.Rreason));
 
         public static int StopDetail(GroutingLineDetailEntity d, GMouldRecordEntity r, SUserInfo user) => Begin(d, r, 1, user);
 
         public static int StartDetail(int GroutingLineDetailID, SUserInfo user)
-            => N(Act(One(new GroutingLineDetailEntity { GroutingLineDetailID = GroutingLineDetailID }), 0, false, user));
+            => ResultOrStatus(Act(One(new GroutingLineDetailEntity { GroutingLineDetailID = GroutingLineDetailID }), 0, false, user));
 
         public static int RepAirDetail(GroutingLineDetailEntity d, GMouldRecordEntity r, SUserInfo user) => Begin(d, r, 2, user);
 
-        public static int RepAirDetailEnd(GroutingLineDetailEntity d, DateTime? EndTime, string Remarks, SUserInfo user) => N(Act(One(d), 0, false, user, time: EndTime, reason: Remarks));
+        public static int RepAirDetailEnd(GroutingLineDetailEntity d, DateTime? EndTime, string Remarks, SUserInfo user) => ResultOrStatus(Act(One(d), 0, false, user, time: EndTime, reason: Remarks));
 
         /// <summary>
         /// 开始换模；h 给出 ID 时以它的结束时间、备注关那行配模历史
@@ -293,7 +293,7 @@ namespace Brisalin.IBOSS.PRD.Service.PCModuleLogic
         /// <summary>
         /// 完成换模：装上 d 的模具与品名
         /// </summary>
-        public static int ChangeDetailEnd(GroutingLineDetailEntity d, DateTime? EndTime, string Remarks, SUserInfo user) => N(Act(One(d), 0, true, user, time: EndTime, reason: Remarks));
+        public static int ChangeDetailEnd(GroutingLineDetailEntity d, DateTime? EndTime, string Remarks, SUserInfo user) => ResultOrStatus(Act(One(d), 0, true, user, time: EndTime, reason: Remarks));
 
         /// <summary>
         /// 修正配模历史的结束时间与备注
@@ -306,22 +306,22 @@ namespace Brisalin.IBOSS.PRD.Service.PCModuleLogic
         /// 整线变更开始：加工单（自 startTime），各模位开始变更
         /// </summary>
         public static int ChangeAllLine(GroutingLineEntity g, List<GroutingLineDetailEntity> details, DateTime? startTime, string Rreason, SUserInfo user)
-            => N(Act(Table(details), 5, false, user, g.GroutingLineID, g.OPTimeStamp, startTime, null, Rreason));
+            => ResultOrStatus(Act(Table(details), 5, false, user, g.GroutingLineID, g.OPTimeStamp, startTime, null, Rreason));
 
         public static int ChangeAllLineEnd(GroutingLineEntity g, List<GroutingLineDetailEntity> details, DateTime? endTime, string remarks, SUserInfo user)
-            => N(Act(Table(details), 0, true, user, g.GroutingLineID, g.OPTimeStamp, endTime, null, remarks));
+            => ResultOrStatus(Act(Table(details), 0, true, user, g.GroutingLineID, g.OPTimeStamp, endTime, null, remarks));
 
         /// <summary>
         /// 修改完成：模位装上列表中的模具与品名
         /// </summary>
-        public static int UpdateLine(GroutingLineEntity g, List<GroutingLineDetailEntity> details, SUserInfo user) => N(Act(Table(details), 0, true, user, g.GroutingLineID, g.OPTimeStamp));
+        public static int UpdateLine(GroutingLineEntity g, List<GroutingLineDetailEntity> details, SUserInfo user) => ResultOrStatus(Act(Table(details), 0, true, user, g.GroutingLineID, g.OPTimeStamp));
 
         /// <summary>
         /// 修改完成：新加的模位，品名为 detailNewGoodsId；返回加的个数
         /// </summary>
         public static int UpdateLineEnd(GroutingLineEntity g, List<GroutingLineDetailEntity> details, int detailNewGoodsId, SUserInfo user)
         {
-            return N(Run(() =>
+            return ResultOrStatus(Run(() =>
             {
                 Line(g.GroutingLineID, null, g.OPTimeStamp, user);
                 return Positions(g.GroutingLineID, Table(details), detailNewGoodsId).Count;
@@ -329,30 +329,30 @@ namespace Brisalin.IBOSS.PRD.Service.PCModuleLogic
         }
 
 
-        public static int StopGroutingLineDetail(DataTable dt, SUserInfo user) => N(Act(dt, 1, false, user));
+        public static int StopGroutingLineDetail(DataTable dt, SUserInfo user) => ResultOrStatus(Act(dt, 1, false, user));
 
-        public static int StartGroutingLineDetail(DataTable dt, SUserInfo user) => N(Act(dt, 0, false, user));
+        public static int StartGroutingLineDetail(DataTable dt, SUserInfo user) => ResultOrStatus(Act(dt, 0, false, user));
 
-        public static int RepairStartGroutingLineDetail(DataTable dt, SUserInfo user) => N(Act(dt, 2, false, user));
+        public static int RepairStartGroutingLineDetail(DataTable dt, SUserInfo user) => ResultOrStatus(Act(dt, 2, false, user));
 
-        public static int RepairEndGroutingLineDetail(DataTable dt, SUserInfo user) => N(Act(dt, 0, false, user));
+        public static int RepairEndGroutingLineDetail(DataTable dt, SUserInfo user) => ResultOrStatus(Act(dt, 0, false, user));
 
-        public static int ChangeGMouldStartGroutingLineDetail(DataTable dt, SUserInfo user) => N(Act(dt, 3, false, user));
+        public static int ChangeGMouldStartGroutingLineDetail(DataTable dt, SUserInfo user) => ResultOrStatus(Act(dt, 3, false, user));
 
         public static ServiceResultEntity ChangeGMouldEndGroutingLineDetail(DataTable dt, SUserInfo user) => Act(dt, 0, true, user);
 
-        public static int UpdateLineStartGroutingLineDetail(DataTable dt, SUserInfo user) => N(Act(dt, 4, false, user));
+        public static int UpdateLineStartGroutingLineDetail(DataTable dt, SUserInfo user) => ResultOrStatus(Act(dt, 4, false, user));
 
         public static ServiceResultEntity UpdateLineEndGroutingLineDetail(DataTable dt, int goodsID, SUserInfo user) => Act(dt, 0, true, user, goodsId: goodsID);
 
-        public static int UpdateAllLineStartGroutingLineDetail(DataTable dt, int groutingLineID, DateTime lineOPTimeStamp, SUserInfo user) => N(Act(dt, 5, false, user, groutingLineID, lineOPTimeStamp));
+        public static int UpdateAllLineStartGroutingLineDetail(DataTable dt, int groutingLineID, DateTime lineOPTimeStamp, SUserInfo user) => ResultOrStatus(Act(dt, 5, false, user, groutingLineID, lineOPTimeStamp));
 
         /// <summary>
         /// 整线变更结束；旧值取库中模位的当前行（扫描端 oldDetail 传 null）
         /// </summary>
         public static ServiceResultEntity UpdateAllLineEndGroutingLineDetail(DataTable dt, DataTable oldDetail, int groutingLineID, DateTime lineOPTimeStamp, SUserInfo user) => Act(dt, 0, true, user, groutingLineID, lineOPTimeStamp);
 
-        public static int UnloadGroutingLineDetail(DataTable dt, SUserInfo user) => N(Act(dt, 6, false, user));
+        public static int UnloadGroutingLineDetail(DataTable dt, SUserInfo user) => ResultOrStatus(Act(dt, 6, false, user));
 
         #region 扫描端：加模位、装模
         /// <summary>
