@@ -42,10 +42,9 @@ namespace Brisalin.IBOSS.PRD.Service.PCModuleLogic
 
         public static DataSet SearchProductionLine(ProductionLineEntity productionLine, SUserInfo user)
         {
-            ProductionLineEntity p = productionLine;
             return Find("select ProductionLineID, ProductionLineCode, ProductionLineName, ProductionFlag, ReadyFlag, ValueFlag, Remarks from TP_PC_ProductionLine where 1 = 1",
-                "ProductionLineCode", "AccountID", user.AccountID, "ProductionLineCode", p.ProductionLineCode, "ProductionLineName", p.ProductionLineName,
-                "ValueFlag", p.ValueFlag, "ProductionFlag", p.ProductionFlag, "ReadyFlag", p.ReadyFlag);
+                "ProductionLineCode", "AccountID", user.AccountID, "ProductionLineCode", productionLine.ProductionLineCode, "ProductionLineName", productionLine.ProductionLineName,
+                "ValueFlag", productionLine.ValueFlag, "ProductionFlag", productionLine.ProductionFlag, "ReadyFlag", productionLine.ReadyFlag);
         }
 
         #endregion

@@ -399,15 +399,14 @@ namespace Brisalin.IBOSS.PRD.Service.PCModuleLogic
         /// </summary>
         public static int SaveProcedureInfo(ProcedureEntity procedure, SUserInfo user)
         {
-            ProcedureEntity p = procedure;
             return DbHelper.InTransaction(() =>
             {
-                int id = Save("TP_MST_Procedure", "ProcedureID", p.ProcedureID, new[] { "ProcedureCode", "ProcedureName", "DisplayNo", "ProductionLineID", "ValueFlag", "Remarks" },
-                    user, p.ProcedureCode, p.ProcedureName, p.DisplayNo, p.ProductionLineID, p.ValueFlag ?? 1, p.Remarks);
+                int id = Save("TP_MST_Procedure", "ProcedureID", procedure.ProcedureID, new[] { "ProcedureCode", "ProcedureName", "DisplayNo", "ProductionLineID", "ValueFlag", "Remarks" },
+                    user, procedure.ProcedureCode, procedure.ProcedureName, procedure.DisplayNo, procedure.ProductionLineID, procedure.ValueFlag ?? 1, procedure.Remarks);
                 if (id > 0)
                 {
-                    DbHelper.ReplaceRows("TP_MST_GoodsProcedure", new[] { "ProcedureID" }, new object[] { id }, new[] { "GoodsID" }, (p.GoodsIDs ?? new List<int>()).Select(g => new object[] { g }));
-                    DbHelper.ReplaceRows("TP_PC_ProcedureUser", new[] { "ProcedureID" }, new object[] { id }, new[] { "UserID" }, (p.UserIDs ?? new List<int>()).Select(u => new object[] { u }));
+                    DbHelper.ReplaceRows("TP_MST_GoodsProcedure", new[] { "ProcedureID" }, new object[] { id }, new[] { "GoodsID" }, (procedure.GoodsIDs ?? new List<int>()).Select(g => new object[] { g }));
+                    DbHelper.ReplaceRows("TP_PC_ProcedureUser", new[] { "ProcedureID" }, new object[] { id }, new[] { "UserID" }, (procedure.UserIDs ?? new List<int>()).Select(u => new object[] { u }));
                 }
                 return id;
             });
