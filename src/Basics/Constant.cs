@@ -17,8 +17,6 @@ namespace Brisalin.IBOSS.PRD.Basics.BaseResources
         public enum ServiceResultStatus
         {
             Success = 0,
-            Successful = Success,
-            Succeed = Success,
             NoResult = 1,
             Unexist = 2,
         }
