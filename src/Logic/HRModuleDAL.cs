@@ -180,7 +180,7 @@ namespace Brisalin.IBOSS.PRD.Service.HRModuleLogic
             {
                 int n = DbHelper.ExecuteNonQuery("update TP_HR_StaffRecord set ApprovalState = ?, ApprovalUserID = ?, ApprovalMemo = ?, ApprovalTime = now(), OPTimeStamp = now(6) " +
                     "where StaffRecordID = ? and AccountID = ? and ApprovalState = 0 and OPTimeStamp = ? and (? is null or RecordType = ?)",
-                    pState ? 1 : 2, pUserId, pMemo, pStaffRecord.StaffRecordID, u.AccountID, pOPTimeStamp, type, type);
+                    (int)(pState ? Constant.AuditStatus.Approved : Constant.AuditStatus.Rejected), pUserId, pMemo, pStaffRecord.StaffRecordID, u.AccountID, pOPTimeStamp, type, type);
                 if (n > 0 && pState)
                     DbHelper.ExecuteNonQuery("update TP_HR_Staff s join TP_HR_StaffRecord r on r.StaffID = s.StaffID set s.JobsID = if(r.RecordType = 1, r.TargetID, s.JobsID), " +
                         "s.PostID = if(r.RecordType = 2, r.TargetID, s.PostID), s.OrganizationID = if(r.RecordType = 3, r.TargetID, s.OrganizationID), " +
@@ -254,7 +254,7 @@ namespace Brisalin.IBOSS.PRD.Service.HRModuleLogic
         public static HRResultEntity SaveStaffAdminRAPApprovalInfo(HRAdminRAPEntity e, bool pState, SUserInfo u)
         {
             return Done(DbHelper.ExecuteNonQuery("update TP_HR_StaffAdminRAP set ApprovalState = ?, ApprovalUserID = ?, OPTimeStamp = now(6) " +
-                "where RAPID = ? and AccountID = ? and ApprovalState = 0 and OPTimeStamp = ?", pState ? 1 : 2, u.UserID, e.RAPID, u.AccountID, e.OPTimeStamp));
+                "where RAPID = ? and AccountID = ? and ApprovalState = 0 and OPTimeStamp = ?", (int)(pState ? Constant.AuditStatus.Approved : Constant.AuditStatus.Rejected), u.UserID, e.RAPID, u.AccountID, e.OPTimeStamp));
         }
 
         public static HRResultEntity SetStaffAdminRAPValueFlag(int pRAPID, SUserInfo u)
