@@ -918,9 +918,9 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         /// <summary>
         /// 扫描器：某天（商品编码为空时全部商品）按商品的交接数；没有交接时 Status 为 NoResult
         /// </summary>
-        public static ServiceResultEntity GetRPT0030112NPDAData(DateTime date, string p1, SUserInfo sUserInfo)
+        public static ServiceResultEntity GetRPT0030112NPDAData(DateTime date, string goodsCode, SUserInfo sUserInfo)
         {
-            ServiceResultEntity result = FinHandoverByDay(sUserInfo, new SearchFinishedProductEntity { BeginDate = date, EndDate = date, GoodsCode = p1 });
+            ServiceResultEntity result = FinHandoverByDay(sUserInfo, new SearchFinishedProductEntity { BeginDate = date, EndDate = date, GoodsCode = goodsCode });
             if (result.Data.Tables[0].Rows.Count == 0)
                 result.Status = Constant.ServiceResultStatus.NoResult;
             return result;
@@ -1009,17 +1009,17 @@ namespace Brisalin.IBOSS.PRD.Service.ReportModuleLogic
         /// <summary>
         /// 成品查询合计：按商品的件数与已交接数
         /// </summary>
-        public static ServiceResultEntity GetF_RPT_030117SearchTotalData(SearchFinishedProductEntity orderEntity, SUserInfo sUserInfo)
+        public static ServiceResultEntity GetF_RPT_030117SearchTotalData(SearchFinishedProductEntity se, SUserInfo sUserInfo)
         {
-            return FinDone(sUserInfo, orderEntity, false, "g.GoodsID, g.GoodsCode, g.GoodsName", "g.GoodsCode, g.GoodsID");
+            return FinDone(sUserInfo, se, false, "g.GoodsID, g.GoodsCode, g.GoodsName", "g.GoodsCode, g.GoodsID");
         }
 
         /// <summary>
         /// 成品查询明细
         /// </summary>
-        public static ServiceResultEntity GetF_RPT_030117SearchDetailSData(SearchFinishedProductEntity _orderEntity, SUserInfo sUserInfo)
+        public static ServiceResultEntity GetF_RPT_030117SearchDetailSData(SearchFinishedProductEntity se, SUserInfo sUserInfo)
         {
-            return FinDone(sUserInfo, _orderEntity, false, null, null);
+            return FinDone(sUserInfo, se, false, null, null);
         }
 
         /// <summary>
