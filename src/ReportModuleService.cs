@@ -625,16 +625,16 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                                 // FromJson never receives null. The JSON is parsed here, before
                                 // ServiceInvoker.Invoke runs, so a malformed body fails outside
                                 // the invoker and reaches the catch below.
-                                var orderEntity = JsonHelper.FromJson<SearchFinishedProductEntity>(cre.Request + "");
+                                var totalSearch = JsonHelper.FromJson<SearchFinishedProductEntity>(cre.Request + "");
                                 return ServiceInvoker.Invoke<ServiceResultEntity>(this, ()
-                                    => ReportModuleLogic.GetF_RPT_030117SearchTotalData(orderEntity, SUserInfo));
+                                    => ReportModuleLogic.GetF_RPT_030117SearchTotalData(totalSearch, SUserInfo));
                             case "GetSearchDetailData":
                                 // Same parsing as the total-data case. It uses its own variable
                                 // because both case blocks share one switch scope, and C# does not
                                 // allow a name to be declared twice there.
-                                var _orderEntity = JsonHelper.FromJson<SearchFinishedProductEntity>(cre.Request + "");
+                                var detailSearch = JsonHelper.FromJson<SearchFinishedProductEntity>(cre.Request + "");
                                 return ServiceInvoker.Invoke<ServiceResultEntity>(this, ()
-                                    => ReportModuleLogic.GetF_RPT_030117SearchDetailSData(_orderEntity, SUserInfo));
+                                    => ReportModuleLogic.GetF_RPT_030117SearchDetailSData(detailSearch, SUserInfo));
                             default:
                                 return null;
                         }
