@@ -37,7 +37,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             // Every operation routes its work through ServiceInvoker.Invoke, passing this service
             // and a delegate. Keep new operations in the same shape so they all pass through that
             // wrapper the same way.
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // Only this monthly report goes to PMModuleLogicNew. Every other read in this
                 // class goes to PMModuleLogic.
@@ -52,7 +52,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet GetGroutingDaily(GroutingDailyEntity groutingDailyEntity)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 return PMModuleLogic.GetGroutingDaily(groutingDailyEntity, this.SUserInfo);
             });
@@ -66,7 +66,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet GetGroutingDailyDetailByMainId(int DailyMainId)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 return PMModuleLogic.GetGroutingDailyDetailByMainId(DailyMainId, this.SUserInfo);
             });
@@ -81,7 +81,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         public int AddGroutingDaily(List<GroutingDailyEntity> groutingDailyEntityList, List<GroutingDailyDetailEntity> dailyDetailEntityList)
         {
 
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The header rows and the detail rows are passed together in a single call.
                 // Splitting them into two calls would save headers and details separately.
@@ -96,7 +96,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public int UpdateGroutingDaily(List<GroutingDailyDetailEntity> dailyDetailList)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 return PMModuleLogicDAL.UpdateGroutingDaily(dailyDetailList, this.SUserInfo);
             });
@@ -109,7 +109,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns>产品信息字符串</returns>
         public string GetGroutingProductByDetailId(int DailyDetailId)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 return PMModuleLogic.GetGroutingProductByDetailId(DailyDetailId, this.SUserInfo);
             });
@@ -123,7 +123,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public int UpdateBarCode(string barCode, string barCodeUpdate)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The barcode rename takes both the current code and the new code. It is handled
                 // by PMModuleLogicDAL together with the caller's user info.
@@ -139,7 +139,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public int GetCanManyTimes(int GroutingLineID, DateTime GroutingDate)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // No user info is passed here, so the capacity returned depends only on the
                 // grouting line and the date.
@@ -156,7 +156,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet GetGDailyDetailLeftBarCode(string GroutingLineIds, DateTime? GroutingDateStart, DateTime? GroutingDateEnd)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The line IDs arrive as one string and the date bounds may be null. Both are
                 // passed through unchanged.
@@ -171,7 +171,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public int AddBarCode(List<GroutingDailyDetailEntity> dailyDetailList, string ScrapIds)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // ScrapIds is a separate string argument that travels alongside the detail list in
                 // the same call.
@@ -186,7 +186,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public string BarCodesIsRepeat(string BarCodes)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The whole barcode string is checked in one call without user info, and the
                 // answer comes back as a string.
@@ -201,7 +201,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public int GetMaxGroutingCountByMouldCode(string MouldCode, DateTime inTime)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // inTime is passed with the mould code so the maximum is taken for that day's
                 // records.
@@ -217,7 +217,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public string GetMouldCodeFromHistoryByTime(int GroutingLineDetailID, DateTime inTime)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The lookup is keyed by a line detail ID and a time, not by the session user.
                 return PMModuleLogicDAL.GetMouldCodeFromHistoryByTime(GroutingLineDetailID, inTime);
@@ -231,7 +231,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet GetBarCode(GetBarCodeEntity gbEntity)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 return PMModuleLogic.GetBarCode(gbEntity, this.SUserInfo);
             });
@@ -244,7 +244,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns>返回满足条件的报废品信息</returns>
         public DataSet GetScrapProduct(ScrapProductEntity selectProEntity)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 return PMModuleLogic.GetScrapProduct(selectProEntity, this.SUserInfo);
             });
@@ -257,7 +257,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet GetInProductionAndProductionData(string BarCode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 return PMModuleLogic.GetInProductionAndProductionData(BarCode, this.SUserInfo);
             });
@@ -272,7 +272,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public int AddScrapProduct(ScrapProductEntity SProductEntity, ResponProcedureEntity RProcedureEntity, List<ScrapResponsibleEntity> SResponsibleList)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The scrap record, its responsible procedure and its responsible-person list are
                 // passed in one call, so they are saved together.
@@ -287,7 +287,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet GetScrapResponsibleByResponProcedureID(int ResponProcedureId)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 return PMModuleLogic.GetScrapResponsibleByResponProcedureID(ResponProcedureId);
             });
@@ -300,7 +300,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet GetScrapResponsibleBySPId(int SPId)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 return PMModuleLogic.GetScrapResponsibleBySPId(SPId);
             });
@@ -316,7 +316,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public int UpdateScrapProduct(ScrapProductEntity UpdateSProductEntity, ResponProcedureEntity UpdateRProcedureEntity, List<ScrapResponsibleEntity> UpdateSResponsibleList, List<ScrapResponsibleEntity> YSResponsibleList)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The edited list and the original list of responsible people are both sent. The
                 // data layer receives the before and after lists side by side.
@@ -331,7 +331,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet GetResponProcedureBySPId(int SPId)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 return PMModuleLogic.GetResponProcedureBySPId(SPId);
             });
@@ -344,7 +344,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns>0:未报废 1:未审核 2：已审核 </returns>
         public string ScrapProductChack(string BarCode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The scrap audit check is done with the caller's user info.
                 return PMModuleLogic.ScrapProductChack(BarCode, this.SUserInfo);
@@ -358,7 +358,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public int AuditScrapProduct(ScrapProductEntity spEntity)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 return PMModuleLogicDAL.AuditScrapProduct(spEntity, this.SUserInfo);
             });
@@ -380,7 +380,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet GetInProductionByBarcode(string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The uniqueness lookup takes only the barcode, with no user info.
                 return PMModuleLogic.GetInProductionByBarcode(barcode);
@@ -393,7 +393,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <param name="searchEntity"></param>
         public DataTable SearchProductionData(SearchProductionDataEntity searchEntity)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // This search is made without user info, unlike GetProductionData below, which
                 // passes SUserInfo.
@@ -408,7 +408,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataTable GetProductionData(SearchProductionDataEntity searchEntity)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 return PMModuleLogic.GetProductionData(searchEntity, this.SUserInfo);
             });
@@ -421,7 +421,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataTable GetProductionDataPDA(SearchProductionDataEntity searchEntity)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // This is the handheld variant of GetProductionData. It takes the same search
                 // entity and calls a separate method in the logic layer.
@@ -436,7 +436,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public ProcedureEntity GetProcedureDataEntityByID(int procedureID)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 return PMModuleLogic.GetProcedureDataEntityByID(procedureID, this.SUserInfo);
             });
@@ -448,7 +448,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <param name="procedureId">工序ID</param>
         public DataSet DecideUserInProcedure(int procedureId, int userID)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The user ID comes from the argument, not from the session, so callers can check
                 // any user against the procedure.
@@ -464,7 +464,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet CheckBarcode(int procedureID, string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The fourth argument is passed as false here. CheckBarcodeDeliverMud also passes
                 // false for the same position.
@@ -480,7 +480,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public CheckProcedureUserResult CheckProcedureUser(int procedureID, string UserCode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 return PMModuleLogic.CheckProcedureUser(procedureID, UserCode, this.SUserInfo);
             });
@@ -493,7 +493,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public string SaveProductionData(ProductionDataEntity productionData)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 return PMModuleLogicDAL.SaveProductionData(productionData, this.SUserInfo);
             });
@@ -511,7 +511,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             // ref. The value it is given is not used after the call; only the returned table goes
             // back to the client.
             ProcedureEntity procedureInfo = null;
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 return PMModuleLogicDAL.AddWorkPiece(procedureID, barcodeTable, this.SUserInfo, ref procedureInfo);
             });
@@ -526,7 +526,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public CheckKilnCarResultEntity CheckKilnCar(int pProcedureId, string kilnCarCode, int pModelType)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The model type is passed through as an int together with the kiln car code and
                 // procedure ID.
@@ -541,7 +541,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public int AddCelsiusRecord(CelsiusRecordEntity crEntity)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 return PMModuleLogicDAL.AddCelsiusRecord(crEntity, this.SUserInfo);
             });
@@ -554,7 +554,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public int UpdateCelsiusRecord(CelsiusRecordEntity crEntity)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 return PMModuleLogicDAL.UpdateCelsiusRecord(crEntity, this.SUserInfo);
             });
@@ -567,7 +567,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet GetCelsiusRecord(CelsiusRecordEntity celsiusRecordEntity)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 return PMModuleLogic.GetCelsiusRecord(celsiusRecordEntity, this.SUserInfo);
             });
@@ -580,7 +580,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet GetCelsiusRecordView(CelsiusRecordEntity celsiusRecordEntity)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 return PMModuleLogic.GetCelsiusRecordView(celsiusRecordEntity, this.SUserInfo);
             });
@@ -594,7 +594,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public int EditCelsiusRecord(DateTime RecordTime, DataTable dtCelsius)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The whole temperature table is saved against one record time in a single call.
                 return PMModuleLogicDAL.EditCelsiusRecord(RecordTime, dtCelsius, this.SUserInfo);
@@ -608,7 +608,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public int DeleteCelsiusRecord(int recordID)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 return PMModuleLogicDAL.DeleteCelsiusRecord(recordID, this.SUserInfo);
             });
@@ -621,7 +621,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <param name="productionDataEntitys">在途品信息列表</param>
         public string AddCheckBarcode(int procedureID, ProductionDataEntity[] productionDataEntitys)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The entire array of items for one procedure is handed over in one call, and a
                 // string result is returned.
@@ -636,7 +636,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet GetGroutingCountByUser(GroutingCountByUserEntity gcEntity)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 return PMModuleLogic.GetGroutingCountByUser(gcEntity, this.SUserInfo);
             });
@@ -649,7 +649,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet GetKilnCarByBarCode(string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // This lookup takes only the barcode, with no user info.
                 return PMModuleLogic.GetKilnCarByBarCode(barcode);
@@ -663,7 +663,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet GetProductionDefectByProductionDataID(int ProductionDataID)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 return PMModuleLogic.GetProductionDefectByProductionDataID(ProductionDataID);
             });
@@ -671,7 +671,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public DataSet GetReworkProcedureByProcedureID(int procedureID)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The rework procedures are looked up by procedure ID only.
                 return PMModuleLogic.GetReworkProcedureByProcedureID(procedureID);
@@ -682,7 +682,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public DataSet GetInProductionData(SearchInProductionEntity searchInProductionEntity)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The in-production search is run with the caller's user info.
                 return PMModuleLogic.GetInProductionData(searchInProductionEntity, this.SUserInfo);
@@ -691,7 +691,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public DataSet GetFinishedProductionData(SearchFinishedProductEntity searchFinishedProductionEntity)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The finished-product search is run with the caller's user info.
                 return PMModuleLogic.GetFinishedProductionData(searchFinishedProductionEntity, this.SUserInfo);
@@ -699,7 +699,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         }
 
         public DataSet GetSearchSemiTestListModule(SemiTestDetailEntity semiTestDetailEntity) {
-            return ServiceInvoker.Invoke((object)this, delegate ()
+            return ServiceInvoker.Invoke(this, delegate ()
             {
                 // The semi-finished test list is searched with the caller's user info.
                 return PMModuleLogic.GetSearchSemiTestListModule(semiTestDetailEntity, this.SUserInfo);
@@ -708,7 +708,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public CheckCancelLoadCar CheckCancelLoadCar(int procedureID, string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // This check returns a CheckCancelLoadCar result. AddCancelLoadCar below performs
                 // the change for the same procedure and barcode through PMModuleLogicDAL.
@@ -718,7 +718,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public string AddCancelLoadCar(int procedureID, string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // This performs the cancel that CheckCancelLoadCar inspects.
                 return PMModuleLogicDAL.AddCancelLoadCar(procedureID, barcode, this.SUserInfo);
@@ -727,7 +727,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public DataSet GetProductionDataByID(int productionDataID)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The production data is read by ID only.
                 return PMModuleLogic.GetProductionDataByID(productionDataID);
@@ -738,7 +738,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public int GetCompleteProcedureID(string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The completed procedure ID is looked up by barcode only.
                 // GetCompleteProcedureIDPDA returns a DataSet for the same barcode instead of an
@@ -749,7 +749,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public int DeleteProductionDataByID(int productionDataID)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // This delete is routed to PMModuleLogic, not PMModuleLogicDAL where the other
                 // deletes in this class go, and no user info is passed.
@@ -759,7 +759,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public DataSet GetDefectByProcedure(int procedureID)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The defects are looked up by procedure ID only.
                 return PMModuleLogic.GetDefectByProcedure(procedureID);
@@ -768,7 +768,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public DataSet GetDefectLocaionByGoodsID(int goodsID)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The logic call receives only the session user info.
                 return PMModuleLogic.GetDefectLocaion(this.SUserInfo);
@@ -777,7 +777,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public DataSet GetDutyProcedureByBarCode(string barcode, int defectid)
         {
-            return ServiceInvoker.Invoke((object)this, delegate() {
+            return ServiceInvoker.Invoke(this, delegate() {
                 // Only the AccountID from the session is passed, not the whole user info object.
                 return PMModuleLogic.GetDutyProcedureByBarCode(barcode, defectid, this.SUserInfo.AccountID); });
         }
@@ -790,7 +790,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet GetDutyProcedureCodeByProductionDataID(int ProductionDataID)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The lookup is keyed by production data ID only.
                 return PMModuleLogic.GetDutyProcedureCodeByProductionDataID(ProductionDataID);
@@ -805,7 +805,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet GetDutyProcedureCodeByBarCode(string barcode, int dutyProcedureID)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The barcode and duty procedure ID are passed, with no user info.
                 return PMModuleLogic.GetDutyProcedureCodeByBarCode(barcode, dutyProcedureID);
@@ -821,7 +821,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet GetDutyJobsCodeByUser(int userID, int productionDataID)
         {
-            return ServiceInvoker.Invoke((object)this, delegate() {
+            return ServiceInvoker.Invoke(this, delegate() {
                 // Both IDs come from the arguments, so the session user is not involved.
                 return PMModuleLogic.GetDutyJobsCodeByUser(userID, productionDataID); });
         }
@@ -833,7 +833,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet GetDutyStaffByUserIDAndJobs(int productionDataID, int userID, int jobs)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // Argument order is productionDataID, userID, jobs, which differs from the order
                 // in this method's documentation. Keep the positions matched to the logic
@@ -850,7 +850,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet SearcStaffAdminRAPInfo(SearchProgressRAPEntity searchProgressRAPEntity)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The RAP search is run with the caller's user info.
                 return PMModuleLogic.SearcStaffAdminRAPInfo(searchProgressRAPEntity, this.SUserInfo);
@@ -864,7 +864,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public PMResultEntity SaveStaffProgressRAPInfo(PMProgressRAPEntity pProgressRAPEntity, WCFConstant.FormMode pStatus)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // pStatus is passed after SUserInfo, which is the opposite of this method's
                 // parameter order.
@@ -879,7 +879,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public PMResultEntity SaveStaffProgressRAPApprovalInfo(PMProgressRAPEntity pProgressRAPEntity, bool pState)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // pState selects approve or reject, and the session user is recorded as the one
                 // acting.
@@ -893,7 +893,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public PMResultEntity SetStaffProgressRAPValueFlag(int pRAPID)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The statistics calculation is triggered only by the RAP ID, with the session
                 // user attached.
@@ -909,7 +909,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet GetProductionByBarcode(int procedureID, string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The half-repair lookup takes the procedure ID and barcode, with no user info.
                 return PMModuleLogic.GetProductionByBarcode(procedureID, barcode);
@@ -918,7 +918,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public DataSet GetReworkProcedureByBarcode(int procedureID, string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The rework procedures are looked up by procedure and barcode, with no user info.
                 return PMModuleLogic.GetReworkProcedureByBarcode(procedureID, barcode);
@@ -927,7 +927,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public int GetCompleteProductionDataID(string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The completed production data ID is looked up by barcode only.
                 return PMModuleLogic.GetCompleteProductionDataID(barcode);
@@ -936,7 +936,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public DataSet GetSemiTestByID(int semiTestID)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The semi-test record is read by ID only.
                 return PMModuleLogic.GetSemiTestByID(semiTestID);
@@ -945,7 +945,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public int DeleteSemiTestDataByID(int semiTestID)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // This delete passes no user info.
                 return PMModuleLogicDAL.DeleteSemiTestDataByID(semiTestID);
@@ -954,7 +954,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public int ValidateOPTimeStamp(int semiTestID, DateTime opTimeStamp)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The time stamp check is done before updating semi-test records. The ID and stamp
                 // are compared by the data layer.
@@ -964,7 +964,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public int UpdateSemiTestByID(int semiTestID, int auditStatus)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The audit status is applied with the session user.
                 return PMModuleLogicDAL.UpdateSemiTestByID (semiTestID, auditStatus, this.SUserInfo);
@@ -973,7 +973,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public DataSet SearchSemiTestList(SemiTestEntity semiTestEntity)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The semi-test list is searched with the caller's user info.
                 return PMModuleLogic.SearchSemiTestList(semiTestEntity, this.SUserInfo);
@@ -982,7 +982,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public DataSet SearchSemiTestInfo(int semitestID)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The semi-test record is read with the caller's user info.
                 return PMModuleLogic.SearchSemiTestInfo(semitestID, this.SUserInfo);
@@ -997,7 +997,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet GetDutyStaffByUserJobsID(int jobs, int userID)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // SUserInfo sits between jobs and userID in this call. The caller's userID is
                 // passed separately from the session.
@@ -1008,7 +1008,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public DataSet SearchSemiTestDetailInfo(int semitestDetailID)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The semi-test detail is read with the caller's user info.
                 return PMModuleLogic.SearchSemiTestDetailInfo (semitestDetailID, this.SUserInfo);
@@ -1017,7 +1017,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public DataSet GetSubstandardInfo(string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The substandard info is looked up by barcode only.
                 return PMModuleLogic.GetSubstandardInfo(barcode);
@@ -1026,7 +1026,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public DataSet GetReFine(string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The refine info is looked up by barcode only.
                 return PMModuleLogic.GetReFine(barcode);
@@ -1035,7 +1035,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public DataSet GetDutyStaffByUserID(int jobs)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The session user is used together with the jobs value.
                 return PMModuleLogic.GetDutyStaffByUserID(jobs, this.SUserInfo);
@@ -1049,7 +1049,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public DataSet GetMissedStaffByUserID(int userid)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // userid comes from the argument, and the session user info is passed alongside
                 // it.
@@ -1063,7 +1063,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <param name="semiTestEntitys">半检信息列表</param>
         public string AddSemiTest(SemiTestEntity[] semiTestEntitys)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The whole array is saved in one call.
                 return PMModuleLogicDAL.AddSemiTest(semiTestEntitys, this.SUserInfo);
@@ -1078,7 +1078,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet CheckDryRepairBarcode(int procedureID, string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The dry-repair check is made with the caller's user info.
                 return PMModuleLogic.CheckDryRepairBarcode(procedureID, barcode, this.SUserInfo);
@@ -1092,7 +1092,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet GetGroutingProducttByBarCode(string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The product is looked up by barcode only.
                 return PMModuleLogic.GetGroutingProducttByBarCode(barcode);
@@ -1106,7 +1106,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public int GetSpecialRepairflagByBarcode(string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The special repair flag is read with the caller's user info.
                 return PMModuleLogic.GetSpecialRepairflagByBarcode(barcode, this.SUserInfo);
@@ -1119,7 +1119,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet GetKilnCarGoodsByKilnCarID(int KilnCarID)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The kiln car goods are looked up by kiln car ID only.
                 return PMModuleLogic.GetKilnCarGoodsByKilnCarID(KilnCarID);
@@ -1133,7 +1133,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet GetBarCodeInGroutingDailyDetail(string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The daily detail lookup is made by barcode only.
                 return PMModuleLogic.GetBarCodeInGroutingDailyDetail(barcode);
@@ -1147,7 +1147,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet GetInProductionDataList(string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate ()
+            return ServiceInvoker.Invoke(this, delegate ()
             {
                 // The in-production data list is looked up by barcode only.
                 return PMModuleLogic.GetInProductionDataList(barcode);
@@ -1161,7 +1161,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public int CheckScrapProduct(string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate ()
+            return ServiceInvoker.Invoke(this, delegate ()
             {
                 // The scrap check is made by barcode only.
                 return PMModuleLogic.CheckScrapProduct(barcode);
@@ -1175,7 +1175,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet GetGoodsInfoBybarcode(string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The goods info is looked up by barcode only.
                 return PMModuleLogic.GetGoodsInfoBybarcode(barcode);
@@ -1190,7 +1190,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public int UpdateGroutingUserCodeByMissingID(string groutingUserCode, int missingID)
         {
-            return ServiceInvoker.Invoke((object)this, delegate()
+            return ServiceInvoker.Invoke(this, delegate()
             {
                 // The user code is written onto the missing record together with the session user.
                 return PMModuleLogicDAL.UpdateGroutingUserCodeByMissingID(groutingUserCode, missingID, this.SUserInfo);
@@ -1204,7 +1204,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public int CheckKilnCarByIntoCar (string kilncarcode,int procedureid)
         {
-            return ServiceInvoker.Invoke((object)this, delegate () {
+            return ServiceInvoker.Invoke(this, delegate () {
                 // This and CheckKilnCarByIntoCar2 take the same arguments but call different data
                 // methods. Keep the caller on the one it expects.
                 return PMModuleLogicDAL.CheckKilnCarByIntoCar(kilncarcode, procedureid,this.SUserInfo);
@@ -1217,7 +1217,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet GetInCheckedDetail(string ProcedureIDS)
         {
-            return ServiceInvoker.Invoke((object)this, delegate ()
+            return ServiceInvoker.Invoke(this, delegate ()
             {
                 // The procedure IDs are passed as one string.
                 return PMModuleLogic.GetInCheckedDetail(ProcedureIDS,this.SUserInfo);
@@ -1231,7 +1231,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public int SaveInChecked(InProductionEntity[] inProductionEntity,string remarks)
         {
-            return ServiceInvoker.Invoke((object)this, delegate ()
+            return ServiceInvoker.Invoke(this, delegate ()
             {
                 // The remarks apply to the whole array saved in one call.
                 return PMModuleLogicDAL.SaveInChecked(inProductionEntity, remarks, this.SUserInfo);
@@ -1244,7 +1244,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet GetInCheckedList()
         {
-            return ServiceInvoker.Invoke((object)this, delegate ()
+            return ServiceInvoker.Invoke(this, delegate ()
             {
                 // The list is limited only by the session user info.
                 return PMModuleLogic.GetInCheckedList(this.SUserInfo);
@@ -1258,7 +1258,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet GetInCheckedUserList(int InCheckedID)
         {
-            return ServiceInvoker.Invoke((object)this, delegate () {
+            return ServiceInvoker.Invoke(this, delegate () {
                 // The confirming users are read with the caller's user info.
                 return PMModuleLogic.GetInCheckedUserList(InCheckedID, this.SUserInfo);
             });
@@ -1270,7 +1270,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public int UpdateInChecked(int InCheckedID,string BarCode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate ()
+            return ServiceInvoker.Invoke(this, delegate ()
             {
                 // The confirmation is recorded with the session user.
                 return PMModuleLogicDAL.UpdateInChecked(InCheckedID, BarCode, this.SUserInfo);
@@ -1283,7 +1283,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public int DisableInChecked(int inCheckedID)
         {
-            return ServiceInvoker.Invoke((object)this, delegate () {
+            return ServiceInvoker.Invoke(this, delegate () {
                 // The disable is recorded with the session user.
                 return PMModuleLogicDAL.DisableInChecked(inCheckedID, this.SUserInfo);
             });
@@ -1296,7 +1296,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet GetAllInChecked(InCheckedEntity entity)
         {
-            return ServiceInvoker.Invoke((object)this, delegate () {
+            return ServiceInvoker.Invoke(this, delegate () {
                 // The in-check records are searched with the caller's user info.
                 return PMModuleLogic.GetAllInChecked(entity, this.SUserInfo);
             });
@@ -1309,7 +1309,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet GetAllInCheckedDetail(int inCheckedID)
         {
-            return ServiceInvoker.Invoke((object)this, delegate ()
+            return ServiceInvoker.Invoke(this, delegate ()
             {
                 // The detail is read by summary ID only.
                 return PMModuleLogic.GetAllInCheckedDetail(inCheckedID);
@@ -1322,7 +1322,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet GetScrapProductUserCodeByProductionDataID(int ProductionDataID)
         {
-            return ServiceInvoker.Invoke((object)this, delegate ()
+            return ServiceInvoker.Invoke(this, delegate ()
             {
                 // The scrapping user is looked up by production data ID only.
                 return PMModuleLogic.GetScrapProductUserCodeByProductionDataID(ProductionDataID);
@@ -1335,7 +1335,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public int CheckKilnCarByIntoCar2(string kilncarcode, int procedureid)
         {
-            return ServiceInvoker.Invoke((object)this, delegate () {
+            return ServiceInvoker.Invoke(this, delegate () {
                 // This is the second variant of CheckKilnCarByIntoCar, with the same arguments but
                 // a different data method.
                 return PMModuleLogicDAL.CheckKilnCarByIntoCar2(kilncarcode, procedureid, this.SUserInfo);
@@ -1349,7 +1349,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public ServiceResultEntity AddChancelFinishedproduct(string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate () {
+            return ServiceInvoker.Invoke(this, delegate () {
                 // The result is returned as a ServiceResultEntity rather than an int.
                 return PMModuleLogicDAL.AddChancelFinishedproduct(barcode, this.SUserInfo);
             });
@@ -1362,7 +1362,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public ServiceResultEntity AddCancelScrapProduction(string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate ()
+            return ServiceInvoker.Invoke(this, delegate ()
             {
                 // The scrap cancel returns a ServiceResultEntity.
                 return PMModuleLogicDAL.AddCancelScrapProduction(barcode, this.SUserInfo);
@@ -1376,7 +1376,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet GetGroutingInfoBybarcode(string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate ()
+            return ServiceInvoker.Invoke(this, delegate ()
             {
                 // The in-production lookup is made with the caller's user info.
                 return PMModuleLogic.GetGroutingInfoBybarcode(barcode, this.SUserInfo);
@@ -1390,7 +1390,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet GetFinishedProductGroutingInfoBybarcode(string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate ()
+            return ServiceInvoker.Invoke(this, delegate ()
             {
                 // This is the finished-product counterpart of GetGroutingInfoBybarcode.
                 return PMModuleLogic.GetFinishedProductGroutingInfoBybarcode(barcode,this.SUserInfo);
@@ -1404,7 +1404,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public int AddPublicBodyProduct(string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate ()
+            return ServiceInvoker.Invoke(this, delegate ()
             {
                 // The product is added with the session user.
                 return PMModuleLogicDAL.AddPublicBodyProduct(barcode, this.SUserInfo);
@@ -1419,7 +1419,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet CheckBarcodeDeliverMud(int procedureID, string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate ()
+            return ServiceInvoker.Invoke(this, delegate ()
             {
                 // The fourth argument is fixed to false, as in CheckBarcode.
                 return PMModuleLogic.CheckBarcodeDeliverMud(procedureID, barcode, this.SUserInfo, false);
@@ -1431,7 +1431,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public ServiceResultEntity GetPM2108Data(RPT010401_SE se)
         {
-            return ServiceInvoker.Invoke((object)this, delegate ()
+            return ServiceInvoker.Invoke(this, delegate ()
             {
                 // The user info is passed before the search entity, unlike most calls in this
                 // class.
@@ -1445,7 +1445,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public int SaveClearInproduction(string barcodes)
         {
-            return ServiceInvoker.Invoke((object)this, delegate ()
+            return ServiceInvoker.Invoke(this, delegate ()
             {
                 // Several barcodes may be packed in one string.
                 return PMModuleLogicDAL.SaveClearInproduction(barcodes, this.SUserInfo);
@@ -1458,7 +1458,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public int SaveClearAllInproduction(RPT010401_SE se)
         {
-            return ServiceInvoker.Invoke((object)this, delegate ()
+            return ServiceInvoker.Invoke(this, delegate ()
             {
                 // This clears everything matched by se rather than a barcode list.
                 return PMModuleLogicDAL.SaveClearAllInproduction(this.SUserInfo, se);
@@ -1471,7 +1471,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public ServiceResultEntity GetPM2110Data(FPM2110_SE se)
         {
-            return ServiceInvoker.Invoke((object)this, delegate ()
+            return ServiceInvoker.Invoke(this, delegate ()
             {
                 // The user info is passed first, as in GetPM2108Data.
                 return PMModuleLogic.GetPM2110Data(this.SUserInfo, se);
@@ -1483,7 +1483,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public int SaveClearInproductionTrash(string barcodes)
         {
-            return ServiceInvoker.Invoke((object)this, delegate ()
+            return ServiceInvoker.Invoke(this, delegate ()
             {
                 // The barcodes are passed as one string with the session user.
                 return PMModuleLogicDAL.SaveClearInproductionTrash(barcodes, this.SUserInfo);
@@ -1495,7 +1495,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public int SaveClearAllInproductionTrash(FPM2110_SE se)
         {
-            return ServiceInvoker.Invoke((object)this, delegate ()
+            return ServiceInvoker.Invoke(this, delegate ()
             {
                 // This clears all records matched by se.
                 return PMModuleLogicDAL.SaveClearAllInproductionTrash(this.SUserInfo,se);
@@ -1509,7 +1509,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public ServiceResultEntity GetPM2112Data(FPM2112_SE se)
         {
-            return ServiceInvoker.Invoke((object)this, delegate ()
+            return ServiceInvoker.Invoke(this, delegate ()
             {
                 // The user info is passed first.
                 return PMModuleLogic.GetPM2112Data(this.SUserInfo, se);
@@ -1522,7 +1522,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public int SaveClearInproductionTmp(string barcodes)
         {
-            return ServiceInvoker.Invoke((object)this, delegate ()
+            return ServiceInvoker.Invoke(this, delegate ()
             {
                 // Unlike the other single-item clear calls, no user info is passed here.
                 return PMModuleLogicDAL.SaveClearInproductionTmp(barcodes);
@@ -1535,7 +1535,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public int SaveClearAllInproductionTmp(FPM2112_SE se)
         {
-            return ServiceInvoker.Invoke((object)this, delegate ()
+            return ServiceInvoker.Invoke(this, delegate ()
             {
                 // This clears everything matched by se with the session user.
                 return PMModuleLogicDAL.SaveClearAllInproductionTmp(this.SUserInfo, se);
@@ -1549,7 +1549,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public int ResetBarCode(string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate ()
+            return ServiceInvoker.Invoke(this, delegate ()
             {
                 // No user info is passed for this reset.
                 return PMModuleLogicDAL.ResetBarCode(barcode);
@@ -1563,7 +1563,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public int ResetSelectedBarCode(string barcodes)
         {
-            return ServiceInvoker.Invoke((object)this, delegate ()
+            return ServiceInvoker.Invoke(this, delegate ()
             {
                 // The barcodes go as one string, with no user info.
                 return PMModuleLogicDAL.ResetSelectedBarCode(barcodes);
@@ -1577,7 +1577,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public ServiceResultEntity AddChancelBarCode(string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate ()
+            return ServiceInvoker.Invoke(this, delegate ()
             {
                 // The result is returned as a ServiceResultEntity.
                 return PMModuleLogicDAL.AddChancelBarCode(barcode, this.SUserInfo);
@@ -1591,7 +1591,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet GetCompleteProcedureIDPDA(string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate ()
+            return ServiceInvoker.Invoke(this, delegate ()
             {
                 // This returns a DataSet, whereas GetCompleteProcedureID returns an int.
                 return PMModuleLogic.GetCompleteProcedureIDPDA(barcode);
@@ -1605,7 +1605,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public ServiceResultEntity AddChancelDeliverMudBarCode(string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate ()
+            return ServiceInvoker.Invoke(this, delegate ()
             {
                 // The deliver-mud cancel is made with the session user.
                 return PMModuleLogicDAL.AddChancelDeliverMudBarCode(barcode, this.SUserInfo);
@@ -1617,7 +1617,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public int SaveClearInChecked(int inCheckedID,string barcodes)
         {
-            return ServiceInvoker.Invoke((object)this, delegate ()
+            return ServiceInvoker.Invoke(this, delegate ()
             {
                 // The barcode list is scoped to one in-check ID.
                 return PMModuleLogicDAL.SaveClearInChecked(inCheckedID, barcodes, this.SUserInfo);
@@ -1629,7 +1629,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public int SaveClearInCheckedAll(int inCheckedID, string procedureIDs, string goodsCodes, DateTime? startDateTime, DateTime? endDateTime)
         {
-            return ServiceInvoker.Invoke((object)this, delegate ()
+            return ServiceInvoker.Invoke(this, delegate ()
             {
                 // The filters may be empty strings or null dates, and they are passed through
                 // unchanged.
@@ -1644,7 +1644,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public int GetLogoID(int ProcedureID)
         {
-            return ServiceInvoker.Invoke((object)this, delegate ()
+            return ServiceInvoker.Invoke(this, delegate ()
             {
                 // The logo ID is read with the caller's user info.
                 return PMModuleLogic.GetLogoID(ProcedureID, this.SUserInfo);
@@ -1658,7 +1658,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public int SaveBarCodeLogo(string barcode, int logoid)
         {
-            return ServiceInvoker.Invoke((object)this, delegate ()
+            return ServiceInvoker.Invoke(this, delegate ()
             {
                 // The barcode-logo link is saved with the session user.
                 return PMModuleLogicDAL.SaveBarCodeLogo(barcode, logoid, this.SUserInfo);
@@ -1671,7 +1671,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataSet GetBarCodeLogoID(string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate ()
+            return ServiceInvoker.Invoke(this, delegate ()
             {
                 // The latest barcode-logo link is read with the caller's user info.
                 return PMModuleLogic.GetBarCodeLogoID(barcode, this.SUserInfo);
@@ -1684,7 +1684,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public int CheckWasteScrapProduct(string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate ()
+            return ServiceInvoker.Invoke(this, delegate ()
             {
                 // The check is made by barcode only.
                 return PMModuleLogic.CheckWasteScrapProduct(barcode);
@@ -1693,7 +1693,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public DataSet GetSemiCheck(SemiCheckEntity entity)
         {
-            return ServiceInvoker.Invoke((object)this, delegate ()
+            return ServiceInvoker.Invoke(this, delegate ()
             {
                 // The semi-check search is run with the caller's user info.
                 return PMModuleLogic.GetSemiCheck(entity, this.SUserInfo);
@@ -1702,7 +1702,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public DataSet GetSemiCheckDefect(int semiCheckID)
         {
-            return ServiceInvoker.Invoke((object)this, delegate ()
+            return ServiceInvoker.Invoke(this, delegate ()
             {
                 // The defects are read by semi-check ID only.
                 return PMModuleLogic.GetSemiCheckDefect(semiCheckID);
@@ -1711,7 +1711,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public int GetSemiCheckStatusFuntion()
         {
-            return ServiceInvoker.Invoke((object)this, delegate ()
+            return ServiceInvoker.Invoke(this, delegate ()
             {
                 // The status depends only on the session user.
                 return PMModuleLogic.GetSemiCheckStatusFuntion(this.SUserInfo);
@@ -1720,7 +1720,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public ServiceResultEntity SemiCheckBarcode(string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate ()
+            return ServiceInvoker.Invoke(this, delegate ()
             {
                 // The barcode check is made with the caller's user info.
                 return PMModuleLogic.SemiCheckBarcode(barcode,this.SUserInfo);
@@ -1729,14 +1729,14 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public DataSet GetSemiCheckByID(int semiCheckID)
         {
-            return ServiceInvoker.Invoke((object)this, delegate () {
+            return ServiceInvoker.Invoke(this, delegate () {
                 // The semi-check is read by ID only.
                 return PMModuleLogic.GetSemiCheckByID(semiCheckID); });
         }
 
         public DataSet GetSemiCheckPassProcedure(string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate () {
+            return ServiceInvoker.Invoke(this, delegate () {
                 // The pass procedure is looked up by barcode only.
                 return PMModuleLogic.GetSemiCheckPassProcedure(barcode);
             });
@@ -1744,7 +1744,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public DataSet GetSemiCheckDefectStaffByUserID(int userid)
         {
-            return ServiceInvoker.Invoke((object)this, delegate () {
+            return ServiceInvoker.Invoke(this, delegate () {
                 // The user info comes first, and the userid argument follows it.
                 return PMModuleLogic.GetSemiCheckDefectStaffByUserID(this.SUserInfo, userid);
             });
@@ -1752,7 +1752,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public ServiceResultEntity AddSemiCheck(SemiCheckEntity[] entityobj)
         {
-            return ServiceInvoker.Invoke((object)this, delegate () {
+            return ServiceInvoker.Invoke(this, delegate () {
                 // The whole array is saved in one call.
                 return PMModuleLogicDAL.AddSemiCheck(entityobj, this.SUserInfo);
             });
@@ -1760,7 +1760,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public ServiceResultEntity ReSemiCheckBarcode(string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate () {
+            return ServiceInvoker.Invoke(this, delegate () {
                 // The re-check is made with the caller's user info.
                 return PMModuleLogic.ReSemiCheckBarcode(barcode, this.SUserInfo);
             });
@@ -1768,7 +1768,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public ServiceResultEntity CancelSemiCheckBarcode(string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate () {
+            return ServiceInvoker.Invoke(this, delegate () {
                 // The cancel is made with the caller's user info.
                 return PMModuleLogic.CancelSemiCheckBarcode(barcode, this.SUserInfo);
             });
@@ -1776,7 +1776,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public ServiceResultEntity BarcodeAllowCancel(DateTime orgTime, int days,string settingCode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate () {
+            return ServiceInvoker.Invoke(this, delegate () {
                 // days and settingCode are passed through with orgTime unchanged.
                 return PMModuleLogic.BarcodeAllowCancel(orgTime, days, settingCode,this.SUserInfo);
             });
@@ -1784,7 +1784,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public ServiceResultEntity SaveOrder(OrderEntity order)
         {
-            return ServiceInvoker.Invoke((object)this, delegate () {
+            return ServiceInvoker.Invoke(this, delegate () {
                 // The order is saved with the session user.
                 return PMModuleLogicDAL.SaveOrder(order,this.SUserInfo);
             });
@@ -1792,7 +1792,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public ServiceResultEntity ChangeOrderFlag(OrderEntity order)
         {
-            return ServiceInvoker.Invoke((object)this, delegate () {
+            return ServiceInvoker.Invoke(this, delegate () {
                 // The order flag is changed with the session user.
                 return PMModuleLogicDAL.ChangeOrderFlag(order,this.SUserInfo);
             });
@@ -1800,14 +1800,14 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public DataSet GetOrderList(OrderEntity order)
         {
-            return ServiceInvoker.Invoke((object)this, delegate () {
+            return ServiceInvoker.Invoke(this, delegate () {
                 // The order list is read with the caller's user info.
                 return PMModuleLogic.GetOrderList(order,this.SUserInfo);
             });
         }
         public DataSet GetFinishedHandover(SearchFinishedProductEntity entity)
         {
-            return ServiceInvoker.Invoke((object)this, delegate () {
+            return ServiceInvoker.Invoke(this, delegate () {
                 // The handover search is run with the caller's user info.
                 return PMModuleLogic.GetFinishedHandover(entity, this.SUserInfo);
             });
@@ -1815,7 +1815,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public ServiceResultEntity FinishedHandoverBarcode(string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate () {
+            return ServiceInvoker.Invoke(this, delegate () {
                 // The trailing 0 is a fixed argument, so this entry point always sends the same
                 // value.
                 return PMModuleLogic.FinishedHandoverBarcode(barcode, this.SUserInfo,0);
@@ -1824,7 +1824,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public ServiceResultEntity SaveFinishedHandover(int orderid, DataTable dtData)
         {
-            return ServiceInvoker.Invoke((object)this, delegate () {
+            return ServiceInvoker.Invoke(this, delegate () {
                 // The whole data table is saved under one order ID.
                 return PMModuleLogicDAL.SaveFinishedHandover(orderid,dtData, this.SUserInfo);
             });
@@ -1832,14 +1832,14 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public ServiceResultEntity CancelFinishedHandoverBarcode(string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate () {
+            return ServiceInvoker.Invoke(this, delegate () {
                 // This is a check only. SaveCancelFinishedHandoverByBarcode performs the cancel.
                 return PMModuleLogic.CancelFinishedHandoverBarcode(barcode, this.SUserInfo);
             });
         }
         public ServiceResultEntity SaveCancelFinishedHandoverByBarcode(string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate () {
+            return ServiceInvoker.Invoke(this, delegate () {
                 // This performs the handover cancel that CancelFinishedHandoverBarcode checks.
                 return PMModuleLogicDAL.SaveCancelFinishedHandoverByBarcode(barcode, this.SUserInfo);
             });
@@ -1847,7 +1847,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public ServiceResultEntity SaveChangeFinishedHandoverByBarcode(string barcode,int orderid)
         {
-            return ServiceInvoker.Invoke((object)this, delegate () {
+            return ServiceInvoker.Invoke(this, delegate () {
                 // This moves the barcode's handover to the given order.
                 return PMModuleLogicDAL.SaveChangeFinishedHandoverByBarcode(barcode,orderid, this.SUserInfo);
             });
@@ -1855,14 +1855,14 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
 
         public DataSet CheckRecydingFlagBarcode(int procedureID, string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate () {
+            return ServiceInvoker.Invoke(this, delegate () {
                 // The recycling flag check is made with the caller's user info.
                 return PMModuleLogic.CheckRecydingFlagBarcode(procedureID, barcode, this.SUserInfo);
             });
         }
         public int GetRecyclingflagByBarcode(string barcode)
         {
-            return ServiceInvoker.Invoke((object)this, delegate () {
+            return ServiceInvoker.Invoke(this, delegate () {
                 // The flag is returned as an int.
                 return PMModuleLogic.GetRecyclingflagByBarcode(barcode, this.SUserInfo);
             });
