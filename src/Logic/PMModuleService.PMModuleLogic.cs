@@ -463,10 +463,10 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleService
                 "left join TP_MST_Goods g on g.GoodsID = q.GoodsID left join TP_MST_Procedure p on p.ProcedureID = q.ProcedureID left join TP_MST_User u on u.UserID = q.CheckUserID " +
                 "where q.AccountID = ?", "BarCode,GoodsCode,ProcedureID,CheckTime,CheckFlag,CheckUserCode", cre.Properties, "t.CheckTime desc", sUserInfo.AccountID);
 
-        /// <summary>抽检前查条码：p1 为条码或含 barcode 的 JSON；须为在产品。Data 为其在产信息及已抽检次数 CheckCount</summary>
-        public static ServiceResultEntity CheckQASpotCheck(SUserInfo sUserInfo, string p1)
+        /// <summary>抽检前查条码：jsonData 为条码或含 barcode 的 JSON；须为在产品。Data 为其在产信息及已抽检次数 CheckCount</summary>
+        public static ServiceResultEntity CheckQASpotCheck(SUserInfo sUserInfo, string jsonData)
         {
-            object barcode = p1.TrimStart().StartsWith("{") ? P(JsonHelper.FromJson<Dictionary<string, object>>(p1), "barcode") : p1;
+            object barcode = jsonData.TrimStart().StartsWith("{") ? P(JsonHelper.FromJson<Dictionary<string, object>>(jsonData), "barcode") : jsonData;
             return Found(Data(string.Format(WipSql, "(select count(*) from TP_PM_QASpotCheck q where q.AccountID = i.AccountID and q.BarCode = i.BarCode) as CheckCount") +
                 " and i.BarCode = ?", sUserInfo.AccountID, barcode), "条码【" + barcode + "】不是在产品");
         }
@@ -496,19 +496,19 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleService
             return result;
         }
 
-        // 半检返修的参数：p1 为含 BarCode（AccountID）的 JSON 对象或条码本身
-        private static Dictionary<string, object> SemiArgs(string p1)
-            => (p1 ?? "").TrimStart().StartsWith("{") ? JsonHelper.FromJson<Dictionary<string, object>>(p1) : new Dictionary<string, object> { { "BarCode", p1 } };
+        // 半检返修的参数：jsonData 为含 BarCode（AccountID）的 JSON 对象或条码本身
+        private static Dictionary<string, object> SemiArgs(string jsonData)
+            => (jsonData ?? "").TrimStart().StartsWith("{") ? JsonHelper.FromJson<Dictionary<string, object>>(jsonData) : new Dictionary<string, object> { { "BarCode", jsonData } };
 
         // 用户（where 为 UserID 的值或子查询）职务下布署的员工
         private static ServiceResultEntity SemiStaff(string where, object value)
             => Data("select x.UserID, u.UserCode, x.UJobsID, x.StaffID, s.StaffCode, s.StaffName, coalesce(x.SJobsID, s.JobsID, 0) SJobsID from TP_MST_UserDeployStaff x " +
                 "join TP_MST_User u on u.UserID = x.UserID join TP_HR_Staff s on s.StaffID = x.StaffID where x.UserID = " + where + " order by x.UJobsID, s.StaffCode", value);
 
-        /// <summary>返修前查条码（p1 见 SemiArgs）：Result 为其完成的工序 ID；不是在产品 -1，该工序没有返修工序 -2</summary>
-        public static ServiceResultEntity CheckSemiReworkBarcode(string p1)
+        /// <summary>返修前查条码（jsonData 见 SemiArgs）：Result 为其完成的工序 ID；不是在产品 -1，该工序没有返修工序 -2</summary>
+        public static ServiceResultEntity CheckSemiReworkBarcode(string jsonData)
         {
-            Dictionary<string, object> args = SemiArgs(p1);
+            Dictionary<string, object> args = SemiArgs(jsonData);
             object account = P(args, "AccountID");
             DataTable wip = DbHelper.GetDataSet("select i.ProcedureID, (select count(*) from TP_PM_ReworkProcedure r where r.ProcedureID = i.ProcedureID) ReworkCount " +
                 "from TP_PM_InProduction i where i.BarCode = ? and (? is null or i.AccountID = ?)", P(args, "BarCode"), account, account).Tables[0];
@@ -518,16 +518,16 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleService
             return Refused(code, "条码【" + P(args, "BarCode") + (code == -1 ? "】不是在产品" : "】所在的工序不能返修"));
         }
 
-        /// <summary>条码（p1 见 SemiArgs）完成的工序可回到的返修工序</summary>
-        public static ServiceResultEntity GetSemiReworkProcedure(string p1, SUserInfo sUserInfo)
+        /// <summary>条码（jsonData 见 SemiArgs）完成的工序可回到的返修工序</summary>
+        public static ServiceResultEntity GetSemiReworkProcedure(string jsonData, SUserInfo sUserInfo)
             => Data("select p.ProcedureID, p.ProcedureCode, p.ProcedureName from TP_PM_InProduction i join TP_PM_ReworkProcedure r on r.ProcedureID = i.ProcedureID " +
                 "join TP_MST_Procedure p on p.ProcedureID = r.ReworkProcedureID where i.AccountID = ? and i.BarCode = ? and p.ValueFlag = 1 order by p.DisplayNo, p.ProcedureCode",
-                sUserInfo.AccountID, P(SemiArgs(p1), "BarCode"));
+                sUserInfo.AccountID, P(SemiArgs(jsonData), "BarCode"));
 
-        /// <summary>条码（p1 见 SemiArgs）经过的工序（生产数据及其工号），即缺陷可选的责任工序</summary>
-        public static ServiceResultEntity GetSemiReworkPassProcedure(string p1)
+        /// <summary>条码（jsonData 见 SemiArgs）经过的工序（生产数据及其工号），即缺陷可选的责任工序</summary>
+        public static ServiceResultEntity GetSemiReworkPassProcedure(string jsonData)
         {
-            Dictionary<string, object> args = SemiArgs(p1);
+            Dictionary<string, object> args = SemiArgs(jsonData);
             object account = P(args, "AccountID");
             return Data("select d.ProductionDataID, d.ProcedureID, p.ProcedureCode, p.ProcedureName, d.UserID, u.UserCode, u.UserName, d.CreateTime from TP_PM_ProductionData d " +
                 "join TP_MST_Procedure p on p.ProcedureID = d.ProcedureID left join TP_MST_User u on u.UserID = d.UserID where d.BarCode = ? and d.ValueFlag = 1 " +
