@@ -136,11 +136,11 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
 
         // 报废、撤销、在产品清除（查询部分）
         // 条码（别名 x，有 AccountID、BarCode）已成为成品或有有效的报废：已离开生产
-        internal const string ScrapGone = "(exists (select 1 from TP_PM_FinishedProduct f where f.AccountID = x.AccountID and f.BarCode = x.BarCode) " +
+        internal const string LeftProduction = "(exists (select 1 from TP_PM_FinishedProduct f where f.AccountID = x.AccountID and f.BarCode = x.BarCode) " +
             "or exists (select 1 from TP_PM_ScrapProduct s where s.AccountID = x.AccountID and s.BarCode = x.BarCode and s.ValueFlag = 1))";
 
         // 有条码的注浆明细及其账套、注浆日期（别名 x）
-        internal const string ScrapGrouted = "(select gd.AccountID, gd.GroutingDate, d.BarCode, d.GoodsID, d.GroutingDailyDetailID, d.GroutingUserCode, d.ScrapFlag " +
+        internal const string GroutedBarcodes = "(select gd.AccountID, gd.GroutingDate, d.BarCode, d.GoodsID, d.GroutingDailyDetailID, d.GroutingUserCode, d.ScrapFlag " +
             "from TP_PM_GroutingDailyDetail d join TP_PM_GroutingDaily gd on gd.GroutingDailyID = d.GroutingDailyID where d.BarCode <> '') x";
 
         private const string ScrapSql = "select s.SPId, s.BarCode, s.GoodsID, g.GoodsCode, g.GoodsName, s.ProcedureID, p.ProcedureName, s.ProductionDataID, s.KilnCarID, " +
@@ -150,7 +150,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
             "where s.AccountID = ? and s.ValueFlag = 1";
 
         // 账套中条码的在产品行（含窑车编码），没有时 null
-        internal static DataRow ScrapWip(string barcode, int accountID)
+        internal static DataRow InProductionRow(string barcode, int accountID)
         {
             DataTable t = DbHelper.GetDataSet("select x.*, k.KilnCarCode from TP_PM_InProduction x left join TP_MST_KilnCar k on k.KilnCarID = x.KilnCarID " +
                 "where x.AccountID = ? and x.BarCode = ?", accountID, barcode).Tables[0];
@@ -158,7 +158,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         }
 
         // 追加条件：产品编码前缀、日期列的区间（空为不限）
-        private static string ScrapFilter(string sql, string dateColumn, string goodsCode, DateTime? begin, DateTime? end, List<object> args)
+        private static string GoodsAndDateFilter(string sql, string dateColumn, string goodsCode, DateTime? begin, DateTime? end, List<object> args)
         {
             if (!string.IsNullOrEmpty(goodsCode))
             {
@@ -179,19 +179,19 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         }
 
         // 在产品报表的行（最后完成时间为其生产数据的时间）；consumed 时只取已离开生产的（在产品消耗）
-        private static ServiceResultEntity ScrapWipRows(SUserInfo user, string procedureIDs, string goodsCode, DateTime? begin, DateTime? end, bool consumed)
+        private static ServiceResultEntity InProductionReport(SUserInfo user, string procedureIDs, string goodsCode, DateTime? begin, DateTime? end, bool consumed)
         {
             List<object> args = new List<object> { user.AccountID };
             string sql = "select x.BarCode, x.GoodsID, g.GoodsCode, g.GoodsName, x.ProcedureID, p.ProcedureCode, p.ProcedureName, x.ProductionDataID, " +
                 "coalesce(d.CreateTime, x.CreateTime) as CompleteTime, x.KilnCarID from TP_PM_InProduction x join TP_MST_Goods g on g.GoodsID = x.GoodsID " +
                 "left join TP_MST_Procedure p on p.ProcedureID = x.ProcedureID left join TP_PM_ProductionData d on d.ProductionDataID = x.ProductionDataID " +
-                "where x.AccountID = ?" + (consumed ? " and " + ScrapGone : "");
+                "where x.AccountID = ?" + (consumed ? " and " + LeftProduction : "");
             if (!string.IsNullOrEmpty(procedureIDs))
             {
                 sql += " and find_in_set(x.ProcedureID, ?)";
                 args.Add(procedureIDs.Replace(" ", ""));
             }
-            sql = ScrapFilter(sql, "coalesce(d.CreateTime, x.CreateTime)", goodsCode, begin, end, args);
+            sql = GoodsAndDateFilter(sql, "coalesce(d.CreateTime, x.CreateTime)", goodsCode, begin, end, args);
             return new ServiceResultEntity { Data = DbHelper.GetDataSet(sql + " order by x.BarCode", args.ToArray()) };
         }
 
@@ -212,7 +212,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
                 sql += " and s.AuditStatus = ?";
                 args.Add(selectProEntity.AuditStatus);
             }
-            sql = ScrapFilter(sql, "s.ScrapDate", selectProEntity.GoodsCode, selectProEntity.ScrapDateBegin, selectProEntity.ScrapDateEnd, args);
+            sql = GoodsAndDateFilter(sql, "s.ScrapDate", selectProEntity.GoodsCode, selectProEntity.ScrapDateBegin, selectProEntity.ScrapDateEnd, args);
             return DbHelper.GetDataSet(sql + " order by s.SPId desc", args.ToArray());
         }
 
@@ -272,19 +272,19 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
                 "order by SPId desc limit 1", sUserInfo.AccountID, BarCode);
             if (status != null)
                 return Convert.ToInt32(status) == 0 ? "1" : "2";
-            return ScrapWip(BarCode, sUserInfo.AccountID) == null ? "-1:在产品中没有该条码" : "0";
+            return InProductionRow(BarCode, sUserInfo.AccountID) == null ? "-1:在产品中没有该条码" : "0";
         }
 
-        private static readonly string[] ScrapLoadWhy = { null, "在产品中没有该条码", "该条码没有装车", "该条码不是在此工序装车" };
+        private static readonly string[] CancelLoadCarReasons = { null, "在产品中没有该条码", "该条码没有装车", "该条码不是在此工序装车" };
 
         /// <summary>
         /// 可否取消装车：条码在在产品中、已装车，且最后完成的是此工序（Result 0）；否则 -1、-2、-3 及原因
         /// </summary>
         public static CheckCancelLoadCar CheckCancelLoadCar(int procedureID, string barcode, SUserInfo sUserInfo)
         {
-            DataRow wip = ScrapWip(barcode, sUserInfo.AccountID);
+            DataRow wip = InProductionRow(barcode, sUserInfo.AccountID);
             int result = wip == null ? -1 : wip["KilnCarID"] is DBNull ? -2 : !Equals(wip["ProcedureID"], procedureID) ? -3 : 0;
-            return new CheckCancelLoadCar { Result = result, Message = ScrapLoadWhy[-result], KilnCarCode = wip == null ? null : wip["KilnCarCode"] as string };
+            return new CheckCancelLoadCar { Result = result, Message = CancelLoadCarReasons[-result], KilnCarCode = wip == null ? null : wip["KilnCarCode"] as string };
         }
 
         /// <summary>
@@ -333,7 +333,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         /// </summary>
         public static ServiceResultEntity GetPM2108Data(SUserInfo sUserInfo, RPT010401_SE se)
         {
-            return ScrapWipRows(sUserInfo, se.ProcedureIDs, se.GoodsCode, se.BeginDate, se.EndDate, false);
+            return InProductionReport(sUserInfo, se.ProcedureIDs, se.GoodsCode, se.BeginDate, se.EndDate, false);
         }
 
         /// <summary>
@@ -341,7 +341,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         /// </summary>
         public static ServiceResultEntity GetPM2110Data(SUserInfo sUserInfo, FPM2110_SE se)
         {
-            return ScrapWipRows(sUserInfo, null, se.GoodsCode, se.BeginDate, se.EndDate, true);
+            return InProductionReport(sUserInfo, null, se.GoodsCode, se.BeginDate, se.EndDate, true);
         }
 
         /// <summary>
@@ -350,8 +350,8 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         public static ServiceResultEntity GetPM2112Data(SUserInfo sUserInfo, FPM2112_SE se)
         {
             List<object> args = new List<object> { sUserInfo.AccountID };
-            string sql = ScrapFilter("select x.BarCode, x.GoodsID, g.GoodsCode, g.GoodsName, x.GroutingDailyDetailID, x.GroutingDate, x.GroutingUserCode from " + ScrapGrouted +
-                " left join TP_MST_Goods g on g.GoodsID = x.GoodsID where x.AccountID = ? and x.ScrapFlag = '0' and not " + ScrapGone +
+            string sql = GoodsAndDateFilter("select x.BarCode, x.GoodsID, g.GoodsCode, g.GoodsName, x.GroutingDailyDetailID, x.GroutingDate, x.GroutingUserCode from " + GroutedBarcodes +
+                " left join TP_MST_Goods g on g.GoodsID = x.GoodsID where x.AccountID = ? and x.ScrapFlag = '0' and not " + LeftProduction +
                 " and not exists (select 1 from TP_PM_InProduction w where w.AccountID = x.AccountID and w.BarCode = x.BarCode)" +
                 " and not exists (select 1 from TP_PM_WIPClearLog c where c.AccountID = x.AccountID and c.BarCode = x.BarCode)", "x.GroutingDate", se.GoodsCode, se.BeginDate, se.EndDate, args);
             return new ServiceResultEntity { Data = DbHelper.GetDataSet(sql + " order by x.BarCode", args.ToArray()) };
@@ -1040,7 +1040,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         }
 
         // inner 的行（含 GoodsID、ProcedureID）加上商品编码、名称与工序名
-        private static string CheckNames(string inner) => "select x.*, g.GoodsCode, g.GoodsName, p.ProcedureName from (" + inner + ") x " +
+        private static string WithNames(string inner) => "select x.*, g.GoodsCode, g.GoodsName, p.ProcedureName from (" + inner + ") x " +
             "left join TP_MST_Goods g on g.GoodsID = x.GoodsID left join TP_MST_Procedure p on p.ProcedureID = x.ProcedureID";
 
         // 在产品的条码、商品、工序与到达工序的时间
@@ -1051,7 +1051,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
             "from TP_PM_SemiCheck s left join TP_MST_User u on u.UserID = s.CreateUserID where ";
 
         // 本账套的成品行（LOGO、订单、交接人）
-        private static string CheckFinished(string where) => "select f.*, g.GoodsCode, g.GoodsName, l.LogoCode, l.LogoName, o.OrderNo, u.UserCode HandoverUserCode " +
+        private static string FinishedSql(string where) => "select f.*, g.GoodsCode, g.GoodsName, l.LogoCode, l.LogoName, o.OrderNo, u.UserCode HandoverUserCode " +
             "from TP_PM_FinishedProduct f join TP_MST_Goods g on g.GoodsID = f.GoodsID left join TP_MST_Logo l on l.LogoID = f.LogoID " +
             "left join TP_PM_Order o on o.OrderID = f.OrderID left join TP_MST_User u on u.UserID = f.HandoverUserID where f.AccountID = ? and " + where;
 
@@ -1060,7 +1060,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         /// </summary>
         public static DataSet GetInCheckedDetail(string ProcedureIDS, SUserInfo sUserInfo)
         {
-            return DbHelper.GetDataSet(CheckNames("select " + CheckWip + " where i.AccountID = ? and find_in_set(i.ProcedureID, ?)") + " order by x.ProcedureID, x.BarCode",
+            return DbHelper.GetDataSet(WithNames("select " + CheckWip + " where i.AccountID = ? and find_in_set(i.ProcedureID, ?)") + " order by x.ProcedureID, x.BarCode",
                 sUserInfo.AccountID, ProcedureIDS);
         }
 
@@ -1104,7 +1104,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         /// </summary>
         public static DataSet GetAllInCheckedDetail(int inCheckedID)
         {
-            return DbHelper.GetDataSet(CheckNames("select d.*, u.UserCode CheckedUserCode, u.UserName CheckedUserName from TP_PM_InCheckedDetail d " +
+            return DbHelper.GetDataSet(WithNames("select d.*, u.UserCode CheckedUserCode, u.UserName CheckedUserName from TP_PM_InCheckedDetail d " +
                 "left join TP_MST_User u on u.UserID = d.CheckedUserID where d.InCheckedID = ?") + " order by x.ProcedureID, x.BarCode", inCheckedID);
         }
 
@@ -1131,7 +1131,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         /// </summary>
         public static DataSet GetSemiCheck(SemiCheckEntity entity, SUserInfo sUserInfo)
         {
-            return DbHelper.GetDataSet(CheckNames(CheckSemiSelect + "s.AccountID = ? and (coalesce(?, '') = '' or s.BarCode = ?) and (? is null or s.CreateTime >= ?) " +
+            return DbHelper.GetDataSet(WithNames(CheckSemiSelect + "s.AccountID = ? and (coalesce(?, '') = '' or s.BarCode = ?) and (? is null or s.CreateTime >= ?) " +
                 "and (? is null or s.CreateTime <= ?)") + " order by x.SemiCheckID desc", sUserInfo.AccountID, entity.BarCode, entity.BarCode,
                 entity.StartTime, entity.StartTime, entity.EndTime, entity.EndTime);
         }
@@ -1161,7 +1161,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         // 条码的在产品行与其最新的有效检验（Result 为其 ID，无为 0）；kind（1 检验、2 复检、0 撤销）不可时为拒绝的结果
         internal static ServiceResultEntity CheckSemi(string barcode, SUserInfo u, int kind)
         {
-            DataSet ds = DbHelper.GetDataSet(CheckNames("select i.BarCode, i.GoodsID, i.ProcedureID, i.ProductionDataID, s.SemiCheckID, s.SemiCheckType, s.SemiCheckValue " +
+            DataSet ds = DbHelper.GetDataSet(WithNames("select i.BarCode, i.GoodsID, i.ProcedureID, i.ProductionDataID, s.SemiCheckID, s.SemiCheckType, s.SemiCheckValue " +
                 "from TP_PM_InProduction i left join TP_PM_SemiCheck s on s.SemiCheckID = (select max(SemiCheckID) from TP_PM_SemiCheck " +
                 "where AccountID = i.AccountID and BarCode = i.BarCode and ValueFlag = 1) where i.AccountID = ? and i.BarCode = ?"), u.AccountID, barcode);
             if (ds.Tables[0].Rows.Count == 0)
@@ -1189,7 +1189,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         /// </summary>
         public static DataSet GetSemiCheckByID(int semiCheckID)
         {
-            return DbHelper.GetDataSet(CheckNames(CheckSemiSelect + "s.SemiCheckID = ?"), semiCheckID);
+            return DbHelper.GetDataSet(WithNames(CheckSemiSelect + "s.SemiCheckID = ?"), semiCheckID);
         }
 
         /// <summary>
@@ -1245,7 +1245,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         /// </summary>
         public static DataSet GetFinishedHandover(SearchFinishedProductEntity entity, SUserInfo sUserInfo)
         {
-            return DbHelper.GetDataSet(CheckFinished("f.HandoverFlag = 1 and (coalesce(?, '') = '' or f.BarCode = ?) and (coalesce(?, '') = '' or g.GoodsCode = ?) " +
+            return DbHelper.GetDataSet(FinishedSql("f.HandoverFlag = 1 and (coalesce(?, '') = '' or f.BarCode = ?) and (coalesce(?, '') = '' or g.GoodsCode = ?) " +
                 "and (? is null or f.OrderID = ?) and (? is null or f.HandoverTime >= ?) and (? is null or f.HandoverTime <= ?) order by f.HandoverTime desc"),
                 sUserInfo.AccountID, entity.BarCode, entity.BarCode, entity.GoodsCode, entity.GoodsCode, entity.OrderID, entity.OrderID,
                 entity.BeginDate, entity.BeginDate, entity.EndDate, entity.EndDate);
@@ -1257,7 +1257,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         /// </summary>
         public static ServiceResultEntity FinishedHandoverBarcode(string barcode, SUserInfo sUserInfo, int handoverFlag)
         {
-            DataSet ds = DbHelper.GetDataSet(CheckFinished("f.BarCode = ?"), sUserInfo.AccountID, barcode);
+            DataSet ds = DbHelper.GetDataSet(FinishedSql("f.BarCode = ?"), sUserInfo.AccountID, barcode);
             if (ds.Tables[0].Rows.Count == 0)
                 return CheckFail(-5, barcode);
             DataRow row = ds.Tables[0].Rows[0];

@@ -272,7 +272,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         // 撤销在产品的最后一步：onCar 时只撤销进车且未出车的，否则只撤销未装车的
         private static ServiceResultEntity ScrapUndo(string barcode, SUserInfo user, bool onCar)
         {
-            DataRow wip = PMModuleLogic.ScrapWip(barcode, user.AccountID);
+            DataRow wip = PMModuleLogic.InProductionRow(barcode, user.AccountID);
             if (wip == null || wip["KilnCarID"] is DBNull == onCar)
                 return ScrapFail(-1, onCar ? "只可撤销进车且未出车的产品" : "该条码不在在产品中或已装车");
             string message = DbHelper.InTransaction(() => ScrapUndoStep(barcode, user.AccountID));
@@ -313,7 +313,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
             int? accountID = user == null ? (int?)null : user.AccountID;
             if (clearType == 3)
                 return DbHelper.ExecuteNonQuery("insert into TP_PM_WIPClearLog (AccountID, ClearType, BarCode, GoodsID, UserID) select x.AccountID, 3, x.BarCode, x.GoodsID, ? from " +
-                    PMModuleLogic.ScrapGrouted + " where find_in_set(x.BarCode, ?) and (? is null or x.AccountID = ?)", user == null ? null : (object)user.UserID, codes, accountID, accountID);
+                    PMModuleLogic.GroutedBarcodes + " where find_in_set(x.BarCode, ?) and (? is null or x.AccountID = ?)", user == null ? null : (object)user.UserID, codes, accountID, accountID);
             return DbHelper.InTransaction(() =>
             {
                 int rows = DbHelper.ExecuteNonQuery("insert into TP_PM_WIPClearLog (AccountID, ClearType, BarCode, GoodsID, ProcedureID, ProductionDataID, UserID) " +
@@ -384,10 +384,10 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         {
             int rows = DbHelper.ExecuteNonQuery("insert ignore into TP_PM_InProduction (AccountID, BarCode, GoodsID, GroutingDailyDetailID, ProcedureID, ProductionDataID, KilnCarID) " +
                 "select x.AccountID, x.BarCode, x.GoodsID, x.GroutingDailyDetailID, x.ProcedureID, x.ProductionDataID, x.KilnCarID from TP_PM_ProductionData x " +
-                "where x.BarCode = ? and x.ValueFlag = 1 and not " + PMModuleLogic.ScrapGone + " order by x.ProductionDataID desc limit 1", barcode);
+                "where x.BarCode = ? and x.ValueFlag = 1 and not " + PMModuleLogic.LeftProduction + " order by x.ProductionDataID desc limit 1", barcode);
             return rows > 0 ? rows : DbHelper.ExecuteNonQuery("insert ignore into TP_PM_InProduction (AccountID, BarCode, GoodsID, GroutingDailyDetailID) " +
-                "select x.AccountID, x.BarCode, x.GoodsID, x.GroutingDailyDetailID from " + PMModuleLogic.ScrapGrouted +
-                " where x.BarCode = ? and x.GoodsID is not null and x.ScrapFlag = '0' and not " + PMModuleLogic.ScrapGone + " limit 1", barcode);
+                "select x.AccountID, x.BarCode, x.GoodsID, x.GroutingDailyDetailID from " + PMModuleLogic.GroutedBarcodes +
+                " where x.BarCode = ? and x.GoodsID is not null and x.ScrapFlag = '0' and not " + PMModuleLogic.LeftProduction + " limit 1", barcode);
         }
 
         /// <summary>
