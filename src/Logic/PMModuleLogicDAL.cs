@@ -173,7 +173,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
                 "where h.MissingID = ? and h.AccountID = ?", groutingUserCode, groutingUserCode, sUserInfo.UserID, missingID, sUserInfo.AccountID);
 
         // 报废、撤销、在产品清除（保存部分）
-        private static ServiceResultEntity ScrapFail(int otherStatus, string message)
+        private static ServiceResultEntity Fail(int otherStatus, string message)
         {
             return new ServiceResultEntity { Status = Constant.ServiceResultStatus.NoResult, OtherStatus = otherStatus, Message = message };
         }
@@ -242,9 +242,9 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
                 DataTable t = DbHelper.GetDataSet("select SPId, AuditStatus from TP_PM_ScrapProduct where AccountID = ? and BarCode = ? and ValueFlag = 1 order by SPId desc limit 1",
                     sUserInfo.AccountID, barcode).Tables[0];
                 if (t.Rows.Count == 0)
-                    return ScrapFail(-1, "该条码没有报废记录");
+                    return Fail(-1, "该条码没有报废记录");
                 if (Convert.ToInt32(t.Rows[0]["AuditStatus"]) != 0)
-                    return ScrapFail(-2, "报废已审核，不能取消");
+                    return Fail(-2, "报废已审核，不能取消");
                 DbHelper.ExecuteNonQuery("update TP_PM_ScrapProduct set ValueFlag = 0 where SPId = ?; " +
                     "insert into TP_PM_InProduction (AccountID, BarCode, GoodsID, GroutingDailyDetailID, ProcedureID, ProductionDataID, KilnCarID) " +
                     "select AccountID, BarCode, GoodsID, GroutingDailyDetailID, ProcedureID, ProductionDataID, KilnCarID from TP_PM_ScrapProduct where SPId = ?", t.Rows[0]["SPId"], t.Rows[0]["SPId"]);
@@ -254,7 +254,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
 
         // 作废条码最后一条有效生产数据，在产品回到前一条的工序、生产数据和窑车（卸窑车后不在车上）；
         // 不再有有效生产数据时注浆明细记回未交坯。没有生产数据时返回原因
-        private static string ScrapUndoStep(string barcode, int accountID)
+        private static string UndoLastStep(string barcode, int accountID)
         {
             DataTable t = DbHelper.GetDataSet("select ProductionDataID, ProcedureID, if(ProcedureID in (select ProcedureID from TP_MST_Procedure where ModelType = 2), null, KilnCarID), " +
                 "GroutingDailyDetailID from TP_PM_ProductionData where AccountID = ? and BarCode = ? and ValueFlag = 1 " +
@@ -270,13 +270,13 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         }
 
         // 撤销在产品的最后一步：onCar 时只撤销进车且未出车的，否则只撤销未装车的
-        private static ServiceResultEntity ScrapUndo(string barcode, SUserInfo user, bool onCar)
+        private static ServiceResultEntity CancelLastStep(string barcode, SUserInfo user, bool onCar)
         {
             DataRow wip = PMModuleLogic.InProductionRow(barcode, user.AccountID);
             if (wip == null || wip["KilnCarID"] is DBNull == onCar)
-                return ScrapFail(-1, onCar ? "只可撤销进车且未出车的产品" : "该条码不在在产品中或已装车");
-            string message = DbHelper.InTransaction(() => ScrapUndoStep(barcode, user.AccountID));
-            return message == null ? new ServiceResultEntity { Result = 1 } : ScrapFail(-2, message);
+                return Fail(-1, onCar ? "只可撤销进车且未出车的产品" : "该条码不在在产品中或已装车");
+            string message = DbHelper.InTransaction(() => UndoLastStep(barcode, user.AccountID));
+            return message == null ? new ServiceResultEntity { Result = 1 } : Fail(-2, message);
         }
 
         /// <summary>
@@ -285,7 +285,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         public static string AddCancelLoadCar(int procedureID, string barcode, SUserInfo sUserInfo)
         {
             var check = PMModuleLogic.CheckCancelLoadCar(procedureID, barcode, sUserInfo);
-            return check.Result == 0 ? DbHelper.InTransaction(() => ScrapUndoStep(barcode, sUserInfo.AccountID)) : check.Message;
+            return check.Result == 0 ? DbHelper.InTransaction(() => UndoLastStep(barcode, sUserInfo.AccountID)) : check.Message;
         }
 
         /// <summary>
@@ -299,15 +299,15 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
                     "select f.AccountID, f.BarCode, f.GoodsID, d.GroutingDailyDetailID, f.GoodsLevelID, d.ProcedureID, f.ProductionDataID, f.LogoID from TP_PM_FinishedProduct f " +
                     "left join TP_PM_ProductionData d on d.ProductionDataID = f.ProductionDataID where f.AccountID = ? and f.BarCode = ? and f.HandoverFlag = 0 and f.OrderID is null", sUserInfo.AccountID, barcode);
                 if (rows == 0)
-                    return ScrapFail(-1, "不是未交接的成品，不能撤销");
+                    return Fail(-1, "不是未交接的成品，不能撤销");
                 DbHelper.ExecuteNonQuery("delete from TP_PM_FinishedProduct where AccountID = ? and BarCode = ?", sUserInfo.AccountID, barcode);
-                ScrapUndoStep(barcode, sUserInfo.AccountID);
+                UndoLastStep(barcode, sUserInfo.AccountID);
                 return new ServiceResultEntity { Result = 1 };
             });
         }
 
         // 在产品清除：记入清除记录（类别 clearType）并移出在产品；类别 3 为未进在产品的注浆条码，只记录。返回记录的条数
-        private static int ScrapClear(int clearType, string barcodes, SUserInfo user)
+        private static int ClearInProduction(int clearType, string barcodes, SUserInfo user)
         {
             string codes = (barcodes ?? "").Replace(" ", "");
             int? accountID = user == null ? (int?)null : user.AccountID;
@@ -324,7 +324,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
             });
         }
 
-        private static string ScrapCodes(ServiceResultEntity report)
+        private static string ReportBarcodes(ServiceResultEntity report)
         {
             return string.Join(",", report.Data.Tables[0].Rows.Cast<DataRow>().Select(r => r["BarCode"]));
         }
@@ -334,7 +334,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         /// </summary>
         public static int SaveClearInproduction(string barcodes, SUserInfo sUserInfo)
         {
-            return ScrapClear(1, barcodes, sUserInfo);
+            return ClearInProduction(1, barcodes, sUserInfo);
         }
 
         /// <summary>
@@ -342,7 +342,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         /// </summary>
         public static int SaveClearAllInproduction(SUserInfo sUserInfo, RPT010401_SE se)
         {
-            return ScrapClear(1, ScrapCodes(PMModuleLogic.GetPM2108Data(sUserInfo, se)), sUserInfo);
+            return ClearInProduction(1, ReportBarcodes(PMModuleLogic.GetPM2108Data(sUserInfo, se)), sUserInfo);
         }
 
         /// <summary>
@@ -350,7 +350,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         /// </summary>
         public static int SaveClearInproductionTrash(string barcodes, SUserInfo sUserInfo)
         {
-            return ScrapClear(2, barcodes, sUserInfo);
+            return ClearInProduction(2, barcodes, sUserInfo);
         }
 
         /// <summary>
@@ -358,7 +358,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         /// </summary>
         public static int SaveClearAllInproductionTrash(SUserInfo sUserInfo, FPM2110_SE se)
         {
-            return ScrapClear(2, ScrapCodes(PMModuleLogic.GetPM2110Data(sUserInfo, se)), sUserInfo);
+            return ClearInProduction(2, ReportBarcodes(PMModuleLogic.GetPM2110Data(sUserInfo, se)), sUserInfo);
         }
 
         /// <summary>
@@ -366,7 +366,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         /// </summary>
         public static int SaveClearInproductionTmp(string barcodes)
         {
-            return ScrapClear(3, barcodes, null);
+            return ClearInProduction(3, barcodes, null);
         }
 
         /// <summary>
@@ -374,7 +374,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         /// </summary>
         public static int SaveClearAllInproductionTmp(SUserInfo sUserInfo, FPM2112_SE se)
         {
-            return ScrapClear(3, ScrapCodes(PMModuleLogic.GetPM2112Data(sUserInfo, se)), sUserInfo);
+            return ClearInProduction(3, ReportBarcodes(PMModuleLogic.GetPM2112Data(sUserInfo, se)), sUserInfo);
         }
 
         /// <summary>
@@ -403,7 +403,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         /// </summary>
         public static ServiceResultEntity AddChancelBarCode(string barcode, SUserInfo sUserInfo)
         {
-            return ScrapUndo(barcode, sUserInfo, true);
+            return CancelLastStep(barcode, sUserInfo, true);
         }
 
         /// <summary>
@@ -411,7 +411,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         /// </summary>
         public static ServiceResultEntity AddChancelDeliverMudBarCode(string barcode, SUserInfo sUserInfo)
         {
-            return ScrapUndo(barcode, sUserInfo, false);
+            return CancelLastStep(barcode, sUserInfo, false);
         }
 
         /// <summary>
@@ -464,7 +464,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         /// <summary>
         /// 表中一列的整数值，无此列或空为 null
         /// </summary>
-        private static int? StationInt(DataRow row, string column)
+        private static int? ColumnInt(DataRow row, string column)
         {
             return row.Table.Columns.Contains(column) && row[column] + "" != "" ? Convert.ToInt32(row[column]) : (int?)null;
         }
@@ -497,8 +497,8 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
             DataTable result = new DataTable("Table");
             foreach (DataRow row in barcodeTable.Rows)
             {
-                DataRow r = DbHelper.InTransaction(() => StationBook(procedureID, row["BarCode"] + "", sUserInfo, StationInt(row, "ProductionType") ?? 0,
-                    StationInt(row, "GoodsLevelID"), StationInt(row, "KilnCarID"), StationInt(row, "LogoID"),
+                DataRow r = DbHelper.InTransaction(() => StationBook(procedureID, row["BarCode"] + "", sUserInfo, ColumnInt(row, "ProductionType") ?? 0,
+                    ColumnInt(row, "GoodsLevelID"), ColumnInt(row, "KilnCarID"), ColumnInt(row, "LogoID"),
                     row.Table.Columns.Contains("Remarks") ? row["Remarks"] as string : null));
                 if (result.Columns.Count == 0)
                     result = r.Table.Clone();
@@ -561,9 +561,9 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
                 sUserInfo.AccountID, barcode);
         }
 
-        private const string QueryChanged = "统计单不存在、已审核或已被他人修改";
+        private const string RAPChanged = "统计单不存在、已审核或已被他人修改";
 
-        private static PMResultEntity QueryDone(int rows, string fail, int id)
+        private static PMResultEntity RAPDone(int rows, string fail, int id)
         {
             return rows > 0 ? new PMResultEntity { AffectRow = rows, ID = id } : new PMResultEntity { Message = fail };
         }
@@ -580,12 +580,12 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
                     "RAPAmount, Remarks, CreateUserID) select AccountID, ?, UserID, ?, ?, ?, ?, ?, ? from TP_MST_User where AccountID = ? and UserID = ?; " +
                     "select if(row_count() = 1, last_insert_id(), 0)", e.RAPDate.Date, e.ProcedureID, e.BeginDate.Date, e.EndDate.Date, e.RAPAmount, e.Remarks,
                     sUserInfo.UserID, sUserInfo.AccountID, e.UserID));
-                return QueryDone(id > 0 ? 1 : 0, "工号不存在", id);
+                return RAPDone(id > 0 ? 1 : 0, "工号不存在", id);
             }
-            return QueryDone(DbHelper.ExecuteNonQuery("update TP_PM_ProgressRAP set RAPDate = ?, UserID = ?, ProcedureID = ?, BeginDate = ?, EndDate = ?, " +
+            return RAPDone(DbHelper.ExecuteNonQuery("update TP_PM_ProgressRAP set RAPDate = ?, UserID = ?, ProcedureID = ?, BeginDate = ?, EndDate = ?, " +
                 "RAPAmount = ?, Remarks = ?, ValueFlag = 0, OPTimeStamp = now(6) where RAPID = ? and AccountID = ? and ApprovalState = 0 and OPTimeStamp = ?",
                 e.RAPDate.Date, e.UserID, e.ProcedureID, e.BeginDate.Date, e.EndDate.Date, e.RAPAmount, e.Remarks, e.RAPID, sUserInfo.AccountID, e.OPTimeStamp),
-                QueryChanged, e.RAPID);
+                RAPChanged, e.RAPID);
         }
 
         /// <summary>
@@ -593,9 +593,9 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         /// </summary>
         public static PMResultEntity SaveStaffProgressRAPApprovalInfo(PMProgressRAPEntity pProgressRAPEntity, bool pState, SUserInfo sUserInfo)
         {
-            return QueryDone(DbHelper.ExecuteNonQuery("update TP_PM_ProgressRAP set ApprovalState = ?, ApprovalUserID = ?, OPTimeStamp = now(6) " +
+            return RAPDone(DbHelper.ExecuteNonQuery("update TP_PM_ProgressRAP set ApprovalState = ?, ApprovalUserID = ?, OPTimeStamp = now(6) " +
                 "where RAPID = ? and AccountID = ? and ApprovalState = 0 and OPTimeStamp = ?", pState ? 1 : 2, sUserInfo.UserID,
-                pProgressRAPEntity.RAPID, sUserInfo.AccountID, pProgressRAPEntity.OPTimeStamp), QueryChanged, pProgressRAPEntity.RAPID);
+                pProgressRAPEntity.RAPID, sUserInfo.AccountID, pProgressRAPEntity.OPTimeStamp), RAPChanged, pProgressRAPEntity.RAPID);
         }
 
         /// <summary>
@@ -604,13 +604,13 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         public static PMResultEntity SetStaffProgressRAPValueFlag(int pRAPID, SUserInfo sUserInfo)
         {
             // 单表 update 的赋值自左向右：DefectRate 用的是刚算出的两个数
-            return QueryDone(DbHelper.ExecuteNonQuery("update TP_PM_ProgressRAP r set r.ProductionNum = (select count(*) from TP_PM_ProductionData pd " +
+            return RAPDone(DbHelper.ExecuteNonQuery("update TP_PM_ProgressRAP r set r.ProductionNum = (select count(*) from TP_PM_ProductionData pd " +
                 "where pd.AccountID = r.AccountID and pd.UserID = r.UserID and pd.ProcedureID = r.ProcedureID and pd.ValueFlag = 1 " +
                 "and date(pd.CreateTime) between r.BeginDate and r.EndDate), r.DefectNum = (select count(*) from TP_PM_ProductionDefect df " +
                 "join TP_PM_ProductionData pd on pd.ProductionDataID = df.ProductionDataID where pd.AccountID = r.AccountID and df.DutyUserID = r.UserID " +
                 "and df.DutyProcedureID = r.ProcedureID and date(df.CreateTime) between r.BeginDate and r.EndDate), " +
                 "r.DefectRate = if(r.ProductionNum = 0, 0, r.DefectNum / r.ProductionNum), r.ValueFlag = 1, r.OPTimeStamp = now(6) " +
-                "where r.RAPID = ? and r.AccountID = ? and r.ApprovalState = 0", pRAPID, sUserInfo.AccountID), QueryChanged, pRAPID);
+                "where r.RAPID = ? and r.AccountID = ? and r.ApprovalState = 0", pRAPID, sUserInfo.AccountID), RAPChanged, pRAPID);
         }
 
         /// <summary>
@@ -740,7 +740,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         }
 
         // 条码的 LOGO 改为 logoId（在产品与成品），并记入条码 LOGO 关系；返回改到的条码数，LOGO 不在本账套时 -1
-        private static int CheckLogo(string[] barcodes, int logoId, SUserInfo u)
+        private static int SetLogo(string[] barcodes, int logoId, SUserInfo u)
         {
             if (DbHelper.ExecuteScalar("select 1 from TP_MST_Logo where LogoID = ? and AccountID = ?", logoId, u.AccountID) == null)
                 return -1;
@@ -754,7 +754,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         /// </summary>
         public static int SaveBarCodeLogo(string barcode, int logoid, SUserInfo sUserInfo)
         {
-            return CheckLogo(new[] { barcode }, logoid, sUserInfo);
+            return SetLogo(new[] { barcode }, logoid, sUserInfo);
         }
 
         /// <summary>
@@ -858,7 +858,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         }
 
         // 已交接的条码改到未完结的订单 orderid；返回改的条码数
-        private static int CheckMove(string[] barcodes, int orderid, SUserInfo u)
+        private static int MoveToOrder(string[] barcodes, int orderid, SUserInfo u)
         {
             CheckOrderOpen(orderid, u);
             return DbHelper.ExecuteNonQuery("update TP_PM_FinishedProduct set OrderID = ? where AccountID = ? and HandoverFlag = 1 and find_in_set(BarCode, ?)",
@@ -872,7 +872,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         {
             return PMModuleLogic.CheckRun(() =>
             {
-                if (CheckMove(new[] { barcode }, orderid, sUserInfo) == 0)
+                if (MoveToOrder(new[] { barcode }, orderid, sUserInfo) == 0)
                     throw new Refused(-7, barcode);
                 return 1;
             });
@@ -883,7 +883,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         /// </summary>
         public static int SetFinishedLogo(string[] barcodes, int logoID, SUserInfo sUserInfo)
         {
-            return CheckLogo(barcodes, logoID, sUserInfo);
+            return SetLogo(barcodes, logoID, sUserInfo);
         }
 
         /// <summary>
@@ -891,7 +891,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         /// </summary>
         public static int SetHandoveredOrder(string[] barcodes, int orderID, SUserInfo sUserInfo)
         {
-            return Convert.ToInt32(PMModuleLogic.CheckRun(() => CheckMove(barcodes, orderID, sUserInfo)).Result);
+            return Convert.ToInt32(PMModuleLogic.CheckRun(() => MoveToOrder(barcodes, orderID, sUserInfo)).Result);
         }
     }
 }
