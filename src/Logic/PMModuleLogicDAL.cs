@@ -414,9 +414,8 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
             return CancelLastStep(barcode, sUserInfo, false);
         }
 
-        /// <summary>
-        /// 工位过账（生产数据与在产品）与窑车进车检查
-        /// </summary>
+        // 工位过账（生产数据与在产品）与窑车进车检查
+
         /// <summary>
         /// 过账被拒：回滚整批，消息给调用方
         /// </summary>
