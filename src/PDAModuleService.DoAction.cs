@@ -1988,10 +1988,10 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         // Barcodes arrive as one comma-separated string and are split without
                         // trimming. An empty string yields a single empty barcode.
                         string[] barcodes = data["barcodes"].ToString().Split(',');
-                        var re = Service.PMModuleLogic.PMModuleLogicDAL.SetFinishedLogo(barcodes, logoid, this.sUserInfo);
+                        var updatedRows = Service.PMModuleLogic.PMModuleLogicDAL.SetFinishedLogo(barcodes, logoid, this.sUserInfo);
                         // Only a negative return fails, so 0 counts as success. No message is set
                         // either way.
-                        if (re < 0)
+                        if (updatedRows < 0)
                         {
                             result.Status = 999;
                         }
@@ -2005,8 +2005,8 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                     {
                         int orderID = Convert.ToInt32(data["orderID"]);
                         string[] barcodes = data["barcodes"].ToString().Split(',');
-                        var re = Service.PMModuleLogic.PMModuleLogicDAL.SetHandoveredOrder(barcodes, orderID, this.sUserInfo);
-                        if (re < 0)
+                        var updatedRows = Service.PMModuleLogic.PMModuleLogicDAL.SetHandoveredOrder(barcodes, orderID, this.sUserInfo);
+                        if (updatedRows < 0)
                         {
                             result.Status = 999;
                         }

@@ -1755,10 +1755,10 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                         // Barcodes are a comma list. An empty string still yields one empty
                         // element.
                         string[] barcodes = dicData["barcodes"].ToString().Split(',');
-                        int num = Service.PMModuleLogic.PMModuleLogicDAL.SetFinishedLogo(barcodes, logoid, sUserInfo);
+                        int updatedRows = Service.PMModuleLogic.PMModuleLogicDAL.SetFinishedLogo(barcodes, logoid, sUserInfo);
                         // Only a negative count is a failure. Zero updated rows still reports
                         // success.
-                        if (num < 0)
+                        if (updatedRows < 0)
                         {
                             result.Status = 999;
                         }
@@ -1772,8 +1772,8 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
                     {
                         int orderID = Convert.ToInt32(dicData["orderID"]);
                         string[] barcodes = dicData["barcodes"].ToString().Split(',');
-                        int num = Service.PMModuleLogic.PMModuleLogicDAL.SetHandoveredOrder(barcodes, orderID, sUserInfo);
-                        if (num < 0)
+                        int updatedRows = Service.PMModuleLogic.PMModuleLogicDAL.SetHandoveredOrder(barcodes, orderID, sUserInfo);
+                        if (updatedRows < 0)
                         {
                             result.Status = 999;
                         }
