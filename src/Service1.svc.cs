@@ -47,9 +47,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns>系统参数</returns>
         public DataSet GetSysSettingBySettingType(string pSettingType)
         {
-            DataSet result = ServiceInvoker.Invoke(this, () => CommonModuleLogic.GetSysSettingBySettingType(pSettingType, SUserInfo));
-
-            return result;
+            return ServiceInvoker.Invoke(this, () => CommonModuleLogic.GetSysSettingBySettingType(pSettingType, SUserInfo));
         }
 
         /// <summary>
@@ -58,8 +56,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns>当前账户日期</returns>
         public DateTime GetAccountDate()
         {
-            DateTime result = ServiceInvoker.Invoke(this, () => CommonModuleLogic.GetAccountDate(SUserInfo));
-            return result;
+            return ServiceInvoker.Invoke(this, () => CommonModuleLogic.GetAccountDate(SUserInfo));
         }
 
         /// <summary>
@@ -68,9 +65,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns>ID与工号绑定数据</returns>
         public DataSet GetMSTPostInfo()
         {
-            DataSet dsInfo = ServiceInvoker.Invoke(this, () => CommonModuleLogic.GetMSTPostInfo(SUserInfo));
-
-            return dsInfo;
+            return ServiceInvoker.Invoke(this, () => CommonModuleLogic.GetMSTPostInfo(SUserInfo));
         }
 
         /// <summary>
@@ -363,10 +358,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns></returns>
         public DataModels.LoginResultEntity DoLoginRefresh(DataModels.LoginRequestEntity requestEntity)
         {
-            DataModels.LoginResultEntity result =
-                ServiceInvoker.Invoke(this, () => LANVIVEXLogic.DoLoginRefresh(requestEntity, "3"));
-
-            return result;
+            return ServiceInvoker.Invoke(this, () => LANVIVEXLogic.DoLoginRefresh(requestEntity, "3"));
         }
 
         /// <summary>
@@ -375,8 +367,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <param name="userID">用户ID.</param>
         public void Logout(int userID)
         {
-            bool result =
-                ServiceInvoker.Invoke(this, () => LANVIVEXLogic.Logout(userID, "1", SUserInfo));
+            ServiceInvoker.Invoke(this, () => LANVIVEXLogic.Logout(userID, "1", SUserInfo));
         }
 
         /// <summary>
@@ -391,9 +382,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
             // 获得Dll版本
             string dllVersion = myFileVersionInfo.FileVersion;
 
-            DataModels.NeedUpgradeResultEntity needUpgradeResultEntity = ServiceInvoker.Invoke(this, () => LANVIVEXLogic.IsNeedUpgrade(version, dllVersion));
-
-            return needUpgradeResultEntity;
+            return ServiceInvoker.Invoke(this, () => LANVIVEXLogic.IsNeedUpgrade(version, dllVersion));
         }
 
         /// <summary>
@@ -403,9 +392,7 @@ namespace Brisalin.IBOSS.PRD.WCF.Services
         /// <returns>更新文件.</returns>
         public byte[] DownloadUpgradeFile(string flag)
         {
-            byte[] resultByte = ServiceInvoker.Invoke(this, () => LANVIVEXLogic.DownloadUpgradeFile(flag));
-
-            return resultByte;
+            return ServiceInvoker.Invoke(this, () => LANVIVEXLogic.DownloadUpgradeFile(flag));
         }
     }
 }
