@@ -470,7 +470,7 @@ namespace Brisalin.IBOSS.PRD.Service.PCModuleService
         /// <summary>插件维护的选项：有效的产品（GoodsID）</summary>
         public static ServiceResultEntity GetFPC1202LoadData(SUserInfo sUserInfo, ClientRequestEntity cre)
         {
-            return Data("select GoodsID, GoodsCode, GoodsName, GoodsSpecification from TP_MST_Goods where AccountID = ? and ValueFlag = 1 order by GoodsCode", sUserInfo.AccountID);
+            return new ServiceResultEntity { Data = SystemModuleLogic.SystemModuleLogic.SerachGoods(sUserInfo, new GoodsEntity { ValueFlag = 1 }) };
         }
 
         /// <summary>插件 PluginID（为 0 时无行）</summary>
