@@ -593,7 +593,7 @@ namespace Brisalin.IBOSS.PRD.Service.PMModuleLogic
         public static PMResultEntity SaveStaffProgressRAPApprovalInfo(PMProgressRAPEntity pProgressRAPEntity, bool pState, SUserInfo sUserInfo)
         {
             return RAPDone(DbHelper.ExecuteNonQuery("update TP_PM_ProgressRAP set ApprovalState = ?, ApprovalUserID = ?, OPTimeStamp = now(6) " +
-                "where RAPID = ? and AccountID = ? and ApprovalState = 0 and OPTimeStamp = ?", pState ? (int)Constant.AuditStatus.Approved : (int)Constant.AuditStatus.Rejected, sUserInfo.UserID,
+                "where RAPID = ? and AccountID = ? and ApprovalState = 0 and OPTimeStamp = ?", (int)(pState ? Constant.AuditStatus.Approved : Constant.AuditStatus.Rejected), sUserInfo.UserID,
                 pProgressRAPEntity.RAPID, sUserInfo.AccountID, pProgressRAPEntity.OPTimeStamp), RAPChanged, pProgressRAPEntity.RAPID);
         }
 
